@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Hero view.
+/// </summary>
+public class HeroView : JumpCollectionView
+{
+}

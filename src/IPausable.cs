@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IPausable
+{
+    void OnPause();
+    void OnResume();
+}

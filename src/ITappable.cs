@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public interface ITappable
+{
+    bool OnTapped( TouchEvent evt );
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Main menu GUI buttons.
+/// </summary>
+public class MainMenuGUIButtons : MonoBehaviour
+{
+}

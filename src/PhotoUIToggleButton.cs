@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PhotoUIToggleButton : UIToggleButton
+{
+	public string m_PoseName;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Delegate for UIButton responses.
+/// </summary>
+public delegate void UIButtonResponse();
