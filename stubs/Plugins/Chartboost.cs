@@ -1,0 +1,40 @@
+// Stand-in for the Chartboost ads SDK (namespace ChartboostSDK): no ad is ever shown here, so no video
+// event is raised; named locations are kept as plain values.
+using System;
+
+namespace ChartboostSDK
+{
+    public static class Chartboost
+    {
+        public static event Action<CBLocation> willDisplayVideo;
+
+        //-----------------------------------------------------
+        static Chartboost()
+        {
+            UnityEngine.EngineHost.Resetting += () => willDisplayVideo = null;
+        }
+    }
+
+    public class CBLocation
+    {
+        private readonly string m_Name;
+
+        //-----------------------------------------------------
+        private CBLocation(string name)
+        {
+            m_Name = name;
+        }
+
+        //-----------------------------------------------------
+        public static CBLocation locationFromName(string name)
+        {
+            return new CBLocation(name);
+        }
+
+        //-----------------------------------------------------
+        public override string ToString()
+        {
+            return m_Name;
+        }
+    }
+}

@@ -1,0 +1,57 @@
+// Stand-in for the rate-this-app SDK (RateThisAppManager): the SDK's own moment to ask for a rating comes
+// from the host (Trigger), which raises OnTriggered; "rate it" opens the app's store page by
+// Application.OpenURL.
+using System;
+using UnityEngine;
+
+public class RateThisAppManager
+{
+    private static RateThisAppManager m_Instance;
+
+    private string m_BundleId;
+
+    public event Action OnTriggered;
+
+    //-----------------------------------------------------
+    static RateThisAppManager()
+    {
+        EngineHost.Resetting += () => m_Instance = null;
+    }
+
+    //-----------------------------------------------------
+    public static RateThisAppManager Instance
+    {
+        get
+        {
+            if (m_Instance == null)
+            {
+                m_Instance = new RateThisAppManager();
+            }
+            return m_Instance;
+        }
+    }
+
+    //-----------------------------------------------------
+    public void Initialize(string bundleId)
+    {
+        m_BundleId = bundleId;
+    }
+
+    //-----------------------------------------------------
+    /// <summary>
+    /// Host: the SDK decides that now is the time to ask the user for a rating.
+    /// </summary>
+    public void Trigger()
+    {
+        if (OnTriggered != null)
+        {
+            OnTriggered();
+        }
+    }
+
+    //-----------------------------------------------------
+    public void HandleRateItPressed()
+    {
+        Application.OpenURL("market://details?id=" + m_BundleId);
+    }
+}
