@@ -11,8 +11,8 @@ public class CustomToggleSettings : ToggleSetting
     protected override void ToggleStatus()
     {
         base.ToggleStatus();
-        SaveManager.Instance.IsMusicOn = AudioManager.Instance.IsMusicMuted;
-        SaveManager.Instance.IsSFXOn = AudioManager.Instance.IsSFXMuted;
+        SaveManager.Instance.IsMusicOn = !AudioManager.Instance.IsMusicMuted;
+        SaveManager.Instance.IsSFXOn = !AudioManager.Instance.IsSFXMuted;
         UpdateButton();
     }
 

@@ -6,7 +6,6 @@ public class HomeButton : ParticleSystemButton
     {
         base.Start();
 
-        FlowManager.Instance.OnBackButtonPressed += this.OnButtonFire;
     }
 
     protected void OnDestroy()

@@ -5,7 +5,6 @@ public class MinigameHomeButton : ParticleSystemButton
 	protected void Start()
 	{
 		base.Start();
-		FlowManager.Instance.OnBackButtonPressed += this.OnButtonFire;	
 	}
 	
 	protected void OnDestroy()

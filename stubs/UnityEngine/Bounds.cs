@@ -1,6 +1,5 @@
 // Stand-in for Unity's Bounds: an axis-aligned box given by its center and extents.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
