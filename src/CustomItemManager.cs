@@ -63,7 +63,7 @@ public class CustomItemManager : ItemManager
     {
         base.Awake();
 
-        m_ColorScrollDataItems = m_ColorScrollData.GetComponentsInChildren<PatternScrollDataItem>();
+        m_ColorScrollDataItems = m_ColorScrollData.GetComponentsInChildren<ColorScrollDataItem>();
         RegisterScrollDataItemButtons(m_ColorScrollDataItems);
 
         m_PatternScrollDataItems = m_PatternScrollData.GetComponentsInChildren<PatternScrollDataItem>();

@@ -297,7 +297,7 @@ public class CustomMinigameView : MinigameView
     {
       PlayPayoffSFX();
       string animationName = CHARACTER_ANIMATION_PAYOFF_NAME[SingletonComponent<DressUpFlowManager>.Instance.MiniGameType];
-      SingletonComponent<DressUpFlowManager>.Instance.PuppetAnimationPlayer.PlayAnimation(animationName, WrapMode.ClampForever, goBackToIdle, onComplete: OutroTransitionDone);
+      SingletonComponent<DressUpFlowManager>.Instance.PuppetAnimationPlayer.PlayAnimation(animationName, WrapMode.ClampForever, goBackToIdle, onCompletedDelegate: OutroTransitionDone);
     }
     else
     {

@@ -101,7 +101,7 @@ public class CustomizationSelectionView : View
         m_HintWaitTimer.m_OnDone += OnHintWaitTimerCompleted;
         m_HintWaitTimer.IsHandlingPauseManager = true;
 
-        m_DelayAfterPropsTimer.m_OnDone += base.StartClosingSequence;
+        m_DelayAfterPropsTimer.m_OnDone += OnDelaytTimerComplete;
         m_DelayAfterPropsTimer.IsHandlingPauseManager = true;
 
         m_RopePromptTimer = new Timer(ROPE_PROMPT_HINT_TIME);

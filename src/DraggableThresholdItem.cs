@@ -7,7 +7,9 @@ public class DraggableThresholdItem : Subject, ITouchable
 	{ 
 		TOUCH_BEGAN,
 		TOUCH_MOVE,
-		TOUCH_END
+		TOUCH_END,
+		PAST_BRANCH_POINT,
+		PAST_THRESHOLD
 	}
 
 	protected const float DRAG_Z_DEPTH = -10.0f;
@@ -115,6 +117,7 @@ public class DraggableThresholdItem : Subject, ITouchable
 			{
 				AudioManager.Instance.StopLoopingSFX (ROPE_SFX_TAG);
 			}
+			if(!m_IsRopeAtLocation) { NotifyObservers(TouchState.PAST_BRANCH_POINT); NotifyObservers(TouchState.PAST_THRESHOLD); }
 			m_IsRopeAtLocation = true;
 
 		}

@@ -165,7 +165,7 @@ public class DressUpFlowManager : SingletonComponent<DressUpFlowManager>
 
 		// No more checking for individual prefab loading
 		// Initialize individual puppet 
-		if ( m_PuppetsLoading.Count == 0 && m_CharacterPuppets.Count == 0 && !SaveManager.IsInstanceNull )
+		if ( m_PuppetsLoading.Count == 0 && m_CharacterPuppets.Count == 0 && m_PuppetPrefabs.Count > 0 && !SaveManager.IsInstanceNull )
 		{
 			PopulateCharacterPuppets();
 		}

@@ -77,6 +77,8 @@ public class GameConstants
 		public const string GENERIC_GIFT_PREFAB_NAME = "GenericGift";
 
 		public const float PERCENTAGE_BEFORE_TRANSITION_TIME = 0.2f;
+		public const float SMALL_BUTTON_TRANSITION_TIME = 0.2f;
+		public const float LARGE_BUTTON_TRANSITION_OPEN = 0.2f;
 		public const float HINT_DELAY = 5f;
 
 		public const string PHOTO_PARAM_KEY = "PHOTO";
@@ -111,6 +113,7 @@ public class GameConstants
 			{GameEnums.eMinigames.PRINCESS, GameEnums.eVOMinigameNames.PRINCESS},
 			{GameEnums.eMinigames.EXPLORER, GameEnums.eVOMinigameNames.EXPLORER},
 			{GameEnums.eMinigames.HERO, GameEnums.eVOMinigameNames.HERO},
+			{GameEnums.eMinigames.CHEF, GameEnums.eVOMinigameNames.CHEF},
 		};
 
 		public const string CHIMES_SFX_TAG = "ChimesSFX";

@@ -120,10 +120,66 @@ public static class GenericFunctions
         Utils.ShowNativePopup(localization.GetLocalizedString(titleKey), localization.GetLocalizedString(messageKey), localization.GetLocalizedString(buttonKey), null, listener);
     }
 
+    /// <summary>
+    /// Called when the rate-this-app popup regains focus (back from its age gate). The popup shows no media
+    /// player here, so there is nothing to set back to its size.
+    /// </summary>
+    public static void OnReturnFromRateThisAppAgeGate()
+    {
+    }
+
+    #endregion
+
+    //----------------------------------------------------------------------------------
+    #region Rewards
+
+    /// <summary>
+    /// A new gift showing the next reward of a minigame (a Gift, under Prefabs/CollectionSystem/Gifts/): the uber
+    /// gift of the minigame's character for an uber achievement, the generic gift otherwise, the trophy when no
+    /// achievement is left. isInUI puts it on the UI layer. Null when the prefab is missing.
+    /// </summary>
+    public static Transform FetchProperGiftForMinigame(CustomAchievement achievement, GameEnums.eMinigames minigame, bool isInUI)
+    {
+        string giftName = "Trophy";
+        if (achievement != null)
+        {
+            giftName = achievement.IsUber ? TelraTia.Extensions.EnumExtensions.EnumToAssetName(GameConstants.MINIGAME_TO_CHARACTERS[minigame].ToString()) + "UberGift" : "GenericGift";
+        }
+
+        Transform prefab = Resources.Load<Transform>("Prefabs/CollectionSystem/Gifts/" + giftName);
+        if (prefab == null)
+        {
+            Debug.LogError("GenericFunctions: no gift prefab " + giftName + ".");
+            return null;
+        }
+
+        Transform gift = Object.Instantiate(prefab);
+        if (isInUI)
+        {
+            ChangeLayersRecursively(gift.gameObject, "UI");
+        }
+        return gift;
+    }
+
     #endregion
 
     //----------------------------------------------------------------------------------
     #region Store
+
+    /// <summary>
+    /// Whether the player has bought a pack of the store.
+    /// </summary>
+    public static bool IsPaidUser()
+    {
+        foreach (string product in InAppStore.Instance.StoreProducts.Keys)
+        {
+            if (LockableItem.IsPackUnlocked(product))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
 
     /// <summary>
     /// Opens the info menu over the current view (so that it closes back to it, as after a purchase) on its

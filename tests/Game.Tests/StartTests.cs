@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TelraTia.Extensions;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The start: the launch scene's object (a GameObject with AppLauncher) boots every service and launches the
+/// flow at SPLASH. The views are plain View prefabs registered at the paths of Flow.xml.
+/// </summary>
+public class StartTests : GameTest
+{
+    static GameObject RegisterView(string path)
+    {
+        return Prefab(path, () => Make(path.Substring(path.LastIndexOf('/') + 1), null, typeof(View)));
+    }
+
+    /// <summary>The launch scene: a main camera, the SPLASH view's prefab and the AppLauncher object.</summary>
+    static void Boot()
+    {
+        Make("Main Camera", null, typeof(Camera)).tag = "MainCamera";
+        RegisterView("Prefabs/Views/Splash");
+        Make("AppLauncher", null, typeof(AppLauncher));
+        EngineHost.RunFrames(2);
+    }
+
+    [Fact]
+    public void BootInitialisesEveryServiceLoadsTheSettingsAndLaunchesTheFlowAtSplash()
+    {
+        PlayerPrefs.SetString("IsMusicOn", "False");
+        PlayerPrefs.SetString("Language", "fr");
+        PlayerPrefs.SetString("IsFirstMinigameCompleted", "True");
+        PlayerPrefs.Save();
+
+        List<string> log = new List<string>();
+        Application.LogCallback record = (message, stackTrace, type) => log.Add(message);
+        Application.logMessageReceived += record;
+        try
+        {
+            Boot();
+        }
+        finally
+        {
+            Application.logMessageReceived -= record;
+        }
+
+        foreach (string service in new[] { "OBBDownloader: Init", "DataServerClient: Initialize", "Telemetry: Initialize",
+            "AppsFlyer: Initialize", "Flurry: Initialize", "PackDefinition: 7 packs", "InAppStore: 6 products",
+            "Swrve: Initialize", "LandanoInternetReachability: Initialize",
+            "ActiveItemManager: initialised", "ConfigurationManager: Initialize", "NativeAudio: Init", "Facebook: Initialize",
+            "CBWrapper: Initialize", "AdvertisementHelper: Initialize" })
+        {
+            Assert.Contains(log, line => line.StartsWith(service));
+        }
+        Assert.False(InAppStoreController.IsInstanceNull || MoreAppsManager.IsInstanceNull || DressUpFlowManager.IsInstanceNull);
+        Assert.IsType<CustomGamePlayController>(GameplayController.Instance);
+        Assert.True(AudioManager.Instance.IsMusicMuted);
+        Assert.Equal("fr", LocalizationManager.Instance.Language);
+        Assert.True(CBWrapper.IsFreeLoopCompleted());
+        Assert.Same(Camera.main, CameraManager.Instance.MainCamera);
+        Assert.Equal("Splash(Clone)", FlowManager.Instance.CurrentView.name);
+        AssertNoEngineExceptions();
+    }
+
+    [Fact]
+    public void DeniedPermissionsShowTheNativePopupAndCancelQuits()
+    {
+        Permissions.SetDeviceStatus(Permissions.eMediaType.STORAGE, Permissions.eStatusType.DENIED);
+
+        Boot();
+
+        Assert.True(Utils.IsNativePopupShown);
+        Assert.Equal("Not All Required Permissions Are Enabled", Utils.NativePopupTitle);
+        Assert.True(FlowManager.IsInstanceNull);
+
+        Utils.PressNativePopupCancel();
+
+        Assert.True(Application.IsQuitRequested);
+        AssertNoEngineExceptions();
+    }
+
+    [Fact]
+    public void APurchaseRecordsTheCharacterBought()
+    {
+        Boot();
+
+        InAppStore.Instance.SetProductPaidForTesting("Blueberry");
+        Assert.Equal("BLUEBERRY", SaveManager.Instance.LastCharacterBought);
+
+        InAppStore.Instance.SetProductPaidForTesting("UnlockAll");
+        Assert.Equal("UNLOCK_ALL", SaveManager.Instance.LastCharacterBought);
+        AssertNoEngineExceptions();
+    }
+
+    [Fact]
+    public void TheRateThisAppTriggerOpensRateThisApp()
+    {
+        GameObject rateThisApp = RegisterView("Prefabs/Views/RateThisApp");
+        Boot();
+
+        RateThisAppManager.Instance.Trigger();
+        EngineHost.RunFrames(2);
+
+        Assert.Equal("GO_TO_RATE_THIS_APP", FlowManager.Instance.PreviousActionKey);
+        Assert.Equal("RateThisApp(Clone)", FlowManager.Instance.CurrentView.name);
+        AssertNoEngineExceptions();
+    }
+
+    [Fact]
+    public void EveryCharacterAndMinigameHasAPackAndOnlyFreeOrBoughtPacksUnlockTheirItems()
+    {
+        Boot();
+
+        foreach (string item in Enum.GetNames(typeof(GameEnums.eCharacters)).Concat(Enum.GetNames(typeof(GameEnums.eMinigames))))
+        {
+            Assert.NotNull(PackDefinition.Instance.GetPackForItem(item.EnumToAssetName()));
+        }
+        Assert.True(LockableItem.IsItemUnlocked("Ssc") && LockableItem.IsItemUnlocked("Hero"));
+        Assert.False(LockableItem.IsItemUnlocked("Lemon") || GenericFunctions.IsPaidUser());
+
+        InAppStore.Instance.SetProductPaidForTesting("Lemon");
+        Assert.True(LockableItem.IsItemUnlocked("Princess") && GenericFunctions.IsPaidUser());
+        Assert.False(LockableItem.IsItemUnlocked("Cherry") || InAppStoreController.Instance.AreAllPacksUnlocked());
+
+        InAppStore.Instance.SetProductPaidForTesting("UnlockAll");
+        Assert.True(LockableItem.IsItemUnlocked("Plum") && LockableItem.IsItemUnlocked("Chef"));
+        Assert.True(InAppStoreController.Instance.AreAllPacksUnlocked());
+    }
+}
