@@ -146,7 +146,7 @@ public class JumpCollectionManager : MonoBehaviour
     m_Jumper.CanJump = false;
 
     // Player is currently jumping wait until it's back to idle to End minigame
-    if (m_Jumper.JumpState != Jumper.eJumpStates.IDLE)
+    if (m_Jumper.JumpState != Jumper.eJumpStates.READY)
     {
       m_Jumper.OnJumpEndCallback += OnJumpEnd;
     }

@@ -85,7 +85,7 @@ public class SurfingJumper : Jumper {
     protected override void PlayIdleAnimation()
     {
         base.PlayIdleAnimation();
-        if (JumpState != eJumpState.STATIC)
+        if (JumpState != eJumpStates.READY)
         {
             m_PuppetAnimationPlayer.PlayAnimation(SURFING_JUMP_ANIMATION_NAME, WrapMode.Loop, false);
         }

@@ -205,6 +205,7 @@ public class ToolsTests : GameTest
     [Fact]
     public void AHorizontalTrayThatKeepsItsTouchesInItsBoundsLetsAnItemWithinThemBeDraggedOut()
     {
+        // A horizontal tray begins on the left, where ScrollBehaviour lays its first item.
         DraggableScrollItemController tray = MakeTray(false, false, "Bow", "Hat");
         GameObject bow = tray.ItemContainers[0];
 
