@@ -8,7 +8,7 @@ public class NoteSpawner : MonoBehaviour
 
     [SerializeField] protected GameObject m_StarNotePrefab = null;
     [SerializeField] protected GameObject m_NormalNotePrefab = null;
-    [SerializeField] protected NotePathInfo m_NotePathInfo = null;
+    [SerializeField] protected NotePathInfo m_NotePathInfo;
     [SerializeField] protected Transform m_NoteParentTranform = null;
     [SerializeField] protected Transform m_MoveToProgressBarTransform = null;
 

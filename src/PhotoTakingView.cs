@@ -172,7 +172,7 @@ public class PhotoTakingView : View
 		m_MovePuppetTimer.m_OnUpdate = OnMovePuppetUpdate;
 		m_MovePuppetTimer.Start();
 
-		SingletonComponent<DressUpFlowManager>.Instance.OpenCurtains();
+		SingletonComponent<DressUpFlowManager>.Instance.OpenCurtains(null);
 	}
 
 	protected void OnMovePuppetUpdate()
@@ -205,7 +205,7 @@ public class PhotoTakingView : View
 	{
 		if(!SingletonComponent<DressUpFlowManager>.Instance.AreAllPropsShowing)
 		{
-			SingletonComponent<DressUpFlowManager>.Instance.ShowNextProp();
+			SingletonComponent<DressUpFlowManager>.Instance.ShowNextProp(null);
 			
 			m_PropIntroDelayTimer.StartTime = PROP_INTRO_DELAY - m_PropIntroDelayTimer.DoneTimeOver;
 			m_PropIntroDelayTimer.Restart();

@@ -158,7 +158,7 @@ public class UIButton : Subject, IButton, ITouchable
     {
     }
 
-    /// <summary>Release: up, then fire on the button or cancel off it. A press the system cancelled only cancels.</summary>
+    /// <summary>Release of a press the button took: up, then fire on the button or cancel off it (even if the press disabled it, as the jump button does). A press the system cancelled only cancels.</summary>
     void ITouchable.OnTouchEnded(TouchEvent evt)
     {
         if (m_TouchableComponent == null)
@@ -170,11 +170,6 @@ public class UIButton : Subject, IButton, ITouchable
             OnButtonCancel();
             return;
         }
-        if (!m_IsEnabled)
-        {
-            return;
-        }
-
         OnButtonUp();
 
         if (m_TouchableComponent.getTouchHandler().Hits(evt.position))

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -9,6 +8,122 @@ using Xunit;
 /// </summary>
 public class ColorWheelTests : GameTest
 {
+    //----------------------------------------------------------------------------------
+    // The dress rack open on the puppet
+
+    /// <summary>Opens the dress rack (DRESS_CUSTOMIZATION) for DressUpTests' puppet and lets the wheel spin onto its default colour.</summary>
+    static DressUpCustomizationView OpenDressRack(bool canApplyPatterns)
+    {
+        DressUpFlowManager.Instance.CurrentSelectedBodyPart = GameEnums.eBodyPart.DRESS;
+        GameObject prefab = DressUpTests.RackViewPrefab("Prefabs/Views/DressCustomization", typeof(DressUpCustomizationView), GameEnums.eBodyPart.DRESS, GameEnums.eMinigames.POP_STAR, false);
+        Set(prefab.GetComponent<DressUpCustomizationView>(), "m_CanApplyPatterns", canApplyPatterns);
+        FlowManager.Instance.Launch("XML/Flow", "DRESS_CUSTOMIZATION");
+        EngineHost.RunSeconds(3f);
+        return (DressUpCustomizationView)FlowManager.Instance.CurrentView;
+    }
+
+    /// <summary>The wheel's container that stands offset along the wheel from its centre.</summary>
+    static ItemContainer Container(CircularScrollItemController wheel, float offset)
+    {
+        foreach (GameObject container in wheel.ItemContainers)
+        {
+            if (Mathf.Abs(container.transform.position.x - wheel.CenterPoint.position.x - offset) < 0.01f)
+            {
+                return container.GetComponent<ItemContainer>();
+            }
+        }
+        return null;
+    }
+
+    static Vector2 ScreenPoint(Vector3 world)
+    {
+        return new Vector2(world.x + 512f, world.y + 384f);
+    }
+
+    static void Touch(Vector3 world, TouchPhase phase)
+    {
+        Input.SimulateTouch(0, ScreenPoint(world), phase);
+        EngineHost.RunFrames(1);
+    }
+
+    static void Tap(Vector3 world)
+    {
+        Touch(world, TouchPhase.Began);
+        Touch(world, TouchPhase.Ended);
+    }
+
+    static Texture RackRamp(View view, string texture)
+    {
+        return view.GetComponentInChildren<RackItemManager>().GetRackItemForItemNumber(1).ItemToBeDisplayed.material.GetTexture(texture);
+    }
+
+    //----------------------------------------------------------------------------------
+
+    [Fact]
+    public void AColourScrolledToTheTopOfTheWheelSnapsThereAndGoesOnThePuppetAndTheRack()
+    {
+        Puppet puppet = DressUpTests.Stage();
+        DressUpCustomizationView view = OpenDressRack(false);
+        CircularScrollItemController wheel = view.GetComponentInChildren<CircularScrollItemController>();
+        ColorScrollDataItem next = (ColorScrollDataItem)Container(wheel, 80f).ScrollDataItem;
+
+        // A drag of 70 of the 80 between swatches to the left, held still, then let go.
+        Vector3 from = wheel.CenterPoint.position + new Vector3(100f, 40f, 0f);
+        Touch(from, TouchPhase.Began);
+        Touch(from - new Vector3(70f, 0f, 0f), TouchPhase.Moved);
+        Touch(from - new Vector3(70f, 0f, 0f), TouchPhase.Moved);
+        Touch(from - new Vector3(70f, 0f, 0f), TouchPhase.Ended);
+        EngineHost.RunSeconds(1f);
+
+        Assert.Same(next, Container(wheel, 0f).ScrollDataItem);
+        Assert.Equal(wheel.CenterPoint.position, next.m_ToBeDisplayed.transform.position);
+        Assert.Same(next.ColorRamp, Get<Material>(puppet, "m_DressMaterial").GetTexture("_RampTex"));
+        Assert.Same(next.ColorRamp, RackRamp(view, "_RampTex"));
+        AssertNoEngineExceptions();
+    }
+
+    [Fact]
+    public void TappingASwatchTurnsTheWheelUntilItIsAtTheTopAndPutsItsColourOn()
+    {
+        Puppet puppet = DressUpTests.Stage();
+        DressUpCustomizationView view = OpenDressRack(false);
+        CircularScrollItemController wheel = view.GetComponentInChildren<CircularScrollItemController>();
+        ColorScrollDataItem previous = (ColorScrollDataItem)Container(wheel, -80f).ScrollDataItem;
+
+        Tap(previous.m_ToBeDisplayed.transform.position);
+        EngineHost.RunSeconds(1f);
+
+        Assert.Same(previous, Container(wheel, 0f).ScrollDataItem);
+        Assert.Equal(wheel.CenterPoint.position, previous.m_ToBeDisplayed.transform.position);
+        Assert.Same(previous.ColorRamp, Get<Material>(puppet, "m_DressMaterial").GetTexture("_RampTex"));
+        AssertNoEngineExceptions();
+    }
+
+    [Fact]
+    public void ThePatternButtonTurnsTheWheelToPatternsAndAPatternChosenGoesOnTheDress()
+    {
+        Puppet puppet = DressUpTests.Stage();
+        DressUpCustomizationView view = OpenDressRack(true);
+        CustomItemManager manager = view.GetComponentInChildren<CustomItemManager>();
+        CircularScrollItemController wheel = view.GetComponentInChildren<CircularScrollItemController>();
+        GameObject colourSwatch = Container(wheel, 0f).Item;
+
+        Tap(Get<UIButton>(manager, "m_PatternButton").transform.position);
+        EngineHost.RunSeconds(1.5f);
+
+        Assert.False(colourSwatch.activeInHierarchy);
+        Assert.True(Get<UIButton>(manager, "m_ColorButton").gameObject.activeSelf);
+        PatternScrollDataItem pattern = Assert.IsType<PatternScrollDataItem>(Container(wheel, 80f).ScrollDataItem);
+
+        Tap(pattern.m_ToBeDisplayed.transform.position);
+        EngineHost.RunSeconds(1f);
+
+        Assert.Same(pattern, Container(wheel, 0f).ScrollDataItem);
+        Assert.Same(pattern.Pattern, Get<Material>(puppet, "m_DressMaterial").GetTexture("_PatternTex"));
+        Assert.Same(pattern.Pattern, RackRamp(view, "_PatternTex"));
+        AssertNoEngineExceptions();
+    }
+
     //----------------------------------------------------------------------------------
     // The wheel as a rack view's prefab holds it
 

@@ -325,10 +325,14 @@ public class MainMenuTests : GameTest
     [Fact]
     public void PickingAnUnlockedCharacterOpensTheChestAndGoesToThemeSelection()
     {
+        SaveManager.Instance.Save("LAST_CLOTHING_SSC", new PuppetState(GameEnums.eMinigames.POP_STAR, 2, new Dictionary<int, int>(), 3,
+            new Dictionary<int, int>(), 1, new Dictionary<int, int>(), "", "", "", "", "", "", "", "").Save());
         MainMenuView menu = OpenMainMenu();
         Assert.Equal("SDD_M_MainMenu1", Playing("m_MusicSource"));
         Assert.Contains(VOData.MAIN_MENU_WELCOME_FTUX_VO, vo => vo.m_VOPath == Playing("m_VOSource"));
-        Assert.True(DressUpFlowManager.Instance.GetPupetForCharacter(GameEnums.eCharacters.SSC).gameObject.activeInHierarchy);
+        Puppet standing = DressUpFlowManager.Instance.GetPupetForCharacter(GameEnums.eCharacters.SSC);
+        Assert.True(standing.gameObject.activeInHierarchy);
+        Assert.Equal(2, standing.DressItemNumber);
         Assert.NotNull(Character(menu, GameEnums.eCharacters.LEMON).GetComponentInChildren<SleepingCharacter>());
 
         Tap(CharacterAt(GameEnums.eCharacters.SSC));
