@@ -72,7 +72,7 @@ public class SearchCountManager : SubjectObserver
         base.OnNotify(subject, args);
         if (subject is SearchCountItem)
         {
-            if (args.Equals(TouchableComponent.TouchableComponentState.TouchBegan) || args.Equals("ItemFound"))
+            if (args.Equals("ItemFound"))
             {
                 OnItemFound(subject as SearchCountItem);
             }

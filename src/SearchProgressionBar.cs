@@ -57,6 +57,11 @@ public class SearchProgressionBar : ProgressionBar
     /// </summary>
     public override void Init()
     {
+        if ( m_ItemsToFind.Count == 0 )
+        {
+            return;
+        }
+
         if ( !m_IsInitialized )
         {
             m_Checkmark.SetActive( false );
@@ -96,7 +101,7 @@ public class SearchProgressionBar : ProgressionBar
     {
         foreach ( SearchBarItem barItem in m_ProgressBarItems )
         {
-            if ( item.ItemID == barItem.name )
+            if ( item.ItemID == barItem.ItemID )
             {
                 PlayItemFoundEffects( barItem, item.transform.position );
             }
