@@ -178,7 +178,7 @@ public class MinigameView : View {
     {
         base.OnFocusGain();
 
-        if (FlowManager.Instance.PreviousActionKey == FLOW_CLOSE)
+        if (FlowManager.Instance.PreviousActionKey == FLOW_CLOSE && m_IsPaused)
         {
             ResumeView();
         }
