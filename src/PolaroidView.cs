@@ -21,6 +21,7 @@ public class PolaroidView : MinigameView
 
     	if (m_CloseOnUpdate)
 		{
+			m_CloseOnUpdate = false;
 			OnPolaroidComplete();
 		}        
     }

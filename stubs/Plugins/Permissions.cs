@@ -1,6 +1,7 @@
 // Stand-in for the Android runtime-permission plugin (Permissions): each permission is a device setting,
 // granted unless the host or a test sets it denied; a request answers the named GameObject's callback by
-// SendMessage with "GRANTED" or "DENIED", as the plugin's UnitySendMessage does.
+// SendMessage with "GRANTED" or "DENIED", as the plugin's UnitySendMessage does: the user's answer to the
+// system dialog where the host set one (a grant changes the setting), else the setting as it is.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -19,11 +20,13 @@ public static class Permissions
     }
 
     private static readonly Dictionary<eMediaType, eStatusType> m_DeviceStatus = new Dictionary<eMediaType, eStatusType>();
+    private static readonly Dictionary<eMediaType, eStatusType> m_RequestAnswers = new Dictionary<eMediaType, eStatusType>();
 
     //-----------------------------------------------------
     static Permissions()
     {
         EngineHost.Resetting += m_DeviceStatus.Clear;
+        EngineHost.Resetting += m_RequestAnswers.Clear;
     }
 
     //-----------------------------------------------------
@@ -33,6 +36,15 @@ public static class Permissions
     public static void SetDeviceStatus(eMediaType mediaType, eStatusType status)
     {
         m_DeviceStatus[mediaType] = status;
+    }
+
+    //-----------------------------------------------------
+    /// <summary>
+    /// Host: what the user answers when the system dialog asks for the permission.
+    /// </summary>
+    public static void SetRequestAnswer(eMediaType mediaType, eStatusType answer)
+    {
+        m_RequestAnswers[mediaType] = answer;
     }
 
     //-----------------------------------------------------
@@ -57,7 +69,7 @@ public static class Permissions
 
     //-----------------------------------------------------
     /// <summary>
-    /// Asks for a permission. Nobody answers a system dialog here, so the answer is the device setting,
+    /// Asks for a permission: the user's answer, or the device setting where the host set no answer, is
     /// sent to the callback method of the GameObject with the given name.
     /// </summary>
     public static void RequestPermission(eMediaType mediaType, string gameObjectName, string callbackMethod)
@@ -69,6 +81,11 @@ public static class Permissions
             return;
         }
 
+        eStatusType answer;
+        if (m_RequestAnswers.TryGetValue(mediaType, out answer))
+        {
+            SetDeviceStatus(mediaType, answer);
+        }
         receiver.SendMessage(callbackMethod, GetDeviceStatus(mediaType).ToString());
     }
 }

@@ -39,7 +39,7 @@ public class DressUpTests : GameTest
     }
 
     /// <summary>The puppet of the character for the minigame, with the prefabs the dress-up scene loads.</summary>
-    public static Puppet Stage()
+    public static Puppet Stage(params string[] extraClips)
     {
         MakeCameras();
         Prefab("Prefabs/GameScene/DressUp/Background", () =>
@@ -58,7 +58,7 @@ public class DressUpTests : GameTest
                 return Set(stars.GetComponent<StarAnimationParticleSystem>(), "m_ParticleSystems", new ParticleSystem[0]).gameObject;
             });
         }
-        return PuppetPrefabs.PutOnStage(CHARACTER, MINIGAME);
+        return PuppetPrefabs.PutOnStage(CHARACTER, MINIGAME, extraClips);
     }
 
     /// <summary>A string hanging from a spring at its position, holding the object (a sibling) at its end.</summary>
@@ -180,7 +180,7 @@ public class DressUpTests : GameTest
     /// x = -200, 0, 200, y = 300, firing GO_TO_&lt;PART&gt;_CUSTOMIZATION) and the rope on the play panel (at
     /// (300, 200), pulled down to y = 0).
     /// </summary>
-    static CustomizationSelectionView HubPrefab()
+    public static CustomizationSelectionView HubPrefab()
     {
         GameObject prefab = Prefab("Prefabs/Views/SelectionScene", () =>
         {
