@@ -13,24 +13,12 @@ public abstract class Observer : MonoBehaviour, IObserver
 
     protected virtual void Start()
     {
-        foreach (Subject subject in m_SubjectsList)
-        {
-            if (subject != null)
-            {
-                subject.RegisterObserver(this);
-            }
-        }
+        Subject.RegisterObserverWithAll(m_SubjectsList, this);
     }
 
     protected virtual void OnDestroy()
     {
-        foreach (Subject subject in m_SubjectsList)
-        {
-            if (subject != null)
-            {
-                subject.UnregisterObserver(this);
-            }
-        }
+        Subject.UnregisterObserverFromAll(m_SubjectsList, this);
     }
 
     //----------------------------------------------------------------------------------

@@ -37,6 +37,34 @@ public class Subject : MonoBehaviour, ISubject
         }
     }
 
+    /// <summary>
+    /// Registers the observer with each subject of the list that is set.
+    /// </summary>
+    public static void RegisterObserverWithAll( List<Subject> subjects, IObserver aObserver )
+    {
+        foreach (Subject subject in subjects)
+        {
+            if (subject != null)
+            {
+                subject.RegisterObserver(aObserver);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Unregisters the observer from each subject of the list that is set.
+    /// </summary>
+    public static void UnregisterObserverFromAll( List<Subject> subjects, IObserver aObserver )
+    {
+        foreach (Subject subject in subjects)
+        {
+            if (subject != null)
+            {
+                subject.UnregisterObserver(aObserver);
+            }
+        }
+    }
+
     //----------------------------------------------------------------------------------
 
     protected virtual void OnDestroy()

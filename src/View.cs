@@ -29,13 +29,7 @@ public class View : SubjectObserver
     {
         InitViewComponents();
 
-        foreach (Subject subject in m_SubjectsList)
-        {
-            if (subject != null)
-            {
-                subject.RegisterObserver(this);
-            }
-        }
+        Subject.RegisterObserverWithAll(m_SubjectsList, this);
     }
 
     protected virtual void Start()
@@ -44,13 +38,7 @@ public class View : SubjectObserver
 
     protected override void OnDestroy()
     {
-        foreach (Subject subject in m_SubjectsList)
-        {
-            if (subject != null)
-            {
-                subject.UnregisterObserver(this);
-            }
-        }
+        Subject.UnregisterObserverFromAll(m_SubjectsList, this);
 
         base.OnDestroy();
     }

@@ -17,24 +17,12 @@ public class ViewComponent : MonoBehaviour, IObserver
 
     protected virtual void Awake()
     {
-        foreach (Subject subject in m_SubjectsList)
-        {
-            if (subject != null)
-            {
-                subject.RegisterObserver(this);
-            }
-        }
+        Subject.RegisterObserverWithAll(m_SubjectsList, this);
     }
 
     protected virtual void OnDestroy()
     {
-        foreach (Subject subject in m_SubjectsList)
-        {
-            if (subject != null)
-            {
-                subject.UnregisterObserver(this);
-            }
-        }
+        Subject.UnregisterObserverFromAll(m_SubjectsList, this);
     }
 
     //----------------------------------------------------------------------------------

@@ -83,8 +83,7 @@ namespace UnityEngine
         /// <summary>A colour never set reads as the shaders' default, white.</summary>
         public Color GetColor(string propertyName)
         {
-            Color value;
-            return m_Colors.TryGetValue(propertyName, out value) ? value : Color.white;
+            return m_Colors.GetValueOrDefault(propertyName, Color.white);
         }
 
         public void SetColor(string propertyName, Color value)
@@ -94,8 +93,7 @@ namespace UnityEngine
 
         public Texture GetTexture(string propertyName)
         {
-            Texture value;
-            return m_Textures.TryGetValue(propertyName, out value) ? value : null;
+            return m_Textures.GetValueOrDefault(propertyName, null);
         }
 
         public void SetTexture(string propertyName, Texture value)
@@ -105,8 +103,7 @@ namespace UnityEngine
 
         public float GetFloat(string propertyName)
         {
-            float value;
-            return m_Floats.TryGetValue(propertyName, out value) ? value : 0f;
+            return m_Floats.GetValueOrDefault(propertyName, 0f);
         }
 
         public void SetFloat(string propertyName, float value)
@@ -116,8 +113,7 @@ namespace UnityEngine
 
         public Vector4 GetVector(string propertyName)
         {
-            Vector4 value;
-            return m_Vectors.TryGetValue(propertyName, out value) ? value : Vector4.zero;
+            return m_Vectors.GetValueOrDefault(propertyName, Vector4.zero);
         }
 
         public void SetVector(string propertyName, Vector4 value)
@@ -127,8 +123,7 @@ namespace UnityEngine
 
         public Matrix4x4 GetMatrix(string propertyName)
         {
-            Matrix4x4 value;
-            return m_Matrices.TryGetValue(propertyName, out value) ? value : Matrix4x4.identity;
+            return m_Matrices.GetValueOrDefault(propertyName, Matrix4x4.identity);
         }
 
         public void SetMatrix(string propertyName, Matrix4x4 value)
@@ -138,8 +133,7 @@ namespace UnityEngine
 
         public Vector2 GetTextureOffset(string propertyName)
         {
-            Vector2 value;
-            return m_Offsets.TryGetValue(propertyName, out value) ? value : Vector2.zero;
+            return m_Offsets.GetValueOrDefault(propertyName, Vector2.zero);
         }
 
         public void SetTextureOffset(string propertyName, Vector2 value)
@@ -149,8 +143,7 @@ namespace UnityEngine
 
         public Vector2 GetTextureScale(string propertyName)
         {
-            Vector2 value;
-            return m_Scales.TryGetValue(propertyName, out value) ? value : Vector2.one;
+            return m_Scales.GetValueOrDefault(propertyName, Vector2.one);
         }
 
         public void SetTextureScale(string propertyName, Vector2 value)

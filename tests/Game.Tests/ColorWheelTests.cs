@@ -35,21 +35,10 @@ public class ColorWheelTests : GameTest
         return null;
     }
 
-    static Vector2 ScreenPoint(Vector3 world)
-    {
-        return new Vector2(world.x + 512f, world.y + 384f);
-    }
-
     static void Touch(Vector3 world, TouchPhase phase)
     {
         Input.SimulateTouch(0, ScreenPoint(world), phase);
         EngineHost.RunFrames(1);
-    }
-
-    static void Tap(Vector3 world)
-    {
-        Touch(world, TouchPhase.Began);
-        Touch(world, TouchPhase.Ended);
     }
 
     static Texture RackRamp(View view, string texture)

@@ -25,17 +25,8 @@ public class DressUpTests : GameTest
 
     static void MakeCameras()
     {
-        foreach (string name in new string[] { "Main Camera", CameraManager.GUI_CAMERA_NAME })
-        {
-            Camera camera = Make(name, null, typeof(Camera)).GetComponent<Camera>();
-            camera.orthographic = true;
-            camera.orthographicSize = 384f;
-            camera.transform.position = new Vector3(0f, 0f, -10f);
-            if (name == "Main Camera")
-            {
-                camera.gameObject.tag = "MainCamera";
-            }
-        }
+        MakeMainCamera();
+        MakeCamera(CameraManager.GUI_CAMERA_NAME, new Vector3(0f, 0f, -10f));
     }
 
     /// <summary>The puppet of the character for the minigame, with the prefabs the dress-up scene loads.</summary>
@@ -246,29 +237,6 @@ public class DressUpTests : GameTest
 
     //----------------------------------------------------------------------------------
     // Touches
-
-    static Vector2 ScreenPoint(Vector3 world)
-    {
-        return new Vector2(world.x + 512f, world.y + 384f);
-    }
-
-    static void Tap(Vector3 world)
-    {
-        Input.SimulateTouch(0, ScreenPoint(world), TouchPhase.Began);
-        EngineHost.RunFrames(1);
-        Input.SimulateTouch(0, ScreenPoint(world), TouchPhase.Ended);
-        EngineHost.RunFrames(1);
-    }
-
-    static void Drag(Vector3 from, Vector3 to)
-    {
-        Input.SimulateTouch(0, ScreenPoint(from), TouchPhase.Began);
-        EngineHost.RunFrames(1);
-        Input.SimulateTouch(0, ScreenPoint(to), TouchPhase.Moved);
-        EngineHost.RunFrames(1);
-        Input.SimulateTouch(0, ScreenPoint(to), TouchPhase.Ended);
-        EngineHost.RunFrames(1);
-    }
 
     /// <summary>Opens the view at its flow key and lets its opening sequence end.</summary>
     static T Open<T>(string viewKey) where T : View

@@ -74,15 +74,6 @@ public class FlowTests : GameTest
 
     static readonly Vector2 CENTRE = new Vector2(512f, 384f);
 
-    static void MakeCamera()
-    {
-        Camera camera = Make("Main Camera", null, typeof(Camera)).GetComponent<Camera>();
-        camera.gameObject.tag = "MainCamera";
-        camera.orthographic = true;
-        camera.orthographicSize = 384f;
-        camera.transform.position = new Vector3(0f, 0f, -10f);
-    }
-
     /// <summary>Registers a view prefab; with an action, it holds an ActionUIButton of that action at the centre.</summary>
     static void ViewPrefab(string path, System.Type viewType, string buttonAction)
     {
@@ -99,20 +90,12 @@ public class FlowTests : GameTest
         });
     }
 
-    static void Tap(Vector2 position)
-    {
-        Input.SimulateTouch(0, position, TouchPhase.Began);
-        EngineHost.RunFrames(1);
-        Input.SimulateTouch(0, position, TouchPhase.Ended);
-        EngineHost.RunFrames(1);
-    }
-
     //----------------------------------------------------------------------------------
 
     [Fact]
     public void AButtonMovesToTheNextViewAPopupClosesBackToItAndTheBackKeyIsRaised()
     {
-        MakeCamera();
+        MakeMainCamera();
         ViewPrefab("Prefabs/Views/MainMenu", typeof(RecordingView), "GO_TO_THEME_SELECTION");
         ViewPrefab("Prefabs/Views/ThemeSelection", typeof(RecordingView), null);
         ViewPrefab("Prefabs/Views/MessageBox", typeof(View), "CLOSE");
@@ -123,7 +106,7 @@ public class FlowTests : GameTest
         Assert.Equal(new[] { "Loaded", "Opened" }, mainMenu.m_Steps);
 
         // The main menu's button fires: the main menu closes and the theme selection opens with FROM set.
-        Tap(CENTRE);
+        TapScreen(CENTRE);
         EngineHost.RunFrames(1);
         RecordingView themeSelection = (RecordingView)FlowManager.Instance.CurrentView;
         Assert.Equal(new[] { "Loaded", "Opened", "Closed" }, mainMenu.m_Steps);
@@ -140,7 +123,7 @@ public class FlowTests : GameTest
         Assert.IsType<View>(messageBox);
         Assert.Equal(new[] { "Loaded", "Opened", "FocusLost" }, themeSelection.m_Steps);
 
-        Tap(CENTRE);
+        TapScreen(CENTRE);
         Assert.Same(themeSelection, FlowManager.Instance.CurrentView);
         Assert.True(messageBox == null);
         Assert.Equal(new[] { "Loaded", "Opened", "FocusLost", "FocusGain" }, themeSelection.m_Steps);

@@ -96,6 +96,104 @@ public abstract class GameTest : IDisposable
         return go;
     }
 
+    /// <summary>A new GameObject with the given components at a local position under a parent.</summary>
+    public static GameObject At(string name, Transform parent, Vector3 at, params Type[] components)
+    {
+        GameObject go = Make(name, parent, components);
+        go.transform.localPosition = at;
+        return go;
+    }
+
+    /// <summary>An animation clip of that name and length.</summary>
+    public static AnimationClip Clip(string name, float length)
+    {
+        AnimationClip clip = new AnimationClip();
+        clip.name = name;
+        clip.length = length;
+        return clip;
+    }
+
+    /// <summary>Adds an Animation holding the clips, the first as its default clip.</summary>
+    public static Animation Animated(GameObject go, params AnimationClip[] clips)
+    {
+        Animation animation = go.AddComponent<Animation>();
+        animation.clip = clips[0];
+        return Set(animation, "m_Clips", clips);
+    }
+
+    //----------------------------------------------------------------------------------
+    // Cameras, the prefabs every minigame loads, touches
+
+    /// <summary>An orthographic camera showing one world unit a pixel, at the position.</summary>
+    public static Camera MakeCamera(string name, Vector3 position)
+    {
+        Camera camera = Make(name, null, typeof(Camera)).GetComponent<Camera>();
+        camera.orthographic = true;
+        camera.orthographicSize = 384f;
+        camera.transform.position = position;
+        return camera;
+    }
+
+    /// <summary>The main camera, centred on the world origin: on the default screen, screen = world + (512, 384).</summary>
+    public static Camera MakeMainCamera()
+    {
+        Camera camera = MakeCamera("Main Camera", new Vector3(0f, 0f, -10f));
+        camera.gameObject.tag = "MainCamera";
+        return camera;
+    }
+
+    /// <summary>The flash FlashManager loads.</summary>
+    public static void FlashPrefab()
+    {
+        Prefab("Prefabs/Flash", () =>
+        {
+            GameObject flash = Make("Flash", null, typeof(MeshRenderer), typeof(Flash));
+            return Set(flash.GetComponent<Flash>(), "m_FlashAsset", flash.GetComponent<MeshRenderer>()).gameObject;
+        });
+    }
+
+    /// <summary>The views around a minigame, as plain views: the selection scene, the polaroid, the payoff sequence.</summary>
+    public static void OutroViewPrefabs()
+    {
+        Prefab("Prefabs/Views/SelectionScene", () => Make("SelectionScene", null, typeof(View)));
+        Prefab("Prefabs/Views/Polaroid", () => Make("Polaroid", null, typeof(OutroController), typeof(PolaroidView)));
+        Prefab("Prefabs/Views/PayoffSequence", () => Make("PayoffSequence", null, typeof(View)));
+    }
+
+    /// <summary>Where a world point under the main camera is on the default screen.</summary>
+    public static Vector2 ScreenPoint(Vector3 world)
+    {
+        return new Vector2(world.x + 512f, world.y + 384f);
+    }
+
+    /// <summary>A finger down and up at a screen point, a frame each.</summary>
+    public static void TapScreen(Vector2 screen)
+    {
+        Input.SimulateTouch(0, screen, TouchPhase.Began);
+        EngineHost.RunFrames(1);
+        Input.SimulateTouch(0, screen, TouchPhase.Ended);
+        EngineHost.RunFrames(1);
+    }
+
+    /// <summary>A tap on a world point under the main camera.</summary>
+    public static void Tap(Vector3 world)
+    {
+        TapScreen(ScreenPoint(world));
+    }
+
+    /// <summary>A finger down at one world point, moved to another and lifted there, a frame each.</summary>
+    public static void Drag(Vector3 from, Vector3 to)
+    {
+        Input.SimulateTouch(0, ScreenPoint(from), TouchPhase.Began);
+        EngineHost.RunFrames(1);
+        Input.SimulateTouch(0, ScreenPoint(to), TouchPhase.Moved);
+        EngineHost.RunFrames(1);
+        Input.SimulateTouch(0, ScreenPoint(to), TouchPhase.Ended);
+        EngineHost.RunFrames(1);
+    }
+
+    //----------------------------------------------------------------------------------
+
     /// <summary>Fails the test if the engine recorded an exception from a message, coroutine or invoke.</summary>
     public static void AssertNoEngineExceptions()
     {

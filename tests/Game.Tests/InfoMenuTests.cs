@@ -44,11 +44,7 @@ public class InfoMenuTests : GameTest
 
     public InfoMenuTests()
     {
-        Camera camera = Make("Main Camera", null, typeof(Camera)).GetComponent<Camera>();
-        camera.gameObject.tag = "MainCamera";
-        camera.orthographic = true;
-        camera.orthographicSize = 384f;
-        camera.transform.position = new Vector3(0f, 0f, -10f);
+        MakeMainCamera();
 
         PackDefinition.Instance.Initialize();
         InAppStore.Instance.InitStore(GameConstants.STORE_KEY);
@@ -205,15 +201,6 @@ public class InfoMenuTests : GameTest
 
     //----------------------------------------------------------------------------------
     // Steps
-
-    static void Tap(Vector2 world)
-    {
-        Vector2 screen = new Vector2(world.x + 512f, world.y + 384f);
-        Input.SimulateTouch(0, screen, TouchPhase.Began);
-        EngineHost.RunFrames(1);
-        Input.SimulateTouch(0, screen, TouchPhase.Ended);
-        EngineHost.RunFrames(1);
-    }
 
     static void StartAtTheMainMenu()
     {

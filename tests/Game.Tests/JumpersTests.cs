@@ -21,51 +21,18 @@ public class JumpersTests : GameTest
 
     public JumpersTests()
     {
-        Camera camera = Make("Main Camera", null, typeof(Camera)).GetComponent<Camera>();
-        camera.gameObject.tag = "MainCamera";
-        camera.orthographic = true;
-        camera.orthographicSize = 384f;
-        camera.transform.position = ZoomManager.DEFAULT_CAMERA_POSITION;
-
-        Prefab("Prefabs/Flash", () =>
-        {
-            GameObject flash = Make("Flash", null, typeof(MeshRenderer), typeof(Flash));
-            return Set(flash.GetComponent<Flash>(), "m_FlashAsset", flash.GetComponent<MeshRenderer>()).gameObject;
-        });
+        MakeMainCamera().transform.position = ZoomManager.DEFAULT_CAMERA_POSITION;
+        FlashPrefab();
         Prefab("Prefabs/Hints/HandSwipeSD", () => Animated(Make("HandSwipeSD"), Clip("HandTap", 1f)).gameObject);
         foreach (string gift in new[] { "GenericGift", "RaspberryUberGift", "SscUberGift", "Trophy" })
         {
             Prefab("Prefabs/CollectionSystem/Gifts/" + gift, () => Make(gift, null, typeof(MeshRenderer)));
         }
-        Prefab("Prefabs/Views/SelectionScene", () => Make("SelectionScene", null, typeof(View)));
-        Prefab("Prefabs/Views/Polaroid", () => Make("Polaroid", null, typeof(OutroController), typeof(PolaroidView)));
-        Prefab("Prefabs/Views/PayoffSequence", () => Make("PayoffSequence", null, typeof(View)));
+        OutroViewPrefabs();
     }
 
     //----------------------------------------------------------------------------------
     // Prefabs, as the game's would have them
-
-    static AnimationClip Clip(string name, float length)
-    {
-        AnimationClip clip = new AnimationClip();
-        clip.name = name;
-        clip.length = length;
-        return clip;
-    }
-
-    static Animation Animated(GameObject go, params AnimationClip[] clips)
-    {
-        Animation animation = go.AddComponent<Animation>();
-        animation.clip = clips[0];
-        return Set(animation, "m_Clips", clips);
-    }
-
-    static GameObject At(string name, Transform parent, Vector3 at, params Type[] components)
-    {
-        GameObject go = Make(name, parent, components);
-        go.transform.localPosition = at;
-        return go;
-    }
 
     static BezierPath Path(string name, Transform parent, params Vector3[] points)
     {

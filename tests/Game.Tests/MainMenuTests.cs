@@ -19,20 +19,12 @@ public class MainMenuTests : GameTest
 
     public MainMenuTests()
     {
-        Camera camera = Make("Main Camera", null, typeof(Camera)).GetComponent<Camera>();
-        camera.gameObject.tag = "MainCamera";
-        camera.orthographic = true;
-        camera.orthographicSize = 384f;
-        camera.transform.position = new Vector3(0f, 0f, -10f);
+        MakeMainCamera();
 
         PackDefinition.Instance.Initialize();
         InAppStore.Instance.InitStore(GameConstants.STORE_KEY);
 
-        Prefab("Prefabs/Flash", () =>
-        {
-            GameObject flash = Make("Flash", null, typeof(MeshRenderer), typeof(Flash));
-            return Set(flash.GetComponent<Flash>(), "m_FlashAsset", flash.GetComponent<MeshRenderer>()).gameObject;
-        });
+        FlashPrefab();
         foreach (GameEnums.eCharacters character in Enum.GetValues(typeof(GameEnums.eCharacters)))
         {
             SleepingCharacterPrefab(character);
@@ -62,21 +54,6 @@ public class MainMenuTests : GameTest
         return new Vector2(-375f + 150f * slot, 0f);
     }
 
-    static AnimationClip Clip(string name, float length)
-    {
-        AnimationClip clip = new AnimationClip();
-        clip.name = name;
-        clip.length = length;
-        return clip;
-    }
-
-    static Animation Animated(GameObject go, params AnimationClip[] clips)
-    {
-        Animation animation = go.AddComponent<Animation>();
-        animation.clip = clips[0];
-        return Set(animation, "m_Clips", clips);
-    }
-
     /// <summary>An object drawn with a material of its own.</summary>
     static GameObject Rendered(string name, Transform parent)
     {
@@ -89,13 +66,6 @@ public class MainMenuTests : GameTest
     {
         go.AddComponent<BoxCollider>().size = new Vector3(size.x, size.y, 1f);
         return go.AddComponent<T>();
-    }
-
-    static GameObject At(string name, Transform parent, Vector2 at)
-    {
-        GameObject go = Make(name, parent);
-        go.transform.localPosition = new Vector3(at.x, at.y, 0f);
-        return go;
     }
 
     static void SleepingCharacterPrefab(GameEnums.eCharacters character)
@@ -256,15 +226,6 @@ public class MainMenuTests : GameTest
 
     //----------------------------------------------------------------------------------
     // Steps and looks
-
-    static void Tap(Vector2 world)
-    {
-        Vector2 screen = new Vector2(world.x + 512f, world.y + 384f);
-        Input.SimulateTouch(0, screen, TouchPhase.Began);
-        EngineHost.RunFrames(1);
-        Input.SimulateTouch(0, screen, TouchPhase.Ended);
-        EngineHost.RunFrames(1);
-    }
 
     /// <summary>The main menu, reached from the start's splash view once its opening is over.</summary>
     static MainMenuView OpenMainMenu()

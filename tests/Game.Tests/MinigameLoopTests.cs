@@ -19,19 +19,11 @@ public class MinigameLoopTests : GameTest
 
     static void MakeWorld()
     {
-        Camera camera = Make("Main Camera", null, typeof(Camera)).GetComponent<Camera>();
-        camera.gameObject.tag = "MainCamera";
-        camera.orthographic = true;
-        camera.orthographicSize = 384f;
-        camera.transform.position = new Vector3(0f, 0f, -10f);
+        MakeMainCamera();
 
         PuppetPrefabs.PutOnStage(GameEnums.eCharacters.CHERRY, GameEnums.eMinigames.POP_STAR);
 
-        Prefab("Prefabs/Flash", () =>
-        {
-            GameObject flash = Make("Flash", null, typeof(MeshRenderer), typeof(Flash));
-            return Set(flash.GetComponent<Flash>(), "m_FlashAsset", flash.GetComponent<MeshRenderer>()).gameObject;
-        });
+        FlashPrefab();
         foreach (string gift in new string[] { "CherryUberGift", "GenericGift", "Trophy" })
         {
             Prefab(GIFTS + gift, () =>
@@ -179,14 +171,6 @@ public class MinigameLoopTests : GameTest
         return renderer;
     }
 
-    static void Tap(Vector2 position)
-    {
-        Input.SimulateTouch(0, position, TouchPhase.Began);
-        EngineHost.RunFrames(1);
-        Input.SimulateTouch(0, position, TouchPhase.Ended);
-        EngineHost.RunFrames(1);
-    }
-
     /// <summary>Runs until the view of that prefab name is on top and loaded; returns it.</summary>
     static View RunUntilLoaded(string name, int maxFrames = 900)
     {
@@ -258,7 +242,7 @@ public class MinigameLoopTests : GameTest
         RunToGame();
         EngineHost.RunSeconds(2f);
 
-        Tap(CORNER);
+        TapScreen(CORNER);
 
         View menu = RunUntilLoaded("MainMenu", 30);
         Assert.Equal("GameFailed", Parameter(menu, "GameResult"));
@@ -288,7 +272,7 @@ public class MinigameLoopTests : GameTest
 
         FlowManager.Instance.TriggerAction("GO_TO_PAUSE");
         RunUntilLoaded("Pause", 5);
-        Tap(CENTRE);
+        TapScreen(CENTRE);
         View menu = RunUntilLoaded("MainMenu", 30);
         Assert.Equal("GameFailed", Parameter(menu, "GameResult"));
         Assert.False(PauseManager.Instance.IsPaused);
@@ -315,7 +299,7 @@ public class MinigameLoopTests : GameTest
         for (int tap = 0; tap < 3; tap++)
         {
             Assert.True(EngineHost.RunUntil(() => area.gameObject.activeSelf, 60));
-            Tap(CENTRE);
+            TapScreen(CENTRE);
             Assert.False(area.gameObject.activeSelf);
         }
 

@@ -36,11 +36,7 @@ public class MoviePlayerTests : GameTest, System.IDisposable
     /// <summary>The camera, the views around the movie and the player view prefab, with a skip or an action component.</summary>
     void MakeWorld(bool withActionComponent = false)
     {
-        Camera camera = Make("Main Camera", null, typeof(Camera)).GetComponent<Camera>();
-        camera.gameObject.tag = "MainCamera";
-        camera.orthographic = true;
-        camera.orthographicSize = 384f;
-        camera.transform.position = new Vector3(0f, 0f, -10f);
+        MakeMainCamera();
 
         Prefab("Prefabs/Views/Splash", () => Make("Splash", null, typeof(View)));
         Prefab("Prefabs/Views/MainMenu", () => Make("MainMenu", null, typeof(View)));
@@ -69,14 +65,6 @@ public class MoviePlayerTests : GameTest, System.IDisposable
         Set(resource, "m_OnSkipOrCompleteAction", "GO_TO_MAIN_MENU");
         Set(resource, "m_SkipDelay", skipDelay);
         return resource;
-    }
-
-    static void Tap(Vector2 position)
-    {
-        Input.SimulateTouch(0, position, TouchPhase.Began);
-        EngineHost.RunFrames(1);
-        Input.SimulateTouch(0, position, TouchPhase.Ended);
-        EngineHost.RunFrames(1);
     }
 
     static Dictionary<string, object> MainMenuParameters()
@@ -127,15 +115,15 @@ public class MoviePlayerTests : GameTest, System.IDisposable
         Assert.False(skipButton.activeSelf);
 
         // A tap on the movie shows the skip button; skipping within the delay does nothing.
-        Tap(CENTRE);
+        TapScreen(CENTRE);
         Assert.True(skipButton.activeSelf);
-        Tap(BUTTON);
+        TapScreen(BUTTON);
         EngineHost.RunFrames(2);
         Assert.True(NativeMoviePlayer.IsPlaying);
 
         // After the delay the skip button ends the movie and the flow takes its action, skipped.
         EngineHost.RunSeconds(2f);
-        Tap(BUTTON);
+        TapScreen(BUTTON);
         EngineHost.RunFrames(1);
 
         Assert.False(NativeMoviePlayer.IsPlaying);
@@ -159,7 +147,7 @@ public class MoviePlayerTests : GameTest, System.IDisposable
 
         NativeMoviePlayer.Play(intro);
         EngineHost.RunFrames(1);
-        Tap(BUTTON);
+        TapScreen(BUTTON);
         Assert.Equal(1, fired);
 
         // The native movie was closed: it never completes, and the view stays until the action moves on.

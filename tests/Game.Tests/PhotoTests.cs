@@ -26,28 +26,6 @@ public class PhotoTests : GameTest
     //----------------------------------------------------------------------------------
     // Prefabs
 
-    static AnimationClip Clip(string name, float length)
-    {
-        AnimationClip clip = new AnimationClip();
-        clip.name = name;
-        clip.length = length;
-        return clip;
-    }
-
-    static Animation Animated(GameObject go, params AnimationClip[] clips)
-    {
-        Animation animation = go.AddComponent<Animation>();
-        animation.clip = clips[0];
-        return Set(animation, "m_Clips", clips);
-    }
-
-    static GameObject At(string name, Transform parent, Vector3 at, params System.Type[] components)
-    {
-        GameObject go = Make(name, parent, components);
-        go.transform.localPosition = at;
-        return go;
-    }
-
     static T Button<T>(string name, Transform parent, Vector3 at, Vector3 size) where T : UIButton
     {
         GameObject button = At(name, parent, at, typeof(BoxCollider), typeof(T));
@@ -207,29 +185,6 @@ public class PhotoTests : GameTest
 
     //----------------------------------------------------------------------------------
     // Touches
-
-    static Vector2 ScreenPoint(Vector3 world)
-    {
-        return new Vector2(world.x + 512f, world.y + 384f);
-    }
-
-    static void Tap(Vector3 world)
-    {
-        Input.SimulateTouch(0, ScreenPoint(world), TouchPhase.Began);
-        EngineHost.RunFrames(1);
-        Input.SimulateTouch(0, ScreenPoint(world), TouchPhase.Ended);
-        EngineHost.RunFrames(1);
-    }
-
-    static void Drag(Vector3 from, Vector3 to)
-    {
-        Input.SimulateTouch(0, ScreenPoint(from), TouchPhase.Began);
-        EngineHost.RunFrames(1);
-        Input.SimulateTouch(0, ScreenPoint(to), TouchPhase.Moved);
-        EngineHost.RunFrames(1);
-        Input.SimulateTouch(0, ScreenPoint(to), TouchPhase.Ended);
-        EngineHost.RunFrames(1);
-    }
 
     //----------------------------------------------------------------------------------
     // Steps

@@ -28,55 +28,23 @@ public class PrincessPopStarTests : GameTest
 
     public PrincessPopStarTests()
     {
-        Camera camera = Make("Main Camera", null, typeof(Camera)).GetComponent<Camera>();
-        camera.gameObject.tag = "MainCamera";
-        camera.orthographic = true;
-        camera.orthographicSize = 384f;
-        camera.transform.position = new Vector3(0f, 0f, -10f);
+        MakeMainCamera();
 
-        Prefab("Prefabs/Flash", () =>
-        {
-            GameObject flash = Make("Flash", null, typeof(MeshRenderer), typeof(Flash));
-            return Set(flash.GetComponent<Flash>(), "m_FlashAsset", flash.GetComponent<MeshRenderer>()).gameObject;
-        });
+        FlashPrefab();
         Prefab("Prefabs/Hints/HandSwipeSD", () => Animated(Make("HandSwipeSD"), Clip("HandTap", 1f)).gameObject);
         foreach (string gift in new[] { "GenericGift", "LemonUberGift", "CherryUberGift", "Trophy" })
         {
             Prefab("Prefabs/CollectionSystem/Gifts/" + gift, () => Make(gift, null, typeof(MeshRenderer)));
         }
-        Prefab("Prefabs/Views/SelectionScene", () => Make("SelectionScene", null, typeof(View)));
-        Prefab("Prefabs/Views/Polaroid", () => Make("Polaroid", null, typeof(OutroController), typeof(PolaroidView)));
-        Prefab("Prefabs/Views/PayoffSequence", () => Make("PayoffSequence", null, typeof(View)));
+        OutroViewPrefabs();
     }
 
     //----------------------------------------------------------------------------------
     // Prefabs, as the game's would have them
 
-    static AnimationClip Clip(string name, float length)
-    {
-        AnimationClip clip = new AnimationClip();
-        clip.name = name;
-        clip.length = length;
-        return clip;
-    }
-
-    static Animation Animated(GameObject go, params AnimationClip[] clips)
-    {
-        Animation animation = go.AddComponent<Animation>();
-        animation.clip = clips[0];
-        return Set(animation, "m_Clips", clips);
-    }
-
     static AudioClip Sound(string name)
     {
         return Resources.Load<AudioClip>("Audio/SFX/" + name);
-    }
-
-    static GameObject At(string name, Transform parent, Vector3 at, params Type[] components)
-    {
-        GameObject go = Make(name, parent, components);
-        go.transform.localPosition = at;
-        return go;
     }
 
     static MeshRenderer Quad(string name, Transform parent)
@@ -314,19 +282,6 @@ public class PrincessPopStarTests : GameTest
         return view.GetComponentInChildren<SongManager>();
     }
 
-    static Vector2 ScreenOf(Vector3 world)
-    {
-        return Camera.main.WorldToScreenPoint(world);
-    }
-
-    static void Tap(Vector2 screen)
-    {
-        Input.SimulateTouch(0, screen, TouchPhase.Began);
-        EngineHost.RunFrames(1);
-        Input.SimulateTouch(0, screen, TouchPhase.Ended);
-        EngineHost.RunFrames(1);
-    }
-
     static float MeterRatio(CustomMinigameView view)
     {
         return Get<float>(view.GetComponentInChildren<FillProgressionBar>(), "m_CurrentRatio");
@@ -385,7 +340,7 @@ public class PrincessPopStarTests : GameTest
                 starNotes.Add(note.IsSpecialNote);
                 Assert.Equal(new Vector2(STAR.x, STAR.y), (Vector2)note.transform.position);
                 Assert.Equal(Vector3.one, note.PulsingContainer.localScale);
-                Tap(ScreenOf(STAR));
+                Tap(STAR);
                 Assert.False(Get<UIButton>(note, "m_Button").gameObject.activeInHierarchy);
             }
             else
@@ -445,7 +400,7 @@ public class PrincessPopStarTests : GameTest
 
         // A tap on the star while no note waits in it shows it red for a moment, counts nothing and puts the hint away.
         AlriLix star = Get<AlriLix>(view.GetComponentInChildren<StarUIButton>(), "m_Sprite");
-        Tap(ScreenOf(STAR));
+        Tap(STAR);
         Assert.Equal("StarButtonFrontRed", star.CurrentSprite);
         Assert.Equal(new Vector3(-800f, -800f, 0f), HintHand().position);
         EngineHost.RunSeconds(0.3f);
@@ -479,7 +434,7 @@ public class PrincessPopStarTests : GameTest
             litPerSet.Add(lit.Count);
             for (int i = 0; i < lit.Count; i++)
             {
-                Tap(ScreenOf(lit[i].transform.position));
+                Tap(lit[i].transform.position);
                 Assert.False(lit[i].IsActivated);
                 PopStarStar star = Get<List<PopStarStar>>(view.GetComponentInChildren<PopStarStarCounters>(), "m_Stars")[i];
                 Assert.True(star.gameObject.activeSelf);
@@ -531,7 +486,7 @@ public class PrincessPopStarTests : GameTest
 
         // An unlit key plays a wrong-key sound and counts nothing; the lit key stays lit.
         PopStarPianoKey unlit = Keys(view).Find(k => !k.IsActivated);
-        Tap(ScreenOf(unlit.transform.position));
+        Tap(unlit.transform.position);
         Assert.True(Array.Exists(Get<AudioClip[]>(manager, "m_KeyboardWrongKeySFX"), IsPlaying));
         Assert.Equal(0, Get<int>(manager, "m_NumberSelectedKeysClicked"));
         Assert.True(lit[0].IsActivated);

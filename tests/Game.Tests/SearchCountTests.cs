@@ -27,11 +27,7 @@ public class SearchCountTests : GameTest
     /// <summary>Opens the minigame through GameplayController; returns its view once the glass is ready.</summary>
     static SearchCountView OpenGame(GameEnums.eMinigames minigame)
     {
-        Camera camera = Make("Main Camera", null, typeof(Camera)).GetComponent<Camera>();
-        camera.gameObject.tag = "MainCamera";
-        camera.orthographic = true;
-        camera.orthographicSize = 384f;
-        camera.transform.position = new Vector3(0f, 0f, -10f);
+        MakeMainCamera();
 
         GameEnums.eCharacters character = minigame == GameEnums.eMinigames.SPOOKY ? GameEnums.eCharacters.BLUE : GameEnums.eCharacters.ORANGE;
         PuppetPrefabs.PutOnStage(character, minigame, GOOD_REACTION, BAD_REACTION, "SpookiePayOff", "ExplorerPayOff");
@@ -39,14 +35,8 @@ public class SearchCountTests : GameTest
         {
             Prefab("Prefabs/CollectionSystem/Gifts/" + gift, () => Make(gift, null, typeof(Gift)));
         }
-        Prefab("Prefabs/Flash", () =>
-        {
-            GameObject flash = Make("Flash", null, typeof(MeshRenderer), typeof(Flash));
-            return Set(flash.GetComponent<Flash>(), "m_FlashAsset", flash.GetComponent<MeshRenderer>()).gameObject;
-        });
-        Prefab("Prefabs/Views/SelectionScene", () => Make("SelectionScene", null, typeof(View)));
-        Prefab("Prefabs/Views/Polaroid", () => Make("Polaroid", null, typeof(OutroController), typeof(PolaroidView)));
-        Prefab("Prefabs/Views/PayoffSequence", () => Make("PayoffSequence", null, typeof(View)));
+        FlashPrefab();
+        OutroViewPrefabs();
         string name = minigame == GameEnums.eMinigames.SPOOKY ? "Spooky" : "Explorer";
         Prefab("Prefabs/Views/" + name, () => GameView(name, minigame == GameEnums.eMinigames.SPOOKY));
 
@@ -182,11 +172,6 @@ public class SearchCountTests : GameTest
         return new List<SearchCountItem>(Get<List<SearchCountItem>>(Manager(view), "m_Items"));
     }
 
-    static Vector2 ScreenPoint(Vector3 world)
-    {
-        return new Vector2(world.x + 512f, world.y + 384f);
-    }
-
     /// <summary>The finger on the glass's handle when the lens centre is at lensCentre.</summary>
     static Vector3 Handle(Vector3 lensCentre)
     {
@@ -210,14 +195,6 @@ public class SearchCountTests : GameTest
         }
         EngineHost.RunSeconds(hold);
         Input.SimulateTouch(0, ScreenPoint(to), TouchPhase.Ended);
-        EngineHost.RunFrames(1);
-    }
-
-    static void Tap(Vector3 world)
-    {
-        Input.SimulateTouch(0, ScreenPoint(world), TouchPhase.Began);
-        EngineHost.RunFrames(1);
-        Input.SimulateTouch(0, ScreenPoint(world), TouchPhase.Ended);
         EngineHost.RunFrames(1);
     }
 

@@ -116,11 +116,7 @@ public class ToolsTests : GameTest
     /// </summary>
     static DraggableScrollItemController MakeTray(bool isVertical, bool handleTouchesOutOfBounds, params string[] itemIds)
     {
-        Camera camera = Make("Main Camera", null, typeof(Camera)).GetComponent<Camera>();
-        camera.orthographic = true;
-        camera.orthographicSize = 384f;
-        camera.transform.position = new Vector3(0f, 0f, -10f);
-        camera.gameObject.tag = "MainCamera";
+        MakeMainCamera();
 
         GameObject root = Make("TrayManager");
         root.SetActive(false);

@@ -21,15 +21,6 @@ public class TouchTests : GameTest
 
     static readonly Vector2 CENTRE = new Vector2(512f, 384f);
 
-    static Camera MakeCamera(string name, Vector3 position)
-    {
-        Camera camera = Make(name, null, typeof(Camera)).GetComponent<Camera>();
-        camera.orthographic = true;
-        camera.orthographicSize = 384f;
-        camera.transform.position = position;
-        return camera;
-    }
-
     static GameObject MakeTouchable(string name, Type type, float size)
     {
         GameObject go = Make(name, null, typeof(BoxCollider));
@@ -56,7 +47,7 @@ public class TouchTests : GameTest
     [Fact]
     public void ATouchGoesDownThePrioritiesToTheHandlersItHitsUntilOneSwallowsIt()
     {
-        MakeCamera("Main Camera", new Vector3(0f, 0f, -10f)).gameObject.tag = "MainCamera";
+        MakeMainCamera();
         // The button is on the GUI layer: it is hit through the GUI camera, which looks at x = 1000.
         MakeCamera(CameraManager.GUI_CAMERA_NAME, new Vector3(1000f, 0f, -10f));
         GameObject buttonObject = Make("Button");
@@ -101,7 +92,7 @@ public class TouchTests : GameTest
     [Fact]
     public void AButtonFiresOnlyWhenReleasedOnItAndEnabledAndItsObserversReadTheEventTheyTest()
     {
-        MakeCamera("Main Camera", new Vector3(0f, 0f, -10f)).gameObject.tag = "MainCamera";
+        MakeMainCamera();
         UIButton button = MakeTouchable("Button", typeof(UIButton), 100f).GetComponent<UIButton>();
         Recorder recorder = new Recorder();
         button.RegisterObserver(recorder);
