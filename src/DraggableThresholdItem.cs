@@ -117,7 +117,11 @@ public class DraggableThresholdItem : Subject, ITouchable
 			{
 				AudioManager.Instance.StopLoopingSFX (ROPE_SFX_TAG);
 			}
-			if(!m_IsRopeAtLocation) { NotifyObservers(TouchState.PAST_BRANCH_POINT); NotifyObservers(TouchState.PAST_THRESHOLD); }
+			if(!m_IsRopeAtLocation)
+			{
+				NotifyObservers(TouchState.PAST_BRANCH_POINT);
+				NotifyObservers(TouchState.PAST_THRESHOLD);
+			}
 			m_IsRopeAtLocation = true;
 
 		}

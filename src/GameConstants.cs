@@ -104,6 +104,7 @@ public class GameConstants
 			{GameEnums.eCharacters.ORANGE, GameEnums.eVOCharacterNames.ORANGE},
 			{GameEnums.eCharacters.RASPBERRY, GameEnums.eVOCharacterNames.RASPBERRY},
 			{GameEnums.eCharacters.SSC, GameEnums.eVOCharacterNames.STRAWBERRY},
+			{GameEnums.eCharacters.PLUM, GameEnums.eVOCharacterNames.PLUM},
 		};
 
 		public readonly static Dictionary<GameEnums.eMinigames, GameEnums.eVOMinigameNames> MINIGAMES_TO_VOMINIGAMENAME = new Dictionary<GameEnums.eMinigames, GameEnums.eVOMinigameNames> {

@@ -47,7 +47,8 @@ public static class GameEnums
         BLUEBERRY,
         RASPBERRY,
         ORANGE,
-        STRAWBERRY
+        STRAWBERRY,
+        PLUM
     }
 
     /// <summary>

@@ -209,7 +209,7 @@ public class MainMenuView : View
 			m_PromptTimer.Stop();
             m_ClickedCharacter = (subject as CharacterSelectionButton).LockableCharacter;
             string VOName = string.Format("CHARACTER_{0}",
-                                          GameConstants.CHARACTERS_TO_VOCHARACTERNAME.ContainsKey(m_ClickedCharacter.Character) ? GameConstants.CHARACTERS_TO_VOCHARACTERNAME[m_ClickedCharacter.Character].ToString() : m_ClickedCharacter.Character.ToString());
+                                          GameConstants.CHARACTERS_TO_VOCHARACTERNAME[m_ClickedCharacter.Character].ToString());
             PlayUnlockedCharacterTappedVO(VOName);
 			FlowManager.Instance.TriggerAction(GameConstants.FLOW_GO_TO_THEME_SELECTION);
             Telemetry.Character_Select(m_ClickedCharacter.Character.ToString().EnumToAssetName());
