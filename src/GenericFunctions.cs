@@ -8,12 +8,6 @@ using UnityEngine;
 /// </summary>
 public static class GenericFunctions
 {
-    // The info menu's parameters (InfoView.GO_TO_TAB_KEY, STORE_SCENE, IS_POPUP_KEY, FROM_MAIN_MENU_KEY).
-    private const string INFO_GO_TO_TAB_KEY = "GO_TO_TAB_KEY";
-    private const string INFO_STORE_TAB = "StoreTab";
-    private const string INFO_IS_POPUP_KEY = "IS_POPUP_KEY";
-    private const string INFO_FROM_MAIN_MENU_KEY = "FromMainMenu";
-
     //----------------------------------------------------------------------------------
     #region Hierarchy
 
@@ -43,11 +37,7 @@ public static class GenericFunctions
     /// </summary>
     public static void ChangeLayersRecursively(GameObject gameObject, string layerName)
     {
-        int layer = LayerMask.NameToLayer(layerName);
-        foreach (Transform child in gameObject.GetComponentsInChildren<Transform>(true))
-        {
-            child.gameObject.layer = layer;
-        }
+        TelraTia.Extensions.GameObjectExtensions.ChangeLayersRecursively(gameObject, layerName);
     }
 
     /// <summary>
@@ -190,7 +180,7 @@ public static class GenericFunctions
     public static void GoToStore(string pack = null, string audioKey = null, bool hideTopBar = false, bool fromMainMenu = true)
     {
         Dictionary<string, object> parameters = new Dictionary<string, object>();
-        parameters[INFO_GO_TO_TAB_KEY] = INFO_STORE_TAB;
+        parameters[InfoView.GO_TO_TAB_KEY] = InfoView.STORE_SCENE;
 
         if (pack != null)
         {
@@ -199,12 +189,12 @@ public static class GenericFunctions
 
         if (hideTopBar)
         {
-            parameters[INFO_IS_POPUP_KEY] = true;
+            parameters[InfoView.IS_POPUP_KEY] = true;
         }
 
         if (fromMainMenu)
         {
-            parameters[INFO_FROM_MAIN_MENU_KEY] = true;
+            parameters[InfoView.FROM_MAIN_MENU_KEY] = true;
         }
 
         if (!string.IsNullOrEmpty(audioKey))

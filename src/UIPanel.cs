@@ -18,10 +18,8 @@ public class UIPanel : MonoBehaviour
     /// <summary>Called when a show or hide animation ends, with isHidden.</summary>
     public Action<bool> PanelAnimationComplete;
 
-    private bool m_IsAnimating;
+    private readonly Timer m_AnimationTimer = new Timer(0f);
     private bool m_IsHiding;
-    private bool m_CanPause;
-    private float m_TimeLeft;
 
     //----------------------------------------------------------------------------------
 
@@ -31,17 +29,7 @@ public class UIPanel : MonoBehaviour
 
     private void Update()
     {
-        if (!m_IsAnimating || (m_CanPause && PauseManager.Instance.IsPaused))
-        {
-            return;
-        }
-
-        m_TimeLeft -= Time.deltaTime;
-
-        if (m_TimeLeft <= 0.0f)
-        {
-            CompleteAnimation();
-        }
+        m_AnimationTimer.Update();
     }
 
     //----------------------------------------------------------------------------------
@@ -73,20 +61,19 @@ public class UIPanel : MonoBehaviour
         }
 
         m_IsHiding = isHiding;
-        m_CanPause = canPause;
-        m_TimeLeft = duration;
-        m_IsAnimating = true;
+        m_AnimationTimer.IsHandlingPauseManager = canPause;
+        m_AnimationTimer.m_OnDone = CompleteAnimation;
+        m_AnimationTimer.Start(duration);
 
         if (duration <= 0.0f)
         {
+            m_AnimationTimer.Stop();
             CompleteAnimation();
         }
     }
 
     private void CompleteAnimation()
     {
-        m_IsAnimating = false;
-
         if (PanelAnimationComplete != null)
         {
             PanelAnimationComplete(m_IsHiding);
