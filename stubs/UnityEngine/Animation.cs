@@ -109,12 +109,6 @@ namespace UnityEngine
         /// <summary>Seconds since the start; keeps growing through loops, as in Unity.</summary>
         public float time { get; set; }
 
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
-        }
-
         public float speed { get; set; }
 
         public WrapMode wrapMode { get; set; }
@@ -194,19 +188,6 @@ namespace UnityEngine
                 }
             }
             return m_Clip != null && m_Clip.name == name ? m_Clip : null;
-        }
-
-        public int GetClipCount()
-        {
-            int count = 0;
-            foreach (AnimationClip c in m_Clips)
-            {
-                if (c != null)
-                {
-                    count++;
-                }
-            }
-            return m_Clip != null && Array.IndexOf(m_Clips, m_Clip) < 0 ? count + 1 : count;
         }
 
         public bool IsPlaying(string name)

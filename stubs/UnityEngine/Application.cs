@@ -1,4 +1,4 @@
-// Stand-in for Unity's Application: platform and paths (settable by the host), reachability, OpenURL and
+// Stand-in for Unity's Application: paths (settable by the host), reachability, OpenURL and
 // Quit recorded for the host to check, and the log callback.
 using System;
 using System.Collections.Generic;
@@ -13,17 +13,6 @@ namespace UnityEngine
         Warning = 2,
         Log = 3,
         Exception = 4
-    }
-
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
     }
 
     public enum NetworkReachability
@@ -53,9 +42,6 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
 
         public static bool isPlaying { get { return true; } }
-
-        /// <summary>(Host-settable) The platform the game believes it runs on; Android by default.</summary>
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 
         /// <summary>(Host-settable) Reachable by default.</summary>
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -100,7 +86,6 @@ namespace UnityEngine
 
         internal static void Reset(string persistentPath)
         {
-            platform = RuntimePlatform.Android;
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             systemLanguage = SystemLanguage.English;
             persistentDataPath = persistentPath;

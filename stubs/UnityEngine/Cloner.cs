@@ -33,7 +33,7 @@ namespace UnityEngine
             cloneRoot.transform.localRotation = sourceRoot.transform.rotation;
 
             // Then the serialized state, with references re-pointed.
-            foreach (KeyValuePair<Object, Object> pair in new List<KeyValuePair<Object, Object>>(map))
+            foreach (KeyValuePair<Object, Object> pair in map)
             {
                 if (pair.Key is Component && !(pair.Key is Transform))
                 {
@@ -101,14 +101,14 @@ namespace UnityEngine
         //------------------------------------------------------------------------------------------------
         // Fields
 
-        static void CopySerializedState(object source, object target, Dictionary<Object, Object> map)
+        static void CopySerializedState(object source, object target, Dictionary<Object, Object> map, int depth = 0)
         {
             ISerializationCallbackReceiver sourceReceiver = source as ISerializationCallbackReceiver;
             if (sourceReceiver != null)
             {
                 sourceReceiver.OnBeforeSerialize();
             }
-            CopyFields(source, target, map, 0);
+            CopyFields(source, target, map, depth);
             ISerializationCallbackReceiver targetReceiver = target as ISerializationCallbackReceiver;
             if (targetReceiver != null)
             {
@@ -225,17 +225,7 @@ namespace UnityEngine
                 if (value != null)
                 {
                     object instance = type.IsValueType ? Activator.CreateInstance(type) : CreateInstance(value.GetType());
-                    ISerializationCallbackReceiver sourceReceiver = value as ISerializationCallbackReceiver;
-                    if (sourceReceiver != null)
-                    {
-                        sourceReceiver.OnBeforeSerialize();
-                    }
-                    CopyFields(value, instance, map, depth + 1);
-                    ISerializationCallbackReceiver targetReceiver = instance as ISerializationCallbackReceiver;
-                    if (targetReceiver != null)
-                    {
-                        targetReceiver.OnAfterDeserialize();
-                    }
+                    CopySerializedState(value, instance, map, depth + 1);
                     copy = instance;
                 }
                 return true;

@@ -134,26 +134,6 @@ namespace UnityEngine
         }
 
         //------------------------------------------------------------------------------------------------
-        // Application events
-
-        /// <summary>Sends OnApplicationPause(paused) and then OnApplicationFocus(!paused) to every script of an active object.</summary>
-        public static void SendApplicationPause(bool paused)
-        {
-            foreach (Component c in World.Components.ToArray())
-            {
-                MonoBehaviour mb = c as MonoBehaviour;
-                if (mb != null && !mb.m_Destroyed && mb.gameObject.activeInHierarchy)
-                {
-                    mb.SendMessage("OnApplicationPause", paused, SendMessageOptions.DontRequireReceiver);
-                    if (!mb.m_Destroyed)
-                    {
-                        mb.SendMessage("OnApplicationFocus", !paused, SendMessageOptions.DontRequireReceiver);
-                    }
-                }
-            }
-        }
-
-        //------------------------------------------------------------------------------------------------
         // Reset
 
         /// <summary>

@@ -1,5 +1,5 @@
 // Stand-in for Unity's GameObject: a named node with a Transform and components, active flags, tag,
-// layer, scene membership, component queries, Find by name/path/tag, and SendMessage/BroadcastMessage
+// layer, scene membership, component queries, Find by name/path/tag, and SendMessage
 // by reflection (private methods included).
 using System;
 using System.Collections.Generic;
@@ -360,21 +360,14 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> found = new List<GameObject>();
             foreach (GameObject go in World.GameObjects)
             {
                 if (go.activeInHierarchy && go.m_Tag == tag)
                 {
-                    found.Add(go);
+                    return go;
                 }
             }
-            return found.ToArray();
+            return null;
         }
 
         //------------------------------------------------------------------------------------------------
@@ -402,35 +395,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!", this);
-            }
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
-        }
-
-        /// <summary>SendMessage on this object and every active child below it.</summary>
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (GameObject go in SelfAndDescendants(true))
-            {
-                received |= go.DeliverMessage(methodName, parameter);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!", this);
             }
         }
 

@@ -1,7 +1,7 @@
 // Stand-in for Unity's MonoBehaviour: the base of game scripts. Its messages (Awake, OnEnable, Start,
 // Update, LateUpdate, OnDisable, OnDestroy, ...) are found by reflection, private ones included, and
 // called by the engine when the object's state changes and by the player loop; it runs coroutines and
-// Invoke/InvokeRepeating.
+// Invoke.
 using System.Collections;
 
 namespace UnityEngine
@@ -64,7 +64,7 @@ namespace UnityEngine
                 World.SendMessageIfPresent(this, "OnDestroy");
             }
             Scheduler.StopAllCoroutines(this);
-            Scheduler.CancelInvoke(this, null);
+            Scheduler.CancelInvoke(this);
             base.DestroyComponent(detach);
         }
 
@@ -82,54 +82,13 @@ namespace UnityEngine
             return Scheduler.StartCoroutine(this, routine);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Scheduler.StopCoroutine(this, routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Scheduler.StopCoroutine(routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Scheduler.StopAllCoroutines(this);
-        }
-
         //------------------------------------------------------------------------------------------------
         // Invoke
 
         /// <summary>Calls the method of that name (no parameters, any access) after time seconds of game time.</summary>
         public void Invoke(string methodName, float time)
         {
-            Scheduler.Invoke(this, methodName, time, -1f);
-        }
-
-        /// <summary>Calls the method after time seconds, then every repeatRate seconds.</summary>
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Scheduler.Invoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Scheduler.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Scheduler.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Scheduler.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Scheduler.IsInvoking(this, methodName);
+            Scheduler.Invoke(this, methodName, time);
         }
     }
 }

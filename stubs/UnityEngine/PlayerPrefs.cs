@@ -1,5 +1,5 @@
 // Stand-in for Unity's PlayerPrefs: typed key/value pairs kept in a JSON file under
-// Application.persistentDataPath, written through on every change.
+// Application.persistentDataPath, written by Save().
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -45,7 +45,6 @@ namespace UnityEngine
         static void Set(string key, string type, string value)
         {
             Values[key] = new[] { type, value };
-            Save();
         }
 
         public static int GetInt(string key) { return GetInt(key, 0); }
@@ -82,13 +81,6 @@ namespace UnityEngine
         public static void DeleteKey(string key)
         {
             Values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
         }
 
         /// <summary>Writes the values to the file.</summary>

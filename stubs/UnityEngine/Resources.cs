@@ -1,7 +1,7 @@
 // Stand-in for Unity's Resources: loads by path (no extension) from, in order, the objects the host
 // registered (prefabs built by a test or the example), the text files under Resources/ beside the program
-// (as TextAsset), and, for missing art (textures, sounds, shaders, materials, meshes, clips, fonts,
-// sprites), a blank placeholder; anything else that is missing is null, as in Unity.
+// (as TextAsset), and, for missing art (textures, sounds, shaders, materials, meshes, clips), a blank
+// placeholder; anything else that is missing is null, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +11,7 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly string[] s_TextExtensions = { ".xml", ".txt", ".json", ".bytes", ".csv" };
-        static readonly string[] s_ArtTypes = { "Texture", "AudioClip", "Shader", "Material", "Mesh", "AnimationClip", "Font", "Sprite" };
+        static readonly string[] s_ArtTypes = { "Texture", "AudioClip", "Shader", "Material", "Mesh", "AnimationClip" };
 
         static readonly Dictionary<string, Object> s_Registered = new Dictionary<string, Object>();
         static readonly Dictionary<(string, Type), Object> s_Placeholders = new Dictionary<(string, Type), Object>();
@@ -35,12 +35,6 @@ namespace UnityEngine
             {
                 go.MoveToScene(SceneManagement.SceneManager.AssetScene);
             }
-        }
-
-        /// <summary>(Host) Removes a registration.</summary>
-        public static void Unregister(string path)
-        {
-            s_Registered.Remove(Normalize(path));
         }
 
         internal static void Reset()

@@ -58,15 +58,6 @@ namespace UnityEngine.SceneManagement
 
         public int handle { get { return m_Data != null ? m_Data.m_Handle : 0; } }
 
-        public bool isLoaded { get { return m_Data != null && m_Data.m_Loaded; } }
-
-        public bool IsValid() { return m_Data != null; }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            return m_Data != null ? m_Data.Roots().ToArray() : new GameObject[0];
-        }
-
         public static bool operator ==(Scene a, Scene b) { return a.m_Data == b.m_Data; }
         public static bool operator !=(Scene a, Scene b) { return a.m_Data != b.m_Data; }
         public override bool Equals(object other) { return other is Scene && ((Scene)other).m_Data == m_Data; }

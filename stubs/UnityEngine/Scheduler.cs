@@ -1,5 +1,5 @@
 // Stand-in for Unity's coroutine and Invoke scheduling: the player loop resumes coroutines by what they
-// yielded and calls Invoke/InvokeRepeating methods when their (scaled) time comes.
+// yielded and calls Invoke methods when their (scaled) time comes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,7 +17,6 @@ namespace UnityEngine
             internal MonoBehaviour m_Owner;
             internal string m_MethodName;
             internal float m_Time;
-            internal float m_RepeatRate;
         }
 
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
@@ -47,25 +46,6 @@ namespace UnityEngine
             s_Coroutines.Add(c);
             Step(c);
             return c;
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in s_Coroutines.ToArray())
-            {
-                if (c.m_Owner == owner && c.m_Routine == routine)
-                {
-                    Stop(c);
-                }
-            }
-        }
-
-        internal static void StopCoroutine(Coroutine c)
-        {
-            if (c != null)
-            {
-                Stop(c);
-            }
         }
 
         internal static void StopAllCoroutines(MonoBehaviour owner)
@@ -129,7 +109,7 @@ namespace UnityEngine
             {
                 ((Coroutine)yielded).m_Waiter = c;
             }
-            else if (yielded is IEnumerator && !(yielded is CustomYieldInstruction))
+            else if (yielded is IEnumerator)
             {
                 Coroutine child = StartCoroutine(c.m_Owner, (IEnumerator)yielded);
                 child.m_Waiter = c;
@@ -155,10 +135,6 @@ namespace UnityEngine
             if (w is AsyncOperation)
             {
                 return ((AsyncOperation)w).isDone;
-            }
-            if (w is CustomYieldInstruction)
-            {
-                return !((CustomYieldInstruction)w).keepWaiting;
             }
             return Time.frameCount >= c.m_ResumeFrame;
         }
@@ -198,19 +174,14 @@ namespace UnityEngine
         //------------------------------------------------------------------------------------------------
         // Invoke
 
-        internal static void Invoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
+        internal static void Invoke(MonoBehaviour owner, string methodName, float time)
         {
-            s_Invocations.Add(new Invocation { m_Owner = owner, m_MethodName = methodName, m_Time = Time.time + time, m_RepeatRate = repeatRate });
+            s_Invocations.Add(new Invocation { m_Owner = owner, m_MethodName = methodName, m_Time = Time.time + time });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
+        internal static void CancelInvoke(MonoBehaviour owner)
         {
-            s_Invocations.RemoveAll(i => ReferenceEquals(i.m_Owner, owner) && (methodName == null || i.m_MethodName == methodName));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            return s_Invocations.Exists(i => ReferenceEquals(i.m_Owner, owner) && (methodName == null || i.m_MethodName == methodName));
+            s_Invocations.RemoveAll(i => ReferenceEquals(i.m_Owner, owner));
         }
 
         /// <summary>Calls the invocations whose time has come.</summary>
@@ -222,14 +193,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (i.m_RepeatRate > 0f)
-                {
-                    i.m_Time += i.m_RepeatRate;
-                }
-                else
-                {
-                    s_Invocations.Remove(i);
-                }
+                s_Invocations.Remove(i);
                 MethodInfo method = World.FindMessage(i.m_Owner.GetType(), i.m_MethodName);
                 if (method == null)
                 {

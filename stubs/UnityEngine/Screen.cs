@@ -1,17 +1,6 @@
 // Stand-in for Unity's Screen: a screen of the size the host sets (1024 x 768 at 132 dpi by default).
 namespace UnityEngine
 {
-    public enum ScreenOrientation
-    {
-        Unknown = 0,
-        Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5,
-        Landscape = 3
-    }
-
     public enum DeviceOrientation
     {
         Unknown = 0,
@@ -34,14 +23,11 @@ namespace UnityEngine
         /// <summary>(Host-settable) Dots per inch.</summary>
         public static float dpi { get; set; } = 132f;
 
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-
         internal static void Reset()
         {
             width = 1024;
             height = 768;
             dpi = 132f;
-            orientation = ScreenOrientation.LandscapeLeft;
         }
     }
 }

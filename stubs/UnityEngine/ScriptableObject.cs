@@ -27,20 +27,16 @@ namespace UnityEngine
         {
             foreach (string message in new[] { "Awake", "OnEnable" })
             {
-                for (Type t = GetType(); t != null && t != typeof(ScriptableObject); t = t.BaseType)
+                MethodInfo method = World.FindMessage(GetType(), message);
+                if (method != null)
                 {
-                    MethodInfo method = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                    if (method != null)
+                    try
                     {
-                        try
-                        {
-                            method.Invoke(this, null);
-                        }
-                        catch (TargetInvocationException e)
-                        {
-                            World.ReportException(e.InnerException ?? e, this);
-                        }
-                        break;
+                        method.Invoke(this, null);
+                    }
+                    catch (TargetInvocationException e)
+                    {
+                        World.ReportException(e.InnerException ?? e, this);
                     }
                 }
             }

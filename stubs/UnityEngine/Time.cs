@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
@@ -14,7 +13,6 @@ namespace UnityEngine
         {
             frameCount++;
             unscaledDeltaTime = frameTime;
-            unscaledTime += frameTime;
             deltaTime = frameTime * timeScale;
             time += deltaTime;
         }
@@ -23,7 +21,6 @@ namespace UnityEngine
         {
             time = 0f;
             deltaTime = 0f;
-            unscaledTime = 0f;
             unscaledDeltaTime = 0f;
             frameCount = 0;
             timeScale = 1f;
