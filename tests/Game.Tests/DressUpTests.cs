@@ -208,16 +208,19 @@ public class DressUpTests : GameTest
             Set(hub, "m_PlayButtonUIPanel", playPanel.GetComponent<UIPanel>());
             Set(hub, "m_HomeButtonUIPanel", SpringPanel("HomeButton", view.transform));
 
-            GameObject hint = Make("Hint", view.transform, typeof(Animation), typeof(BodyPartHint));
-            Set(hint.GetComponent<BodyPartHint>(), "m_FrontPulseAnimation", hint.GetComponent<Animation>());
-            Set(hint.GetComponent<BodyPartHint>(), "m_FrontPulseAnimationClip", Clip(hint.GetComponent<Animation>(), "Pulse"));
-            Set(hub, "m_Hint", hint.GetComponent<BodyPartHint>());
-            Set(hub, "m_RopeHintAnimation", rope.AddComponent<Animation>());
-            Set(hub, "m_RopeHintAnimationClip", Clip(rope.GetComponent<Animation>(), "RopeHint"));
+            GameObject hint = Make("Hint", view.transform);
+            AnimationClip pulse = Clip("Pulse", 1f);
+            Animation pulseAnimation = Animated(hint, pulse);
+            BodyPartHint bodyPartHint = hint.AddComponent<BodyPartHint>();
+            Set(bodyPartHint, "m_FrontPulseAnimation", pulseAnimation);
+            Set(bodyPartHint, "m_FrontPulseAnimationClip", pulse);
+            Set(hub, "m_Hint", bodyPartHint);
+            AnimationClip ropeHint = Clip("RopeHint", 1f);
+            Set(hub, "m_RopeHintAnimation", Animated(rope, ropeHint));
+            Set(hub, "m_RopeHintAnimationClip", ropeHint);
 
             GameObject twirl = Make("MagicTwirl", view.transform, typeof(MagicTwirl));
-            Animation twirlAnimation = Make("Twirl", twirl.transform, typeof(Animation)).GetComponent<Animation>();
-            twirlAnimation.clip = Clip(twirlAnimation, "Twirl");
+            Animated(Make("Twirl", twirl.transform), Clip("Twirl", 1f));
             Set(twirl.GetComponent<MagicTwirl>(), "m_Emitters", new GameObject[0]);
             Set(hub, "m_MagicalTwirl", twirl.GetComponent<MagicTwirl>());
             Set(hub, "m_MagicalTwirlSFX", new AudioClip[] { Resources.Load<AudioClip>("Twirl1"), Resources.Load<AudioClip>("Twirl2"), Resources.Load<AudioClip>("Twirl3") });
@@ -225,14 +228,6 @@ public class DressUpTests : GameTest
             return view;
         });
         return prefab.GetComponent<CustomizationSelectionView>();
-    }
-
-    static AnimationClip Clip(Animation animation, string name)
-    {
-        AnimationClip clip = new AnimationClip();
-        clip.name = name;
-        animation.AddClip(clip, name);
-        return clip;
     }
 
     //----------------------------------------------------------------------------------

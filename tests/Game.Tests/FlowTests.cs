@@ -169,20 +169,13 @@ public class FlowTests : GameTest
         FlowManager.Instance.Launch("XML/Flow", "MAIN_MENU");
         EngineHost.RunFrames(1);
         RecordingView mainMenu = (RecordingView)FlowManager.Instance.CurrentView;
-        List<string> errors = new List<string>();
-        Application.LogCallback onLog = (condition, stackTrace, type) =>
-        {
-            if (type == LogType.Error)
-            {
-                errors.Add(condition);
-            }
-        };
-        Application.logMessageReceived += onLog;
 
-        FlowManager.Instance.TriggerAction("GO_TO_NOWHERE");
-        FlowManager.Instance.TriggerAction("CLOSE");
-        EngineHost.RunFrames(2);
-        Application.logMessageReceived -= onLog;
+        List<string> errors = Logged(() =>
+        {
+            FlowManager.Instance.TriggerAction("GO_TO_NOWHERE");
+            FlowManager.Instance.TriggerAction("CLOSE");
+            EngineHost.RunFrames(2);
+        }, LogType.Error);
 
         Assert.Same(mainMenu, FlowManager.Instance.CurrentView);
         Assert.Equal(new[] { "Loaded", "Opened" }, mainMenu.m_Steps);

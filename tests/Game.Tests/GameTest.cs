@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -121,8 +122,82 @@ public abstract class GameTest : IDisposable
         return Set(animation, "m_Clips", clips);
     }
 
+    /// <summary>A view's parameters, as the flow handed them over.</summary>
+    public static Dictionary<string, object> Parameters(View view)
+    {
+        return Get<Dictionary<string, object>>(view, "m_Parameters");
+    }
+
+    /// <summary>The messages logged while the action runs (only those of the given type, when one is given).</summary>
+    public static List<string> Logged(Action act, LogType? only = null)
+    {
+        List<string> log = new List<string>();
+        Application.LogCallback record = (condition, stackTrace, type) =>
+        {
+            if (only == null || type == only)
+            {
+                log.Add(condition);
+            }
+        };
+        Application.logMessageReceived += record;
+        try
+        {
+            act();
+        }
+        finally
+        {
+            Application.logMessageReceived -= record;
+        }
+        return log;
+    }
+
     //----------------------------------------------------------------------------------
-    // Cameras, the prefabs every minigame loads, touches
+    // Parts of prefabs
+
+    /// <summary>A renderer with a material of its own.</summary>
+    public static MeshRenderer Quad(string name, Transform parent)
+    {
+        MeshRenderer renderer = Make(name, parent, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+        renderer.sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
+        return renderer;
+    }
+
+    /// <summary>A bezier path through the points.</summary>
+    public static BezierPath PathThrough(string name, Transform parent, params Vector3[] points)
+    {
+        return Set(Make(name, parent, typeof(BezierPath)).GetComponent<BezierPath>(), "m_ControlPoints", new List<Vector3>(points));
+    }
+
+    /// <summary>An atlas holding the named sprites, blank quads drawn with one placeholder material.</summary>
+    public static AlriLixAtlasData Atlas(Transform parent, params string[] spriteNames)
+    {
+        AlriLixAtlasData atlas = Make("Atlas", parent, typeof(AlriLixAtlasData)).GetComponent<AlriLixAtlasData>();
+        AtlasDataResolution resolution = new AtlasDataResolution(1f);
+        foreach (string spriteName in spriteNames)
+        {
+            resolution.SpriteDataList.Add(spriteName, new SpriteData { name = spriteName, vertices = new Vector3[4], uvs = new Vector2[4], material = "Materials/Sprites" });
+        }
+        Set(atlas, "m_Sprites", new List<string>(spriteNames));
+        return Set(atlas, "m_Resolutions", new List<AtlasDataResolution> { resolution });
+    }
+
+    /// <summary>A sprite drawn from the atlas.</summary>
+    public static AlriLix Sprite(string name, Transform parent, AlriLixAtlasData atlas)
+    {
+        AlriLix sprite = Make(name, parent, typeof(MeshRenderer), typeof(MeshFilter), typeof(AlriLix)).GetComponent<AlriLix>();
+        return Set(sprite, "m_AtlasData", atlas);
+    }
+
+    /// <summary>A button with a box of the given size, at a local position under a parent.</summary>
+    public static T Button<T>(string name, Transform parent, Vector3 at, Vector3 size) where T : UIButton
+    {
+        GameObject button = At(name, parent, at, typeof(BoxCollider), typeof(T));
+        button.GetComponent<BoxCollider>().size = size;
+        return button.GetComponent<T>();
+    }
+
+    //----------------------------------------------------------------------------------
+    // Cameras, the prefabs every minigame loads, its start, touches
 
     /// <summary>An orthographic camera showing one world unit a pixel, at the position.</summary>
     public static Camera MakeCamera(string name, Vector3 position)
@@ -158,6 +233,25 @@ public abstract class GameTest : IDisposable
         Prefab("Prefabs/Views/SelectionScene", () => Make("SelectionScene", null, typeof(View)));
         Prefab("Prefabs/Views/Polaroid", () => Make("Polaroid", null, typeof(OutroController), typeof(PolaroidView)));
         Prefab("Prefabs/Views/PayoffSequence", () => Make("PayoffSequence", null, typeof(View)));
+    }
+
+    /// <summary>A game view's progress meter at the top of the screen: its fill, its fill effect and its reward anchor.</summary>
+    public static FillProgressionBar ProgressBar(Transform parent)
+    {
+        GameObject bar = At("ProgressBar", parent, new Vector3(0f, 330f, 0f), typeof(UIPanel), typeof(FillProgressionBar));
+        FillProgressionBar meter = bar.GetComponent<FillProgressionBar>();
+        Set(meter, "m_MeterFillMaterial", Quad("Fill", bar.transform));
+        Set(meter, "m_FillEffect", Make("FillEffect", bar.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
+        return Set(meter, "m_RewardAnchor", At("RewardAnchor", bar.transform, new Vector3(250f, 0f, 0f)).transform);
+    }
+
+    /// <summary>The flow on the selection scene, then GameplayController running the minigame's sequence of XML/Scenes.</summary>
+    public static void StartSequence(string sequence)
+    {
+        FlowManager.Instance.Launch("XML/Flow", "SELECTION_SCENE");
+        EngineHost.RunFrames(1);
+        GameplayController.Initialize<CustomGamePlayController>();
+        GameplayController.Instance.LoadMinigame("MainScene", sequence, true, new Dictionary<string, object>());
     }
 
     /// <summary>Where a world point under the main camera is on the default screen.</summary>

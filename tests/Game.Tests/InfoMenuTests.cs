@@ -58,33 +58,16 @@ public class InfoMenuTests : GameTest
     //----------------------------------------------------------------------------------
     // Prefabs and scenes, as the game's would have them
 
+    /// <summary>A button of the menu's size, 100 x 60.</summary>
     static T Button<T>(string name, Transform parent, Vector2 at) where T : UIButton
     {
-        GameObject go = Make(name, parent, typeof(BoxCollider), typeof(T));
-        go.GetComponent<BoxCollider>().size = new Vector3(100f, 60f, 1f);
-        go.transform.localPosition = new Vector3(at.x, at.y, 0f);
-        return go.GetComponent<T>();
+        return Button<T>(name, parent, at, new Vector3(100f, 60f, 1f));
     }
 
     static StarAnimationParticleSystem Stars(Transform parent)
     {
         StarAnimationParticleSystem stars = Make("Stars", parent, typeof(StarAnimationParticleSystem)).GetComponent<StarAnimationParticleSystem>();
         return Set(stars, "m_ParticleSystems", new ParticleSystem[0]);
-    }
-
-    /// <summary>A sprite whose atlas holds the named sprites.</summary>
-    static AlriLix Sprite(Transform parent, params string[] spriteNames)
-    {
-        AlriLixAtlasData atlas = Make("Atlas", parent, typeof(AlriLixAtlasData)).GetComponent<AlriLixAtlasData>();
-        AtlasDataResolution resolution = new AtlasDataResolution(1f);
-        foreach (string spriteName in spriteNames)
-        {
-            resolution.SpriteDataList.Add(spriteName, new SpriteData { name = spriteName, vertices = new Vector3[4], uvs = new Vector2[4], material = "Materials/Store" });
-        }
-        Set(atlas, "m_Sprites", new List<string>(spriteNames));
-        Set(atlas, "m_Resolutions", new List<AtlasDataResolution> { resolution });
-        AlriLix sprite = Make("Sprite", parent, typeof(MeshRenderer), typeof(MeshFilter), typeof(AlriLix)).GetComponent<AlriLix>();
-        return Set(sprite, "m_AtlasData", atlas);
     }
 
     static void MainMenuPrefab()
@@ -162,7 +145,7 @@ public class InfoMenuTests : GameTest
             CustomStoreBuyButton buy = button.gameObject.AddComponent<CustomStoreBuyButton>();
             Set(buy, "m_Button", button);
             Set(buy, "m_ProductName", "Cherry");
-            Set(buy, "m_GiftBoxSprite", Sprite(button.transform, "GiftBoxOpenBlue", "GiftBoxOpenBluePress", "GiftBoxOpenRed", "GiftBoxOpenRedPress"));
+            Set(buy, "m_GiftBoxSprite", Sprite("Sprite", button.transform, Atlas(button.transform, "GiftBoxOpenBlue", "GiftBoxOpenBluePress", "GiftBoxOpenRed", "GiftBoxOpenRedPress")));
             Set(buy, "m_SaleTag", Make("SaleTag", button.transform));
             Set(buy, "m_BestValueTag", Make("BestValueTag", button.transform));
         });
@@ -351,7 +334,7 @@ public class InfoMenuTests : GameTest
 
         Tap(RESET_AT);
         EngineHost.RunFrames(1);
-        Assert.Equal(LocalizationManager.Instance.GetLocalizedString("RESET_ALL_CONFIRM_MSG"), GetParameter(FlowManager.Instance.CurrentView, GameConstants.MESSAGE_BOX_TEXT_KEY));
+        Assert.Equal(LocalizationManager.Instance.GetLocalizedString("RESET_ALL_CONFIRM_MSG"), Parameters(FlowManager.Instance.CurrentView)[GameConstants.MESSAGE_BOX_TEXT_KEY]);
         Tap(NO_AT);
         EngineHost.RunFrames(1);
         Assert.True(achievement.IsCompleted);
@@ -413,7 +396,7 @@ public class InfoMenuTests : GameTest
         EngineHost.RunFrames(1);
         View popup = FlowManager.Instance.CurrentView;
         Assert.Equal("MessageBox(Clone)", popup.name);
-        Assert.Equal(LocalizationManager.Instance.GetLocalizedString(GameConstants.NO_INTERNET_POPUP_MSG), GetParameter(popup, GameConstants.MESSAGE_BOX_TEXT_KEY));
+        Assert.Equal(LocalizationManager.Instance.GetLocalizedString(GameConstants.NO_INTERNET_POPUP_MSG), Parameters(popup)[GameConstants.MESSAGE_BOX_TEXT_KEY]);
         FlowManager.Instance.TriggerAction("CLOSE");
         EngineHost.RunFrames(1);
 
@@ -434,15 +417,14 @@ public class InfoMenuTests : GameTest
         Assert.False(Get<GameObject>(buy, "m_SaleTag").activeSelf);
         Assert.True(Get<GameObject>(buy, "m_BestValueTag").activeSelf);
         Assert.Equal("GiftBoxOpenBlue", Get<AlriLix>(buy, "m_GiftBoxSprite").CurrentSprite);
-        List<string> log = new List<string>();
-        Application.LogCallback onLog = (condition, stackTrace, type) => log.Add(condition);
-        Application.logMessageReceived += onLog;
 
-        Tap(BUY_AT);
-        EngineHost.RunFrames(1);
-        AnswerAgeGate(true);
-        EngineHost.RunFrames(2);
-        Application.logMessageReceived -= onLog;
+        List<string> log = Logged(() =>
+        {
+            Tap(BUY_AT);
+            EngineHost.RunFrames(1);
+            AnswerAgeGate(true);
+            EngineHost.RunFrames(2);
+        });
 
         Assert.Contains(log, line => line.Contains("purchase of Cherry not completed"));
         Assert.False(LockableItem.IsPackUnlocked("Cherry"));
@@ -519,10 +501,5 @@ public class InfoMenuTests : GameTest
         Assert.IsType<OpenerView>(FlowManager.Instance.CurrentView);
         Assert.Equal("GO_TO_MAIN_MENU", FlowManager.Instance.PreviousActionKey);
         AssertNoEngineExceptions();
-    }
-
-    static object GetParameter(View view, string key)
-    {
-        return Get<Dictionary<string, object>>(view, "m_Parameters")[key];
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -34,11 +33,6 @@ public class JumpersTests : GameTest
     //----------------------------------------------------------------------------------
     // Prefabs, as the game's would have them
 
-    static BezierPath Path(string name, Transform parent, params Vector3[] points)
-    {
-        return Set(Make(name, parent, typeof(BezierPath)).GetComponent<BezierPath>(), "m_ControlPoints", new List<Vector3>(points));
-    }
-
     /// <summary>An item prefab: a trigger box that goes back to its pool once it has moved ITEM_TRAVEL units left (a pie: along its path).</summary>
     static void ItemPrefab(string path, string name, Type itemType)
     {
@@ -63,13 +57,7 @@ public class JumpersTests : GameTest
         CustomMinigameView view = (CustomMinigameView)root.GetComponent(viewType);
         JumpCollectionManager manager = (JumpCollectionManager)root.GetComponent(managerType);
 
-        GameObject bar = At("ProgressBar", root.transform, new Vector3(0f, 330f, 0f), typeof(UIPanel), typeof(FillProgressionBar));
-        FillProgressionBar meter = bar.GetComponent<FillProgressionBar>();
-        MeshRenderer fill = Make("Fill", bar.transform, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
-        fill.sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
-        Set(meter, "m_MeterFillMaterial", fill);
-        Set(meter, "m_FillEffect", Make("FillEffect", bar.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
-        Set(meter, "m_RewardAnchor", At("RewardAnchor", bar.transform, new Vector3(250f, 0f, 0f)).transform);
+        FillProgressionBar meter = ProgressBar(root.transform);
 
         GameObject button = At("JumpButton", root.transform, JUMP_BUTTON_AT, typeof(BoxCollider), typeof(UIButton));
         button.GetComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
@@ -142,7 +130,7 @@ public class JumpersTests : GameTest
             Set(manager, "m_Island", island.transform);
             Set(manager, "m_Surfboard", Make("Surfboard", island.transform, typeof(MeshRenderer)).transform);
             Set(manager, "m_IslandEndPosition", At("IslandEnd", root.transform, new Vector3(300f, -150f, 0f)).transform);
-            Set(manager, "m_PuppetPath", Path("PuppetPath", root.transform, JUMPER_AT, new Vector3(0f, 100f, 0f), new Vector3(300f, -100f, 0f)));
+            Set(manager, "m_PuppetPath", PathThrough("PuppetPath", root.transform, JUMPER_AT, new Vector3(0f, 100f, 0f), new Vector3(300f, -100f, 0f)));
             return root;
         });
     }
@@ -193,7 +181,7 @@ public class JumpersTests : GameTest
             Set(launcher, "m_MaxTimeBetweenSpawns", 2f);
             Set(launcher, "m_NumberOfPooledObjects", 3);
             float pieHeight = JUMPER_AT.y + ITEM_LIFT;
-            Set(launcher, "m_Path", Path("PiePath", root.transform, new Vector3(400f, pieHeight, 0f), new Vector3(400f - ITEM_TRAVEL, pieHeight, 0f)));
+            Set(launcher, "m_Path", PathThrough("PiePath", root.transform, new Vector3(400f, pieHeight, 0f), new Vector3(400f - ITEM_TRAVEL, pieHeight, 0f)));
             Set(villain, "m_Launcher", launcher);
             Set(manager, "m_Spawners", new PrefabSpawner[] { launcher });
             Set(manager, "m_Villain", villain);
@@ -214,24 +202,12 @@ public class JumpersTests : GameTest
         Make(SurfingManager.PUPPET_SURFBOARD_ANCHOR_NAME, puppet.transform);
         puppet.GetComponent<Animation>().GetClip(PuppetAnimationConstants.SURFING_PAYOFF_ANIMATION_NAME).length = 3f;
 
-        FlowManager.Instance.Launch("XML/Flow", "SELECTION_SCENE");
-        EngineHost.RunFrames(1);
-        GameplayController.Initialize<CustomGamePlayController>();
-        GameplayController.Instance.LoadMinigame("MainScene", sequence, true, new Dictionary<string, object>());
+        StartSequence(sequence);
 
         Assert.True(EngineHost.RunUntil(() => FlowManager.Instance.CurrentView is JumpCollectionView, 60));
         JumpCollectionView view = (JumpCollectionView)FlowManager.Instance.CurrentView;
         Assert.True(EngineHost.RunUntil(() => view.GetComponentInChildren<Jumper>().CanJump, 2));
         return view;
-    }
-
-    static void TapJump()
-    {
-        Vector2 screen = new Vector2(512f + JUMP_BUTTON_AT.x, 384f + JUMP_BUTTON_AT.y);
-        Input.SimulateTouch(0, screen, TouchPhase.Began);
-        EngineHost.RunFrames(1);
-        Input.SimulateTouch(0, screen, TouchPhase.Ended);
-        EngineHost.RunFrames(1);
     }
 
     /// <summary>
@@ -254,7 +230,7 @@ public class JumpersTests : GameTest
             }
             if (itemComing && jumper.JumpState == Jumper.eJumpStates.READY && jumper.JumpButton.gameObject.activeSelf)
             {
-                TapJump();
+                Tap(JUMP_BUTTON_AT);
             }
             else
             {
@@ -305,7 +281,7 @@ public class JumpersTests : GameTest
         Assert.True(rock.position.x < rockX && water.position.x < waterX);
 
         // A jump: up by the configured force, the puppet on the jumper, a trick, then the landing back to idle.
-        TapJump();
+        Tap(JUMP_BUTTON_AT);
         EngineHost.RunFrames(13);
         Assert.Equal(Jumper.eJumpStates.JUMPING, jumper.JumpState);
         Assert.True(jumper.transform.position.y > JUMPER_AT.y + 40f);
@@ -365,7 +341,7 @@ public class JumpersTests : GameTest
         Assert.True(pie.transform.position.x < 400f && Mathf.Abs(pie.transform.position.y - (JUMPER_AT.y + ITEM_LIFT)) < 0.01f);
 
         // A jump: up by the configured force, the puppet on the jumper, then back to running.
-        TapJump();
+        Tap(JUMP_BUTTON_AT);
         EngineHost.RunFrames(13);
         Assert.True(jumper.transform.position.y > JUMPER_AT.y + 40f);
         Assert.Equal(jumper.transform.position, puppet.position);
@@ -406,9 +382,9 @@ public class JumpersTests : GameTest
 
         // A second tap a third of a second into the jump neither starts a new jump nor changes this one: the
         // jumper lands one jump's time after the first tap.
-        TapJump();
+        Tap(JUMP_BUTTON_AT);
         EngineHost.RunSeconds(0.3f);
-        TapJump();
+        Tap(JUMP_BUTTON_AT);
         Assert.Equal(Jumper.eJumpStates.JUMPING, jumper.JumpState);
         int frames = 0;
         while (jumper.JumpState != Jumper.eJumpStates.READY && frames < 90)

@@ -31,7 +31,7 @@ public class MainMenuTests : GameTest
         }
         foreach (string gift in new[] { "GenericGift", "SscUberGift" })
         {
-            Prefab("Prefabs/CollectionSystem/Gifts/" + gift, () => Rendered(gift, null));
+            Prefab("Prefabs/CollectionSystem/Gifts/" + gift, () => Quad(gift, null).gameObject);
         }
         MainMenuPrefab();
         ThemeSelectionPrefab();
@@ -52,14 +52,6 @@ public class MainMenuTests : GameTest
     static Vector2 ThemeSlotAt(int slot)
     {
         return new Vector2(-375f + 150f * slot, 0f);
-    }
-
-    /// <summary>An object drawn with a material of its own.</summary>
-    static GameObject Rendered(string name, Transform parent)
-    {
-        GameObject go = Make(name, parent, typeof(MeshRenderer));
-        go.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
-        return go;
     }
 
     static T Button<T>(GameObject go, Vector2 size) where T : UIButton
@@ -86,7 +78,7 @@ public class MainMenuTests : GameTest
         AnimationClip hold = Clip("BubbleHold", 1f);
         Set(bubble, "m_Animation", Animated(Make("Bubble", bubble.transform), appear, hold));
         Set(bubble, "m_ItemAnchor", Make("ItemAnchor", bubble.transform).transform);
-        Set(bubble, "m_BubbleItem", Rendered("Item", bubble.transform).transform);
+        Set(bubble, "m_BubbleItem", Quad("Item", bubble.transform).transform);
         Set(bubble, "m_AppearAnimationClip", appear);
         return Set(bubble, "m_HoldAnimationClip", hold);
     }
@@ -143,25 +135,6 @@ public class MainMenuTests : GameTest
         });
     }
 
-    /// <summary>A sprite whose atlas holds the named sprites.</summary>
-    static AlriLix Sprite(string name, Transform parent, AlriLixAtlasData atlas)
-    {
-        AlriLix sprite = Make(name, parent, typeof(MeshRenderer), typeof(MeshFilter), typeof(AlriLix)).GetComponent<AlriLix>();
-        return Set(sprite, "m_AtlasData", atlas);
-    }
-
-    static AlriLixAtlasData Atlas(Transform parent, List<string> spriteNames)
-    {
-        AlriLixAtlasData atlas = Make("Atlas", parent, typeof(AlriLixAtlasData)).GetComponent<AlriLixAtlasData>();
-        AtlasDataResolution resolution = new AtlasDataResolution(1f);
-        foreach (string spriteName in spriteNames)
-        {
-            resolution.SpriteDataList.Add(spriteName, new SpriteData { name = spriteName, vertices = new Vector3[4], uvs = new Vector2[4], material = "Materials/ThemeSelection" });
-        }
-        Set(atlas, "m_Sprites", spriteNames);
-        return Set(atlas, "m_Resolutions", new List<AtlasDataResolution> { resolution });
-    }
-
     static void ThemeSelectionPrefab()
     {
         Prefab("Prefabs/Views/ThemeSelection", () =>
@@ -175,7 +148,7 @@ public class MainMenuTests : GameTest
                 spriteNames.Add(theme + "Locked");
                 spriteNames.Add(theme + "UnlockedBg");
             }
-            AlriLixAtlasData atlas = Atlas(root.transform, spriteNames);
+            AlriLixAtlasData atlas = Atlas(root.transform, spriteNames.ToArray());
 
             List<LockableTheme> themes = new List<LockableTheme>();
             List<Subject> subjects = new List<Subject>();
@@ -278,7 +251,7 @@ public class MainMenuTests : GameTest
     {
         InfoView info = Assert.IsType<InfoView>(FlowManager.Instance.CurrentView);
         Assert.Equal(InfoView.STORE_SCENE, info.CurrentTabType);
-        return Get<Dictionary<string, object>>(info, "m_Parameters");
+        return Parameters(info);
     }
 
     //----------------------------------------------------------------------------------
@@ -395,7 +368,7 @@ public class MainMenuTests : GameTest
 
         Assert.Equal("MessageBox(Clone)", FlowManager.Instance.CurrentView.name);
         Assert.Equal(LocalizationManager.Instance.GetLocalizedString(GameConstants.NO_INTERNET_POPUP_MSG),
-                     Get<Dictionary<string, object>>(FlowManager.Instance.CurrentView, "m_Parameters")[GameConstants.MESSAGE_BOX_TEXT_KEY]);
+                     Parameters(FlowManager.Instance.CurrentView)[GameConstants.MESSAGE_BOX_TEXT_KEY]);
         Assert.Empty(NativeWebViewManager.ShownUrls);
         AssertNoEngineExceptions();
     }

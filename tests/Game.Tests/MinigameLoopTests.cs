@@ -34,9 +34,8 @@ public class MinigameLoopTests : GameTest
             });
         }
 
-        Prefab("Prefabs/Views/SelectionScene", () => Make("SelectionScene", null, typeof(View)));
+        OutroViewPrefabs();
         Prefab("Prefabs/Views/MainMenu", () => Make("MainMenu", null, typeof(View)));
-        Prefab("Prefabs/Views/Polaroid", () => Make("Polaroid", null, typeof(OutroController), typeof(PolaroidView)));
         Prefab("Prefabs/Views/PopStar", GameView);
         Prefab("Prefabs/Views/PayoffSequence", PayoffView);
         Prefab("Prefabs/Views/Pause", PauseView);
@@ -163,14 +162,6 @@ public class MinigameLoopTests : GameTest
         Prefab("Prefabs/CollectionSystem/Popup/GenericGift", () => Make("GenericGift"));
     }
 
-    /// <summary>A renderer with its own material.</summary>
-    static MeshRenderer Quad(string name, Transform parent)
-    {
-        MeshRenderer renderer = Make(name, parent, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
-        renderer.sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
-        return renderer;
-    }
-
     /// <summary>Runs until the view of that prefab name is on top and loaded; returns it.</summary>
     static View RunUntilLoaded(string name, int maxFrames = 900)
     {
@@ -185,7 +176,7 @@ public class MinigameLoopTests : GameTest
 
     static object Parameter(View view, string key)
     {
-        Dictionary<string, object> parameters = Get<Dictionary<string, object>>(view, "m_Parameters");
+        Dictionary<string, object> parameters = Parameters(view);
         return parameters.ContainsKey(key) ? parameters[key] : null;
     }
 

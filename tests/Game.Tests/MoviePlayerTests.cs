@@ -71,7 +71,7 @@ public class MoviePlayerTests : GameTest, System.IDisposable
     {
         View view = FlowManager.Instance.CurrentView;
         Assert.Equal("MainMenu(Clone)", view.name);
-        return Get<Dictionary<string, object>>(view, "m_Parameters");
+        return Parameters(view);
     }
 
     //----------------------------------------------------------------------------------

@@ -26,13 +26,6 @@ public class PhotoTests : GameTest
     //----------------------------------------------------------------------------------
     // Prefabs
 
-    static T Button<T>(string name, Transform parent, Vector3 at, Vector3 size) where T : UIButton
-    {
-        GameObject button = At(name, parent, at, typeof(BoxCollider), typeof(T));
-        button.GetComponent<BoxCollider>().size = size;
-        return button.GetComponent<T>();
-    }
-
     static MeshRenderer Rendered(GameObject go)
     {
         MeshRenderer renderer = go.AddComponent<MeshRenderer>();
@@ -305,7 +298,7 @@ public class PhotoTests : GameTest
         EngineHost.RunFrames(2);
 
         Assert.Equal("MessageBox(Clone)", FlowManager.Instance.CurrentView.name);
-        Assert.Equal(LocalizationManager.Instance.GetLocalizedString("NoMemory_PopUp"), Get<Dictionary<string, object>>(FlowManager.Instance.CurrentView, "m_Parameters")[GameConstants.MESSAGE_BOX_TEXT_KEY]);
+        Assert.Equal(LocalizationManager.Instance.GetLocalizedString("NoMemory_PopUp"), Parameters(FlowManager.Instance.CurrentView)[GameConstants.MESSAGE_BOX_TEXT_KEY]);
         Assert.False(File.Exists(SavedPhotoPath));
         AssertNoEngineExceptions();
     }
@@ -324,7 +317,7 @@ public class PhotoTests : GameTest
         Assert.Equal(Permissions.eStatusType.GRANTED, Permissions.GetDeviceStatus(Permissions.eMediaType.STORAGE));
         Assert.Equal(picture.EncodeToPNG(), File.ReadAllBytes(SavedPhotoPath));
         Assert.Equal("MessageBox(Clone)", FlowManager.Instance.CurrentView.name);
-        Assert.Equal(LocalizationManager.Instance.GetLocalizedString("PHOTO_CONFIRMATION_TITLE"), Get<Dictionary<string, object>>(FlowManager.Instance.CurrentView, "m_Parameters")[GameConstants.MESSAGE_BOX_TEXT_KEY]);
+        Assert.Equal(LocalizationManager.Instance.GetLocalizedString("PHOTO_CONFIRMATION_TITLE"), Parameters(FlowManager.Instance.CurrentView)[GameConstants.MESSAGE_BOX_TEXT_KEY]);
         AssertNoEngineExceptions();
     }
 
@@ -338,7 +331,7 @@ public class PhotoTests : GameTest
         Tap(CLOSE_BUTTON);
         EngineHost.RunSeconds(1.5f);
 
-        Dictionary<string, object> hubParameters = Get<Dictionary<string, object>>(hub, "m_Parameters");
+        Dictionary<string, object> hubParameters = Parameters(hub);
         Assert.Equal(new object[] { "PHOTO_TAKING", "CLOSE", picture }, new object[] { hubParameters["FROM"], hubParameters["ACTION"], hubParameters["PHOTO"] });
         EngineHost.RunSeconds(2f);
         PolaroidView polaroidView = (PolaroidView)FlowManager.Instance.CurrentView;

@@ -47,33 +47,6 @@ public class PrincessPopStarTests : GameTest
         return Resources.Load<AudioClip>("Audio/SFX/" + name);
     }
 
-    static MeshRenderer Quad(string name, Transform parent)
-    {
-        MeshRenderer renderer = Make(name, parent, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
-        renderer.sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
-        return renderer;
-    }
-
-    /// <summary>A sprite whose atlas holds the named sprites.</summary>
-    static AlriLix Sprite(Transform parent, params string[] spriteNames)
-    {
-        AlriLixAtlasData atlas = Make("Atlas", parent, typeof(AlriLixAtlasData)).GetComponent<AlriLixAtlasData>();
-        AtlasDataResolution resolution = new AtlasDataResolution(1f);
-        foreach (string spriteName in spriteNames)
-        {
-            resolution.SpriteDataList.Add(spriteName, new SpriteData { name = spriteName, vertices = new Vector3[4], uvs = new Vector2[4], material = "Materials/Minigame" });
-        }
-        Set(atlas, "m_Sprites", new List<string>(spriteNames));
-        Set(atlas, "m_Resolutions", new List<AtlasDataResolution> { resolution });
-        AlriLix sprite = Make("Sprite", parent, typeof(MeshRenderer), typeof(MeshFilter), typeof(AlriLix)).GetComponent<AlriLix>();
-        return Set(sprite, "m_AtlasData", atlas);
-    }
-
-    static BezierPath Path(string name, Transform parent, params Vector3[] points)
-    {
-        return Set(Make(name, parent, typeof(BezierPath)).GetComponent<BezierPath>(), "m_ControlPoints", new List<Vector3>(points));
-    }
-
     /// <summary>The game view's root (the view and its outro), its puppet anchor and its progress meter at the top.</summary>
     static GameObject GameView(string name, Type viewType, Vector3 puppetAt, params Type[] more)
     {
@@ -82,12 +55,7 @@ public class PrincessPopStarTests : GameTest
         GameObject root = Make(name, null, components.ToArray());
         CustomMinigameView view = (CustomMinigameView)root.GetComponent(viewType);
 
-        GameObject bar = At("ProgressBar", root.transform, new Vector3(0f, 330f, 0f), typeof(UIPanel), typeof(FillProgressionBar));
-        FillProgressionBar meter = bar.GetComponent<FillProgressionBar>();
-        Set(meter, "m_MeterFillMaterial", Quad("Fill", bar.transform));
-        Set(meter, "m_FillEffect", Make("FillEffect", bar.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
-        Set(meter, "m_RewardAnchor", At("RewardAnchor", bar.transform, new Vector3(250f, 0f, 0f)).transform);
-        Set(view, "m_ProgressBar", meter);
+        Set(view, "m_ProgressBar", ProgressBar(root.transform));
         Set(view, "m_PuppetAnchor", At("PuppetAnchor", root.transform, puppetAt).transform);
         return root;
     }
@@ -112,7 +80,7 @@ public class PrincessPopStarTests : GameTest
         GameObject pulse = Make("Pulse", note.transform);
         pulse.transform.localScale = PrincessMinigameConstants.NOTE_START_SCALE;
         Set(context, "m_PulsingContainer", pulse.transform);
-        Set(context, "m_NoteSprite", Sprite(pulse.transform, name, name + "Pushed"));
+        Set(context, "m_NoteSprite", Sprite("Sprite", pulse.transform, Atlas(pulse.transform, name, name + "Pushed")));
         Set(context, "m_NoteAlriLixs", new List<NoteAlriLix> { new NoteAlriLix { m_Note = name, m_NotePushed = name + "Pushed" } });
         Set(context, "m_ParticleTrail", Make("Trail", note.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
         Set(context, "m_IsSpecialNote", isStar);
@@ -148,7 +116,7 @@ public class PrincessPopStarTests : GameTest
             GameObject star = Make("ButtonStar", At("Star", root.transform, STAR).transform);
             StarUIButton starButton = Make("StarButton", star.transform, typeof(BoxCollider), typeof(StarUIButton)).GetComponent<StarUIButton>();
             starButton.GetComponent<BoxCollider>().size = new Vector3(120f, 120f, 1f);
-            Set(starButton, "m_Sprite", Sprite(starButton.transform, "StarButtonFront", "StarButtonPush", "StarButtonFrontRed"));
+            Set(starButton, "m_Sprite", Sprite("Sprite", starButton.transform, Atlas(starButton.transform, "StarButtonFront", "StarButtonPush", "StarButtonFrontRed")));
             Set(view, "m_ButtonStar", star);
             Set(view, "m_SubjectsList", new List<Subject> { starButton });
 
@@ -163,7 +131,7 @@ public class PrincessPopStarTests : GameTest
             NoteSpawner spawner = Make("NoteSpawner", root.transform, typeof(NoteSpawner)).GetComponent<NoteSpawner>();
             Set(spawner, "m_NormalNotePrefab", Note("Note", false));
             Set(spawner, "m_StarNotePrefab", Note("StarNote", true));
-            Set(spawner, "m_NotePathInfo", new NotePathInfo { m_IntroPaths = Path("IntroPath", root.transform, INTRO_START, STAR), m_OutroPath = Path("OutroPath", root.transform, STAR, OUTRO_END) });
+            Set(spawner, "m_NotePathInfo", new NotePathInfo { m_IntroPaths = PathThrough("IntroPath", root.transform, INTRO_START, STAR), m_OutroPath = PathThrough("OutroPath", root.transform, STAR, OUTRO_END) });
             Set(spawner, "m_NoteParentTranform", At("NotePool", root.transform, INTRO_START).transform);
             Set(spawner, "m_MoveToProgressBarTransform", meter.transform);
 
@@ -216,7 +184,7 @@ public class PrincessPopStarTests : GameTest
                 Make("Active", go.transform, typeof(MeshRenderer));
                 Quad("Mask", go.transform);
                 PopStarPianoKey key = go.GetComponent<PopStarPianoKey>();
-                Set(key, "m_Sprite", Sprite(go.transform, "Key", "KeyPress"));
+                Set(key, "m_Sprite", Sprite("Sprite", go.transform, Atlas(go.transform, "Key", "KeyPress")));
                 Set(key, "m_ButtonUpSpriteName", "Key");
                 Set(key, "m_ButtonDownSpriteName", "KeyPress");
                 Set(key, "m_KeyColour", keyColour);
@@ -266,10 +234,7 @@ public class PrincessPopStarTests : GameTest
         Puppet puppet = PuppetPrefabs.PutOnStage(character, minigame);
         At("NullPiano", puppet.transform, PIANO_ON_PUPPET);
 
-        FlowManager.Instance.Launch("XML/Flow", "SELECTION_SCENE");
-        EngineHost.RunFrames(1);
-        GameplayController.Initialize<CustomGamePlayController>();
-        GameplayController.Instance.LoadMinigame("MainScene", sequence, true, new Dictionary<string, object>());
+        StartSequence(sequence);
 
         Assert.True(EngineHost.RunUntil(() => FlowManager.Instance.CurrentView is T, 60));
         T view = (T)FlowManager.Instance.CurrentView;

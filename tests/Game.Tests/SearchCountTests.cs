@@ -98,10 +98,9 @@ public class SearchCountTests : GameTest
                 GameObject item = Make(id + "Item", anchor.transform, typeof(BoxCollider), isSpooky ? typeof(SearchCountItem) : typeof(ExplorerSearchCountItem));
                 item.GetComponent<BoxCollider>().size = new Vector3(60f, 60f, 1f);
                 Set(item.GetComponent<SearchCountItem>(), "m_ItemID", id);
-                GameObject sprite = Make("Sprite", item.transform, typeof(MeshRenderer), typeof(Animation));
-                sprite.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
-                sprite.GetComponent<Animation>().AddClip(new AnimationClip(), id + SearchCountItem.ITEM_IDLE_ANIMATION_NAME);
-                sprite.GetComponent<Animation>().AddClip(new AnimationClip(), id + SearchCountItem.ITEM_FOUND_ANIMATION_NAME);
+                Animation sprite = Quad("Sprite", item.transform).gameObject.AddComponent<Animation>();
+                sprite.AddClip(new AnimationClip(), id + SearchCountItem.ITEM_IDLE_ANIMATION_NAME);
+                sprite.AddClip(new AnimationClip(), id + SearchCountItem.ITEM_FOUND_ANIMATION_NAME);
             }
         }
 
@@ -136,9 +135,7 @@ public class SearchCountTests : GameTest
         if (isSpooky)
         {
             Set(tool, "m_PulseHintObject", Make("PulseHint", lens.transform));
-            MeshRenderer overlay = Make("DarkOverlay", root.transform, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
-            overlay.sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
-            Set(manager, "m_DarkOverlay", overlay);
+            Set(manager, "m_DarkOverlay", Quad("DarkOverlay", root.transform));
 
             // The flashlight on the lens; its light cone comes from the bottom of the screen.
             FlashlightController flashlight = Make("Flashlight", root.transform, typeof(FlashlightController)).GetComponent<FlashlightController>();

@@ -14,12 +14,7 @@ public class ServicesTests : GameTest
     static DressUpProp MakeProp(float clipLength)
     {
         GameObject prop = Make("Prop", null, typeof(DressUpProp));
-        Animation animation = Make("Curtain", prop.transform, typeof(Animation)).GetComponent<Animation>();
-        AnimationClip clip = new AnimationClip();
-        clip.name = "Show";
-        clip.length = clipLength;
-        animation.AddClip(clip, clip.name);
-        animation.clip = animation.GetClip(clip.name);
+        Animated(Make("Curtain", prop.transform), Clip("Show", clipLength));
         return prop.GetComponent<DressUpProp>();
     }
 

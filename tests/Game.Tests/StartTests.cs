@@ -33,17 +33,7 @@ public class StartTests : GameTest
         PlayerPrefs.SetString("IsFirstMinigameCompleted", "True");
         PlayerPrefs.Save();
 
-        List<string> log = new List<string>();
-        Application.LogCallback record = (message, stackTrace, type) => log.Add(message);
-        Application.logMessageReceived += record;
-        try
-        {
-            Boot();
-        }
-        finally
-        {
-            Application.logMessageReceived -= record;
-        }
+        List<string> log = Logged(Boot);
 
         foreach (string service in new[] { "OBBDownloader: Init", "DataServerClient: Initialize", "Telemetry: Initialize",
             "AppsFlyer: Initialize", "Flurry: Initialize", "PackDefinition: 7 packs", "InAppStore: 6 products",

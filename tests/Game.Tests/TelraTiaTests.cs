@@ -32,24 +32,8 @@ public class TelraTiaTests : GameTest
         // a '-' after ')' is the subtraction operator, not the sign of the next number
         Assert.Equal(0f, MathEvaluator.EvaluateEquation("(1+2) - 3"));
 
-        List<string> errors = new List<string>();
-        Application.LogCallback onLog = (condition, stackTrace, type) =>
-        {
-            if (type == LogType.Error)
-            {
-                errors.Add(condition);
-            }
-        };
-        Application.logMessageReceived += onLog;
-        try
-        {
-            // Division by zero is logged as an error and the operator gives -1
-            Assert.Equal(-1f, MathEvaluator.EvaluateEquation("4 / 0"));
-        }
-        finally
-        {
-            Application.logMessageReceived -= onLog;
-        }
+        // Division by zero is logged as an error and the operator gives -1
+        List<string> errors = Logged(() => Assert.Equal(-1f, MathEvaluator.EvaluateEquation("4 / 0")), LogType.Error);
         Assert.Equal(new[] { "Divide by Zero!!! Common!" }, errors);
 
         // An invalid character is dropped, leaving '+' without its second operand
