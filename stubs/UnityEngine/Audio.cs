@@ -1,8 +1,6 @@
 // Stand-in for Unity's AudioClip and AudioSource: no sound is made, but a source plays its clip for the
 // clip's length at its pitch (in real time, unaffected by Time.timeScale, as Unity's audio is), loops if
-// asked, and one-shots play alongside it; isPlaying follows.
-using System.Collections.Generic;
-
+// asked; isPlaying follows.
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -25,12 +23,10 @@ namespace UnityEngine
         [SerializeField] private float m_Pitch = 1f;
         [SerializeField] private bool m_Loop;
         [SerializeField] private bool m_Mute;
-        [SerializeField] private bool m_PlayOnAwake = true;
 
         private bool m_Playing;
         private bool m_Paused;
         private float m_Time;
-        private readonly List<float> m_OneShotsLeft = new List<float>();
 
         public AudioClip clip
         {
@@ -62,13 +58,6 @@ namespace UnityEngine
             set { m_Mute = value; }
         }
 
-        /// <summary>Kept as state: sources here start only when Play is called.</summary>
-        public bool playOnAwake
-        {
-            get { return m_PlayOnAwake; }
-            set { m_PlayOnAwake = value; }
-        }
-
         /// <summary>Playback position in the clip, in seconds.</summary>
         public float time
         {
@@ -76,10 +65,10 @@ namespace UnityEngine
             set { m_Time = value; }
         }
 
-        /// <summary>True while the clip or a one-shot is sounding (not while paused).</summary>
+        /// <summary>True while the clip is sounding (not while paused).</summary>
         public bool isPlaying
         {
-            get { return !m_Paused && (m_Playing || m_OneShotsLeft.Count > 0); }
+            get { return !m_Paused && m_Playing; }
         }
 
         /// <summary>Plays the clip from the start (nothing without a clip).</summary>
@@ -90,26 +79,12 @@ namespace UnityEngine
             m_Playing = m_Clip != null;
         }
 
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip != null)
-            {
-                m_OneShotsLeft.Add(clip.length);
-            }
-        }
-
-        /// <summary>Stops the clip and every one-shot.</summary>
+        /// <summary>Stops the clip.</summary>
         public void Stop()
         {
             m_Playing = false;
             m_Paused = false;
             m_Time = 0f;
-            m_OneShotsLeft.Clear();
         }
 
         public void Pause()
@@ -124,20 +99,7 @@ namespace UnityEngine
 
         internal override void EngineUpdate(float deltaTime)
         {
-            if (m_Paused)
-            {
-                return;
-            }
-            float played = Time.unscaledDeltaTime * System.Math.Abs(m_Pitch);
-            for (int i = m_OneShotsLeft.Count - 1; i >= 0; i--)
-            {
-                m_OneShotsLeft[i] -= played;
-                if (m_OneShotsLeft[i] <= 0f)
-                {
-                    m_OneShotsLeft.RemoveAt(i);
-                }
-            }
-            if (!m_Playing)
+            if (m_Paused || !m_Playing)
             {
                 return;
             }
@@ -146,7 +108,7 @@ namespace UnityEngine
                 m_Playing = false;
                 return;
             }
-            m_Time += played;
+            m_Time += Time.unscaledDeltaTime * System.Math.Abs(m_Pitch);
             if (m_Time >= m_Clip.length)
             {
                 if (m_Loop && m_Clip.length > 0f)

@@ -11,13 +11,7 @@ namespace UnityEngine
 
         internal override Bounds WorldBounds()
         {
-            Vector3 half = m_Size * 0.5f;
-            Vector3[] corners = new Vector3[8];
-            for (int i = 0; i < 8; i++)
-            {
-                corners[i] = m_Center + new Vector3((i & 1) == 0 ? -half.x : half.x, (i & 2) == 0 ? -half.y : half.y, (i & 4) == 0 ? -half.z : half.z);
-            }
-            return WorldBoundsOf(transform, corners);
+            return WorldBoundsOf(transform, new Bounds(m_Center, m_Size));
         }
     }
 }

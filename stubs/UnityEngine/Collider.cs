@@ -25,6 +25,19 @@ namespace UnityEngine
             return new Bounds(transform.position, Vector3.zero);
         }
 
+        /// <summary>The world box around the eight corners of a local box.</summary>
+        internal static Bounds WorldBoundsOf(Transform transform, Bounds local)
+        {
+            Vector3 min = local.min;
+            Vector3 max = local.max;
+            Vector3[] corners = new Vector3[8];
+            for (int i = 0; i < 8; i++)
+            {
+                corners[i] = new Vector3((i & 1) == 0 ? min.x : max.x, (i & 2) == 0 ? min.y : max.y, (i & 4) == 0 ? min.z : max.z);
+            }
+            return WorldBoundsOf(transform, corners);
+        }
+
         /// <summary>The world-space box around the given local points.</summary>
         internal static Bounds WorldBoundsOf(Transform transform, Vector3[] localPoints)
         {

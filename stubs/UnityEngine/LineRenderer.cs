@@ -15,8 +15,6 @@ namespace UnityEngine
             set { m_UseWorldSpace = value; }
         }
 
-        public int positionCount { get { return m_Positions.Length; } }
-
         public void SetVertexCount(int count)
         {
             System.Array.Resize(ref m_Positions, count);
@@ -25,11 +23,6 @@ namespace UnityEngine
         public void SetPosition(int index, Vector3 position)
         {
             m_Positions[index] = position;
-        }
-
-        public Vector3 GetPosition(int index)
-        {
-            return m_Positions[index];
         }
 
         public void SetWidth(float start, float end)

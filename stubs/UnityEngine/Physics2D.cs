@@ -22,34 +22,29 @@ namespace UnityEngine
                 return;
             }
 
-            foreach (Object found in Object.FindObjectsOfType(typeof(SpringJoint2D)))
+            foreach (SpringJoint2D joint in Object.FindObjectsOfType<SpringJoint2D>())
             {
-                SpringJoint2D joint = (SpringJoint2D)found;
-                if (joint.enabled && joint.gameObject.activeInHierarchy)
+                if (joint.enabled)
                 {
                     joint.ApplySpring();
                 }
             }
-            foreach (Object found in Object.FindObjectsOfType(typeof(Rigidbody2D)))
+            foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
             {
-                Rigidbody2D body = (Rigidbody2D)found;
-                if (body.gameObject.activeInHierarchy)
-                {
-                    body.Integrate(deltaTime);
-                }
+                body.Integrate(deltaTime);
             }
             SendTriggerMessages();
         }
 
         private static void SendTriggerMessages()
         {
-            List<Collider2D> colliders = new List<Collider2D>();
-            foreach (Object found in Object.FindObjectsOfType(typeof(Collider2D)))
+            // Each live collider with its body and world bounds, worked out once for all the pairs.
+            List<(Collider2D, Rigidbody2D, Bounds)> colliders = new List<(Collider2D, Rigidbody2D, Bounds)>();
+            foreach (Collider2D collider in Object.FindObjectsOfType<Collider2D>())
             {
-                Collider2D collider = (Collider2D)found;
                 if (collider.IsLive())
                 {
-                    colliders.Add(collider);
+                    colliders.Add((collider, collider.AttachedBody, collider.bounds));
                 }
             }
 
@@ -57,17 +52,15 @@ namespace UnityEngine
             List<(Collider2D, Collider2D)> entered = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
             {
-                Collider2D a = colliders[i];
-                Rigidbody2D bodyA = a.AttachedBody;
+                (Collider2D a, Rigidbody2D bodyA, Bounds boundsA) = colliders[i];
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    Collider2D b = colliders[j];
-                    Rigidbody2D bodyB = b.AttachedBody;
+                    (Collider2D b, Rigidbody2D bodyB, Bounds boundsB) = colliders[j];
                     if (!(a.isTrigger || b.isTrigger) || (bodyA == null && bodyB == null) || bodyA == bodyB)
                     {
                         continue;
                     }
-                    if (!a.bounds.Intersects(b.bounds))
+                    if (!boundsA.Intersects(boundsB))
                     {
                         continue;
                     }

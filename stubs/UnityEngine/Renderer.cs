@@ -65,20 +65,7 @@ namespace UnityEngine
                 {
                     return new Bounds(transform.position, Vector3.zero);
                 }
-                Bounds local = mesh.bounds;
-                Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-                Vector3 max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
-                for (int i = 0; i < 8; i++)
-                {
-                    Vector3 corner = new Vector3(
-                        (i & 1) == 0 ? local.min.x : local.max.x,
-                        (i & 2) == 0 ? local.min.y : local.max.y,
-                        (i & 4) == 0 ? local.min.z : local.max.z);
-                    Vector3 world = transform.TransformPoint(corner);
-                    min = Vector3.Min(min, world);
-                    max = Vector3.Max(max, world);
-                }
-                return new Bounds((min + max) * 0.5f, max - min);
+                return Collider.WorldBoundsOf(transform, mesh.bounds);
             }
         }
 

@@ -113,7 +113,7 @@ namespace UnityEngine
                 string file = Path.Combine(Folder, path + extension);
                 if (File.Exists(file))
                 {
-                    TextAsset asset = new TextAsset(File.ReadAllBytes(file));
+                    TextAsset asset = new TextAsset(File.ReadAllText(file));
                     asset.name = Path.GetFileName(path);
                     return asset;
                 }

@@ -7,18 +7,13 @@ namespace UnityEngine
         [SerializeField] private float m_Mass = 1f;
         [SerializeField] private float m_GravityScale = 1f;
         [SerializeField] private float m_Drag;
-        [SerializeField] private float m_AngularDrag = 0.05f;
         [SerializeField] private bool m_IsKinematic;
 
         private Vector2 m_Velocity;
-        private float m_AngularVelocity;
         private Vector2 m_Force;
 
         /// <summary>Linear velocity in world units per second.</summary>
         public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-
-        /// <summary>Angular velocity in degrees per second.</summary>
-        public float angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; } }
 
         public float mass { get { return m_Mass; } set { m_Mass = value; } }
         public float gravityScale { get { return m_GravityScale; } set { m_GravityScale = value; } }
@@ -50,16 +45,11 @@ namespace UnityEngine
             {
                 m_Velocity += (Physics2D.gravity * m_GravityScale + m_Force / m_Mass) * deltaTime;
                 m_Velocity *= 1f / (1f + deltaTime * m_Drag);
-                m_AngularVelocity *= 1f / (1f + deltaTime * m_AngularDrag);
             }
             m_Force = Vector2.zero;
 
             Vector3 position = transform.position;
             transform.position = new Vector3(position.x + m_Velocity.x * deltaTime, position.y + m_Velocity.y * deltaTime, position.z);
-            if (m_AngularVelocity != 0f)
-            {
-                transform.rotation = Quaternion.AngleAxis(m_AngularVelocity * deltaTime, Vector3.forward) * transform.rotation;
-            }
         }
     }
 }

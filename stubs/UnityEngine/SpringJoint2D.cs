@@ -34,9 +34,6 @@ namespace UnityEngine
         public float frequency { get { return m_Frequency; } set { m_Frequency = value; } }
         public float dampingRatio { get { return m_DampingRatio; } set { m_DampingRatio = value; } }
 
-        /// <summary>When set, the first physics step takes the anchors' current separation as the distance.</summary>
-        public bool autoConfigureDistance { get { return m_AutoConfigureDistance; } set { m_AutoConfigureDistance = value; } }
-
         /// <summary>Adds the spring's force to this body (and the opposite force to the connected body).</summary>
         internal void ApplySpring()
         {

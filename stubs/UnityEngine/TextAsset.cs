@@ -1,11 +1,9 @@
-// Stand-in for Unity's TextAsset: the contents of a text file under Resources/ (text and bytes).
-using System.Text;
-
+// Stand-in for Unity's TextAsset: the text of a text file under Resources/.
 namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        readonly byte[] m_Bytes;
+        readonly string m_Text;
 
         public TextAsset() : this("")
         {
@@ -13,24 +11,9 @@ namespace UnityEngine
 
         public TextAsset(string text)
         {
-            m_Bytes = Encoding.UTF8.GetBytes(text ?? "");
+            m_Text = text ?? "";
         }
 
-        internal TextAsset(byte[] bytes)
-        {
-            m_Bytes = bytes;
-        }
-
-        /// <summary>The bytes decoded as UTF-8 (a leading byte-order mark is dropped).</summary>
-        public string text
-        {
-            get
-            {
-                int skip = m_Bytes.Length >= 3 && m_Bytes[0] == 0xEF && m_Bytes[1] == 0xBB && m_Bytes[2] == 0xBF ? 3 : 0;
-                return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
-            }
-        }
-
-        public byte[] bytes { get { return m_Bytes; } }
+        public string text { get { return m_Text; } }
     }
 }

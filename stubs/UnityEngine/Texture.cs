@@ -60,16 +60,6 @@ namespace UnityEngine
 
         public TextureFormat format { get { return m_Format; } }
 
-        public Color GetPixel(int x, int y)
-        {
-            return m_Pixels[Index(x, y)];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            m_Pixels[Index(x, y)] = color;
-        }
-
         public Color[] GetPixels()
         {
             return (Color[])m_Pixels.Clone();
@@ -123,14 +113,14 @@ namespace UnityEngine
                 {
                     for (int x = 0; x < m_Width; x++)
                     {
-                        Color c = m_Pixels[y * m_Width + x];
+                        Color32 c = m_Pixels[y * m_Width + x];
                         int at = 1 + x * channels;
-                        row[at] = ToByte(c.r);
-                        row[at + 1] = ToByte(c.g);
-                        row[at + 2] = ToByte(c.b);
+                        row[at] = c.r;
+                        row[at + 1] = c.g;
+                        row[at + 2] = c.b;
                         if (alpha)
                         {
-                            row[at + 3] = ToByte(c.a);
+                            row[at + 3] = c.a;
                         }
                     }
                     zlib.Write(row, 0, row.Length);
@@ -148,11 +138,6 @@ namespace UnityEngine
             WriteChunk(png, "IDAT", raw.ToArray());
             WriteChunk(png, "IEND", new byte[0]);
             return png.ToArray();
-        }
-
-        private static byte ToByte(float channel)
-        {
-            return (byte)System.Math.Round(Mathf.Clamp01(channel) * 255f);
         }
 
         private static void WriteBigEndian(byte[] buffer, int offset, uint value)
@@ -184,13 +169,6 @@ namespace UnityEngine
             WriteBigEndian(chunk, 8 + data.Length, crc ^ 0xFFFFFFFF);
             png.Write(chunk, 0, chunk.Length);
         }
-
-        private int Index(int x, int y)
-        {
-            x = x < 0 ? 0 : (x >= m_Width ? m_Width - 1 : x);
-            y = y < 0 ? 0 : (y >= m_Height ? m_Height - 1 : y);
-            return y * m_Width + x;
-        }
     }
 
     public class RenderTexture : Texture
@@ -209,7 +187,6 @@ namespace UnityEngine
         {
             m_Width = width;
             m_Height = height;
-            this.depth = depth;
             this.format = format;
             m_Pixels = new Color[width * height];
         }
@@ -221,14 +198,7 @@ namespace UnityEngine
 
         public override int height { get { return m_Height; } }
 
-        public int depth { get; set; }
-
         public RenderTextureFormat format { get; set; }
-
-        public bool Create()
-        {
-            return true;
-        }
 
         public void Release()
         {
