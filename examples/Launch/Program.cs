@@ -36,7 +36,7 @@ public static class Program
         RegisterPrefab("Prefabs/Views/Splash", () => MovieView("Splash", "LandanoSplashScreen", "GO_TO_INTRO"));
         RegisterPrefab("Prefabs/Views/Intro", () => MovieView("Intro", "Intro", "GO_TO_MAIN_MENU"));
         RegisterPrefab("Prefabs/Views/NativeMoviePlayer", () => new GameObject("NativeMoviePlayer").AddComponent<NativeMoviePlayerView>().gameObject);
-        // MainMenuView is not in the build yet: the menu's prefab is a bare View until it is.
+        // The run ends at the main menu: its prefab is a bare View, without the menu's object graph.
         RegisterPrefab("Prefabs/Views/MainMenu", () => new GameObject("MainMenu").AddComponent<View>().gameObject);
 
         new GameObject("AppLauncher").AddComponent<AppLauncher>();

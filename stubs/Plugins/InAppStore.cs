@@ -153,9 +153,6 @@ public class InAppStore
     public void SetProductPaidForTesting(string productName)
     {
         m_PaidProducts.Add(productName);
-        if (m_PurchaseSucceeded != null)
-        {
-            m_PurchaseSucceeded(productName);
-        }
+        PurchaseProduct(productName);
     }
 }

@@ -2,8 +2,6 @@
 // encodes those (and other dictionaries, lists and numbers) back, handing the work on to System.Text.Json.
 using System;
 using System.Collections;
-using System.IO;
-using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 
@@ -81,88 +79,18 @@ public static class MiniJSON
     // Encoding
     //---------------------------------------------------------------------------------------------------
 
+    private static readonly JsonSerializerOptions s_Compact = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+    private static readonly JsonSerializerOptions s_Indented = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping, WriteIndented = true };
+
     /// <summary>
-    /// Writes a value as JSON: dictionaries as objects (keys as text), other enumerables as arrays,
-    /// strings, numbers, bools and null as themselves; anything else as System.Text.Json writes it.
+    /// Writes a value as JSON, as System.Text.Json writes it: dictionaries as objects (keys as text), other
+    /// enumerables as arrays, strings, numbers, bools and null as themselves.
     /// </summary>
     /// <param name="json">The value to write.</param>
     /// <param name="prettyPrint">Indent the output on several lines.</param>
     /// <param name="unusedFlag">Passed false by every caller; no effect.</param>
     public static string jsonEncode(object json, bool prettyPrint, bool unusedFlag)
     {
-        JsonWriterOptions options = new JsonWriterOptions
-        {
-            Indented = prettyPrint,
-            Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping
-        };
-
-        using (MemoryStream stream = new MemoryStream())
-        {
-            using (Utf8JsonWriter writer = new Utf8JsonWriter(stream, options))
-            {
-                WriteValue(writer, json);
-            }
-            return Encoding.UTF8.GetString(stream.ToArray());
-        }
-    }
-
-    private static void WriteValue(Utf8JsonWriter writer, object value)
-    {
-        if (value == null)
-        {
-            writer.WriteNullValue();
-        }
-        else if (value is string)
-        {
-            writer.WriteStringValue((string)value);
-        }
-        else if (value is bool)
-        {
-            writer.WriteBooleanValue((bool)value);
-        }
-        else if (value is float)
-        {
-            writer.WriteNumberValue((float)value);
-        }
-        else if (value is double)
-        {
-            writer.WriteNumberValue((double)value);
-        }
-        else if (value is decimal)
-        {
-            writer.WriteNumberValue((decimal)value);
-        }
-        else if (value is int || value is long || value is short || value is sbyte
-                 || value is uint || value is ushort || value is byte)
-        {
-            writer.WriteNumberValue(Convert.ToInt64(value));
-        }
-        else if (value is ulong)
-        {
-            writer.WriteNumberValue((ulong)value);
-        }
-        else if (value is IDictionary)
-        {
-            writer.WriteStartObject();
-            foreach (DictionaryEntry entry in (IDictionary)value)
-            {
-                writer.WritePropertyName(entry.Key.ToString());
-                WriteValue(writer, entry.Value);
-            }
-            writer.WriteEndObject();
-        }
-        else if (value is IEnumerable)
-        {
-            writer.WriteStartArray();
-            foreach (object item in (IEnumerable)value)
-            {
-                WriteValue(writer, item);
-            }
-            writer.WriteEndArray();
-        }
-        else
-        {
-            JsonSerializer.Serialize(writer, value, value.GetType());
-        }
+        return JsonSerializer.Serialize<object>(json, prettyPrint ? s_Indented : s_Compact);
     }
 }

@@ -9,8 +9,6 @@ public static class Utils
     private const long DEFAULT_FREE_SPACE_MB = 16 * 1024;
 
     private static string m_PopupTitle;
-    private static string m_PopupMessage;
-    private static string m_PopupOtherButton;
     private static GameObject m_PopupListener;
     private static bool m_IsPopupShown;
 
@@ -32,7 +30,7 @@ public static class Utils
 
     //-----------------------------------------------------
     /// <summary>
-    /// Host: whether a native popup is on screen, and its title and message.
+    /// Host: whether a native popup is on screen, and its title.
     /// </summary>
     public static bool IsNativePopupShown
     {
@@ -42,11 +40,6 @@ public static class Utils
     public static string NativePopupTitle
     {
         get { return m_PopupTitle; }
-    }
-
-    public static string NativePopupMessage
-    {
-        get { return m_PopupMessage; }
     }
 
     //-----------------------------------------------------
@@ -63,14 +56,12 @@ public static class Utils
 
     //-----------------------------------------------------
     /// <summary>
-    /// Shows a native popup with a cancel button and, when otherButton is not null, another button; the
-    /// button the user taps is reported to the listener's INativePopupListener callbacks.
+    /// Shows a native popup with a cancel button (every caller passes no other button); the user's tap is
+    /// reported to the listener's INativePopupListener callbacks.
     /// </summary>
     public static void ShowNativePopup(string title, string message, string cancelButton, string otherButton, GameObject listener)
     {
         m_PopupTitle = title;
-        m_PopupMessage = message;
-        m_PopupOtherButton = otherButton;
         m_PopupListener = listener;
         m_IsPopupShown = true;
         Debug.Log("Native popup: " + title + " / " + message);
@@ -82,25 +73,6 @@ public static class Utils
     /// </summary>
     public static void PressNativePopupCancel()
     {
-        AnswerPopup("OnNativePopupCancel", "0");
-    }
-
-    //-----------------------------------------------------
-    /// <summary>
-    /// Host: the user taps the popup's other button (button 1).
-    /// </summary>
-    public static void PressNativePopupOtherButton()
-    {
-        if (m_IsPopupShown && m_PopupOtherButton == null)
-        {
-            throw new InvalidOperationException("The native popup has no other button");
-        }
-        AnswerPopup("OnNativePopupOtherButton", "1");
-    }
-
-    //-----------------------------------------------------
-    private static void AnswerPopup(string callback, string buttonIndex)
-    {
         if (!m_IsPopupShown)
         {
             throw new InvalidOperationException("No native popup is shown");
@@ -110,7 +82,7 @@ public static class Utils
         ClosePopup();
         if (listener != null)
         {
-            listener.SendMessage(callback, buttonIndex);
+            listener.SendMessage("OnNativePopupCancel", "0");
         }
     }
 
@@ -118,8 +90,6 @@ public static class Utils
     private static void ClosePopup()
     {
         m_PopupTitle = null;
-        m_PopupMessage = null;
-        m_PopupOtherButton = null;
         m_PopupListener = null;
         m_IsPopupShown = false;
     }

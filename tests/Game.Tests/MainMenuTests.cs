@@ -292,6 +292,18 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
+    public void ADeepLinkToTheStoreOpensItAsAPopup()
+    {
+        OpenMainMenu();
+
+        NativeApp.OpenUrl("strawberrydressupdreams://store");
+        EngineHost.RunFrames(3);
+
+        Assert.Equal(true, StoreOpened()[InfoView.IS_POPUP_KEY]);
+        AssertNoEngineExceptions();
+    }
+
+    [Fact]
     public void PickingAnUnlockedThemePreparesThePuppetAndGoesToCustomization()
     {
         OpenThemeSelection(GameEnums.eCharacters.SSC);
