@@ -6,13 +6,8 @@ namespace ChartboostSDK
 {
     public static class Chartboost
     {
-        public static event Action<CBLocation> willDisplayVideo;
-
-        //-----------------------------------------------------
-        static Chartboost()
-        {
-            UnityEngine.EngineHost.Resetting += () => willDisplayVideo = null;
-        }
+        /// <summary>Never raised: no video is shown, so no handler is kept.</summary>
+        public static event Action<CBLocation> willDisplayVideo { add { } remove { } }
     }
 
     public class CBLocation

@@ -5,36 +5,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
-public class ConfigurationManager
+public class ConfigurationManager : StandInSingleton<ConfigurationManager>
 {
-    private static ConfigurationManager m_Instance;
-
     private readonly Dictionary<string, string> m_Values = new Dictionary<string, string>();
-
-    //-----------------------------------------------------
-    static ConfigurationManager()
-    {
-        EngineHost.Resetting += () => m_Instance = null;
-    }
-
-    //-----------------------------------------------------
-    public static ConfigurationManager Instance
-    {
-        get
-        {
-            if (m_Instance == null)
-            {
-                m_Instance = new ConfigurationManager();
-            }
-            return m_Instance;
-        }
-    }
-
-    //-----------------------------------------------------
-    public static bool IsInstanceNull
-    {
-        get { return m_Instance == null; }
-    }
 
     //-----------------------------------------------------
     public void Initialize()

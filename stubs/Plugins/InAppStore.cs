@@ -18,42 +18,15 @@ public class InAppStoreProduct
     }
 }
 
-public class InAppStore
+public class InAppStore : StandInSingleton<InAppStore>
 {
     private const string PACKS_PATH = "XML/Packs";
-
-    private static InAppStore m_Instance;
 
     private readonly Dictionary<string, InAppStoreProduct> m_StoreProducts = new Dictionary<string, InAppStoreProduct>();
     private readonly HashSet<string> m_PaidProducts = new HashSet<string>();
 
     public Action<string> m_PurchaseSucceeded;
     public Action<List<string>> m_RestoreSucceeded;
-
-    //-----------------------------------------------------
-    static InAppStore()
-    {
-        EngineHost.Resetting += () => m_Instance = null;
-    }
-
-    //-----------------------------------------------------
-    public static InAppStore Instance
-    {
-        get
-        {
-            if (m_Instance == null)
-            {
-                m_Instance = new InAppStore();
-            }
-            return m_Instance;
-        }
-    }
-
-    //-----------------------------------------------------
-    public static bool IsInstanceNull
-    {
-        get { return m_Instance == null; }
-    }
 
     //-----------------------------------------------------
     /// <summary>

@@ -5,31 +5,10 @@ using UnityEngine;
 
 namespace TelraTia.Utilities
 {
-    public class OBBDownloader
+    public class OBBDownloader : StandInSingleton<OBBDownloader>
     {
-        private static OBBDownloader m_Instance;
-
         public Action m_DownloadSucceeded;
         public Action<string> m_DownloadFailed;
-
-        //-----------------------------------------------------
-        static OBBDownloader()
-        {
-            EngineHost.Resetting += () => m_Instance = null;
-        }
-
-        //-----------------------------------------------------
-        public static OBBDownloader Instance
-        {
-            get
-            {
-                if (m_Instance == null)
-                {
-                    m_Instance = new OBBDownloader();
-                }
-                return m_Instance;
-            }
-        }
 
         //-----------------------------------------------------
         public void Init(string publicKey)

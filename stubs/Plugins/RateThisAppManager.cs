@@ -4,32 +4,11 @@
 using System;
 using UnityEngine;
 
-public class RateThisAppManager
+public class RateThisAppManager : StandInSingleton<RateThisAppManager>
 {
-    private static RateThisAppManager m_Instance;
-
     private string m_BundleId;
 
     public event Action OnTriggered;
-
-    //-----------------------------------------------------
-    static RateThisAppManager()
-    {
-        EngineHost.Resetting += () => m_Instance = null;
-    }
-
-    //-----------------------------------------------------
-    public static RateThisAppManager Instance
-    {
-        get
-        {
-            if (m_Instance == null)
-            {
-                m_Instance = new RateThisAppManager();
-            }
-            return m_Instance;
-        }
-    }
 
     //-----------------------------------------------------
     public void Initialize(string bundleId)

@@ -6,7 +6,7 @@ using System;
 using System.IO;
 using UnityEngine;
 
-public class SharingManager
+public class SharingManager : StandInSingleton<SharingManager>
 {
     public enum AuthorizationStatus
     {
@@ -32,29 +32,8 @@ public class SharingManager
         public eSharingDescription description;
     }
 
-    private static SharingManager m_Instance;
-
     public Action<AuthorizationStatus> m_OnPhotosAuthorization;
     public Action<sSharingDelegate> m_SharingResult;
-
-    //-----------------------------------------------------
-    static SharingManager()
-    {
-        EngineHost.Resetting += () => m_Instance = null;
-    }
-
-    //-----------------------------------------------------
-    public static SharingManager Instance
-    {
-        get
-        {
-            if (m_Instance == null)
-            {
-                m_Instance = new SharingManager();
-            }
-            return m_Instance;
-        }
-    }
 
     //-----------------------------------------------------
     /// <summary>
