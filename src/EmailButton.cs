@@ -20,7 +20,7 @@ public class EmailButton : UIButton
         base.OnButtonFire();
 
         Dictionary<string, object> parameters = new Dictionary<string, object>();
-        parameters["IS_LEAVING_APP"] = true;
+        parameters[CustomMultiplicationAgeGateView.IS_LEAVING_APP_KEY] = true;
         FlowManager.Instance.TriggerAction(GameConstants.AGE_GATE_POPUP_KEY, parameters);
     }
 

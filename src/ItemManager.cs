@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -7,30 +8,21 @@ using UnityEngine;
 /// </summary>
 public class ItemManager : MonoBehaviour, IObserver
 {
-	private BaseItemController[] m_ItemControllers;
+	private List<Subject> m_ItemControllers;
 
 	//----------------------------------------------------------------------------------
 
 	protected virtual void Awake()
 	{
-		m_ItemControllers = GetComponentsInChildren<BaseItemController>(true);
-		foreach (BaseItemController itemController in m_ItemControllers)
-		{
-			itemController.RegisterObserver(this);
-		}
+		m_ItemControllers = new List<Subject>(GetComponentsInChildren<BaseItemController>(true));
+		Subject.RegisterObserverWithAll(m_ItemControllers, this);
 	}
 
 	protected virtual void OnDestroy()
 	{
 		if (m_ItemControllers != null)
 		{
-			foreach (BaseItemController itemController in m_ItemControllers)
-			{
-				if (itemController != null)
-				{
-					itemController.UnregisterObserver(this);
-				}
-			}
+			Subject.UnregisterObserverFromAll(m_ItemControllers, this);
 		}
 	}
 

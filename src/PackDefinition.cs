@@ -31,15 +31,12 @@ public class PackDefinition : Singleton<PackDefinition>
         SecurityParser parser = new SecurityParser();
         parser.LoadXml(xmlFile.text);
 
-        foreach (SecurityElement packElement in parser.ToXml().Children)
+        foreach (SecurityElement packElement in parser.ToXml().GetElementsByTagName("Pack"))
         {
             List<string> items = new List<string>();
-            if (packElement.Children != null)
+            foreach (SecurityElement itemElement in packElement.GetElementsByTagName("Item"))
             {
-                foreach (SecurityElement itemElement in packElement.Children)
-                {
-                    items.Add(itemElement.Attribute("name"));
-                }
+                items.Add(itemElement.Attribute("name"));
             }
             m_Packs.Add(new PackDefinitionData(packElement.Attribute("name"), packElement.Attribute("free") == "true", items));
         }

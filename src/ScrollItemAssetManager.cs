@@ -41,7 +41,8 @@ public class ScrollItemAssetManager : MonoBehaviour
 
 	public bool IsUnlocked(string itemId)
 	{
-		return PackDefinition.Instance.GetPackForItem(itemId) == null || LockableItem.IsItemUnlocked(itemId);
+		PackDefinitionData pack = PackDefinition.Instance.GetPackForItem(itemId);
+		return pack == null || pack.IsFree || LockableItem.IsPackUnlocked(pack.ToString());
 	}
 
 	/// <summary>A new instance of the item's drop prefab; null when the item has none.</summary>

@@ -243,9 +243,10 @@ public class ScrollItemController : BaseItemController
 	public void FindSelectedComponent()
 	{
 		float nearest = float.MaxValue;
+		float center = Axis(m_CenterPoint.position);
 		for (int i = 0; i < m_ItemContainers.Count; i++)
 		{
-			float distance = Mathf.Abs(Axis(m_ItemContainers[i].transform.position) - Axis(m_CenterPoint.position));
+			float distance = Mathf.Abs(Axis(m_ItemContainers[i].transform.position) - center);
 			if (distance < nearest)
 			{
 				nearest = distance;

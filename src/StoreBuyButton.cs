@@ -43,7 +43,7 @@ public class StoreBuyButton : Observer
         if (m_Button.IsFired(aSubject, aArgs))
         {
             Dictionary<string, object> parameters = new Dictionary<string, object>();
-            parameters["PARAMETER"] = m_ProductName;
+            parameters[MultiplicationAgeGateView.PARAMETER_KEY] = m_ProductName;
             FlowManager.Instance.TriggerAction(GameConstants.AGE_GATE_POPUP_KEY, parameters);
         }
     }

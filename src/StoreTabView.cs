@@ -12,9 +12,9 @@ public class StoreTabView : TabView
         base.GainFocus(parameters);
 
         if (parameters.ContainsKey("ACTION") && parameters["ACTION"].ToString() == "SUCCESS" &&
-            parameters.ContainsKey("PARAMETER") && parameters["PARAMETER"] is string)
+            parameters.ContainsKey(MultiplicationAgeGateView.PARAMETER_KEY) && parameters[MultiplicationAgeGateView.PARAMETER_KEY] is string)
         {
-            InAppStore.Instance.PurchaseProduct((string)parameters["PARAMETER"]);
+            InAppStore.Instance.PurchaseProduct((string)parameters[MultiplicationAgeGateView.PARAMETER_KEY]);
         }
     }
 }
