@@ -3,7 +3,6 @@
 // player loop for a bounded number of frames and prints the log (Debug writes it to standard output) with
 // each view the flow brings on screen.
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using TelraTia.VideoResources;
 using UnityEngine;
@@ -12,22 +11,6 @@ public static class Program
 {
     // 10 s at 30 frames a second: the two intro movies play 3 s each on the device stand-in.
     private const int FRAMES = 300;
-
-    /// <summary>
-    /// What the SPLASH and INTRO views' prefabs hold besides their View: when the view opens, its movie plays
-    /// through the native movie player, whose resource then takes the flow on.
-    /// </summary>
-    private class PlayMovieOnOpen : ViewComponent
-    {
-        [SerializeField]
-        private VideoResource m_Movie;
-
-        public override void OpenView(Dictionary<string, object> parameters)
-        {
-            base.OpenView(parameters);
-            NativeMoviePlayer.Play(m_Movie);
-        }
-    }
 
     //----------------------------------------------------------------------------------
 

@@ -24,7 +24,6 @@ public class MoviePlayerTests : GameTest, System.IDisposable
     void System.IDisposable.Dispose()
     {
         Application.logMessageReceived -= Record;
-        NativeMoviePlayerView.OnActionButtonFire = null;
         Dispose();
     }
 
@@ -135,24 +134,22 @@ public class MoviePlayerTests : GameTest, System.IDisposable
     }
 
     [Fact]
-    public void TheActionButtonClosesTheMovieAndFiresTheViewsAction()
+    public void TheActionButtonClosesTheMovieAndTheFlowTakesTheResourcesActionSkipped()
     {
         MakeWorld(withActionComponent: true);
         AndroidJavaObject.MovieLength = 2f;
         StreamingAssetsVideoResource intro = Intro();
         Set(intro, "m_UseActionButton", true);
         Set(intro, "m_ShowActionButtonAtStart", true);
-        int fired = 0;
-        NativeMoviePlayerView.OnActionButtonFire = () => fired++;
 
         NativeMoviePlayer.Play(intro);
         EngineHost.RunFrames(1);
         TapScreen(BUTTON);
-        Assert.Equal(1, fired);
+        EngineHost.RunFrames(1);
 
-        // The native movie was closed: it never completes, and the view stays until the action moves on.
+        // With no callback set, the view hands on to the resource's action; the closed movie never completes.
+        Assert.Equal(true, MainMenuParameters()["SKIPPED"]);
         EngineHost.RunSeconds(3f);
-        Assert.True(NativeMoviePlayer.IsPlaying);
         Assert.Equal(0, intro.ViewCount);
         AssertNoEngineExceptions();
     }

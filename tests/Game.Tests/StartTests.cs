@@ -2,38 +2,58 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TelraTia.Extensions;
+using TelraTia.VideoResources;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The start: the launch scene's object (a GameObject with AppLauncher) boots every service and launches the
-/// flow at SPLASH. The views are plain View prefabs registered at the paths of Flow.xml.
+/// flow at SPLASH. The views are plain View prefabs registered at the paths of Flow.xml; SPLASH's and INTRO's
+/// also hold PlayMovieOnOpen.
 /// </summary>
 public class StartTests : GameTest
 {
-    static GameObject RegisterView(string path)
+    /// <summary>A View prefab; with an action, it also holds PlayMovieOnOpen, whose movie takes that action when it ends.</summary>
+    static GameObject RegisterView(string path, string movieAction = null)
     {
-        return Prefab(path, () => Make(path.Substring(path.LastIndexOf('/') + 1), null, typeof(View)));
+        string name = path.Substring(path.LastIndexOf('/') + 1);
+        return Prefab(path, () =>
+        {
+            GameObject view = Make(name, null, typeof(View));
+            if (movieAction != null)
+            {
+                StreamingAssetsVideoResource movie = ScriptableObject.CreateInstance<StreamingAssetsVideoResource>();
+                Set(movie, "m_VideoFileName", name);
+                Set(movie, "m_OnSkipOrCompleteAction", movieAction);
+                Set(view.AddComponent<PlayMovieOnOpen>(), "m_Movie", movie);
+            }
+            return view;
+        });
     }
 
     /// <summary>The launch scene: a main camera, the SPLASH view's prefab and the AppLauncher object.</summary>
-    static void Boot()
+    static void Boot(string splashMovieAction = null)
     {
         Make("Main Camera", null, typeof(Camera)).tag = "MainCamera";
-        RegisterView("Prefabs/Views/Splash");
+        RegisterView("Prefabs/Views/Splash", splashMovieAction);
         Make("AppLauncher", null, typeof(AppLauncher));
         EngineHost.RunFrames(2);
     }
 
     [Fact]
-    public void BootInitialisesEveryServiceLoadsTheSettingsAndLaunchesTheFlowAtSplash()
+    public void BootInitialisesEveryServiceLoadsTheSettingsAndPlaysTheIntroMoviesToTheMainMenu()
     {
         PlayerPrefs.SetString("IsMusicOn", "False");
         PlayerPrefs.SetString("Language", "fr");
         PlayerPrefs.SetString("IsFirstMinigameCompleted", "True");
         PlayerPrefs.Save();
 
-        List<string> log = Logged(Boot);
+        RegisterView("Prefabs/Views/Intro", "GO_TO_MAIN_MENU");
+        RegisterView("Prefabs/Views/MainMenu");
+        Prefab("Prefabs/Views/NativeMoviePlayer", () => Make("NativeMoviePlayer", null, typeof(NativeMoviePlayerView)));
+        AndroidJavaObject.MovieLength = 1f;
+
+        List<string> log = Logged(() => Boot("GO_TO_INTRO"));
 
         foreach (string service in new[] { "OBBDownloader: Init", "DataServerClient: Initialize", "Telemetry: Initialize",
             "AppsFlyer: Initialize", "Flurry: Initialize", "PackDefinition: 7 packs", "InAppStore: 6 products",
@@ -49,7 +69,12 @@ public class StartTests : GameTest
         Assert.Equal("fr", LocalizationManager.Instance.Language);
         Assert.True(CBWrapper.IsFreeLoopCompleted());
         Assert.Same(Camera.main, CameraManager.Instance.MainCamera);
-        Assert.Equal("Splash(Clone)", FlowManager.Instance.CurrentView.name);
+        Assert.Equal("SPLASH", FlowManager.Instance.FromViewKey);
+        Assert.True(NativeMoviePlayer.IsPlaying);
+
+        // SPLASH's movie, then INTRO's, play through the native movie player; their ends take the flow to the main menu.
+        EngineHost.RunSeconds(3f);
+        Assert.Equal("MainMenu(Clone)", FlowManager.Instance.CurrentView.name);
         AssertNoEngineExceptions();
     }
 
