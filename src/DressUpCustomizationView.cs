@@ -436,6 +436,7 @@ public class DressUpCustomizationView : View {
     protected virtual void PlayMotivationVO() {
         m_SetCanPlayMotivaton = false;
         SetCanPlayMotivationVO();
+        m_SetCanPlayMotivaton = true;
         m_DressUpMotivationTimer.Restart();
 
         VOController.Instance.PlayRandomVO(VOData.GENERAL_MOTIVATION);

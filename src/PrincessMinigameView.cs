@@ -188,6 +188,7 @@ public class PrincessMinigameView : CustomMinigameView
 			SingletonComponent<HintManager>.Instance.StopHint(PRINCESS_HINT_ID);
 			
 			m_NotesNotTapped = 0;
+			m_NotesTapped++;
 			
 			StartStarPunchScale();
 

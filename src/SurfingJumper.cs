@@ -53,7 +53,7 @@ public class SurfingJumper : Jumper {
         float animationTime = m_JumpLength - m_JumpElapsedTime - (m_LandingAnimationLength * LandingAnimationPercentage);
         float newSpeed = 1f;
 
-        if (animationTime - (m_PuppetAnimationPlayer.CrossFadeLength * 2f)  > m_JumpLength)
+        if (animationTime - (m_PuppetAnimationPlayer.CrossFadeLength * 2f)  > m_JumpAnimationLength)
         {
             m_JumpIdleAnimationTimer.StartTime = animationTime - (m_PuppetAnimationPlayer.CrossFadeLength * 2f) - m_JumpAnimationLength;
             m_JumpIdleAnimationTimer.Restart();
@@ -61,7 +61,7 @@ public class SurfingJumper : Jumper {
         }
         else
         {
-            newSpeed = m_JumpLength / animationTime;
+            newSpeed = m_JumpAnimationLength / animationTime;
             PlayJumpAnimation(newSpeed);
         }
     }

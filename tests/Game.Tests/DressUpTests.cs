@@ -241,6 +241,12 @@ public class DressUpTests : GameTest
         return (T)FlowManager.Instance.CurrentView;
     }
 
+    /// <summary>Whether a motivation VO (a cheer) is playing.</summary>
+    static bool Cheering()
+    {
+        return AudioManager.Instance.IsVOPlaying && Get<AudioSource>(AudioManager.Instance, "m_VOSource").clip.name.StartsWith("DRESSUP_CHEER");
+    }
+
     static RackItem Item(View view, int itemNumber)
     {
         return view.GetComponentInChildren<RackItemManager>().GetRackItemForItemNumber(itemNumber);
@@ -285,6 +291,8 @@ public class DressUpTests : GameTest
         RackViewPrefab("Prefabs/Views/DressCustomization", typeof(DressUpCustomizationView), GameEnums.eBodyPart.DRESS, MINIGAME, false);
         DressUpCustomizationView view = Open<DressUpCustomizationView>("DRESS_CUSTOMIZATION");
 
+        // Once the rack's opening VO has ended, an item placed plays a motivation VO.
+        EngineHost.RunSeconds(1f);
         Tap(Item(view, 4).transform.position);
 
         Assert.Equal(4, puppet.DressItemNumber);
@@ -293,6 +301,12 @@ public class DressUpTests : GameTest
         Assert.False(Item(view, 4).gameObject.activeSelf);
         Assert.True(Item(view, 1).gameObject.activeSelf);
         Assert.True(DressUpFlowManager.Instance.IsClothingCustomizationCompleted);
+        Assert.True(Cheering());
+
+        // An item placed once the motivation timer (10 s) is done plays a motivation VO again.
+        EngineHost.RunSeconds(12f);
+        Tap(Item(view, 1).transform.position);
+        Assert.True(Cheering());
         AssertNoEngineExceptions();
     }
 

@@ -201,6 +201,8 @@ public class JumpersTests : GameTest
         Puppet puppet = PuppetPrefabs.PutOnStage(character, minigame);
         Make(SurfingManager.PUPPET_SURFBOARD_ANCHOR_NAME, puppet.transform);
         puppet.GetComponent<Animation>().GetClip(PuppetAnimationConstants.SURFING_PAYOFF_ANIMATION_NAME).length = 3f;
+        // Surfing's tricks last longer than a jump.
+        PuppetAnimationConstants.SURFING_TRICK_ANIMATION_NAMES.ForEach(trick => puppet.GetComponent<Animation>().GetClip(trick).length = 2f);
 
         StartSequence(sequence);
 
@@ -280,13 +282,15 @@ public class JumpersTests : GameTest
         Assert.Equal(new Vector2(1f, 0f), MeterOffset(view));
         Assert.True(rock.position.x < rockX && water.position.x < waterX);
 
-        // A jump: up by the configured force, the puppet on the jumper, a trick, then the landing back to idle.
+        // A jump: up by the configured force, the puppet on the jumper, a trick fitted into the jump, the landing, then idle.
         Tap(JUMP_BUTTON_AT);
         EngineHost.RunFrames(13);
         Assert.Equal(Jumper.eJumpStates.JUMPING, jumper.JumpState);
         Assert.True(jumper.transform.position.y > JUMPER_AT.y + 40f);
         Assert.Equal(jumper.transform.position, puppet.position);
         Assert.Contains(DressUpFlowManager.Instance.PuppetAnimationPlayer.CurrentAnimationName, PuppetAnimationConstants.SURFING_TRICK_ANIMATION_NAMES);
+        Assert.True(EngineHost.RunUntil(() => DressUpFlowManager.Instance.PuppetAnimationPlayer.CurrentAnimationName == PuppetAnimationConstants.SURFING_LANDING_ANIMATION_NAME, 30));
+        Assert.Equal(Jumper.eJumpStates.JUMPING, jumper.JumpState);
         Assert.True(EngineHost.RunUntil(() => jumper.JumpState == Jumper.eJumpStates.READY, 30));
         Assert.Equal(JUMPER_AT, jumper.transform.position);
         Assert.Equal(PuppetAnimationConstants.SURFING_IDLE_ANIMATION_NAME, DressUpFlowManager.Instance.PuppetAnimationPlayer.CurrentAnimationName);

@@ -292,10 +292,12 @@ public class PrincessPopStarTests : GameTest
         Assert.Same(Get<AudioClip>(Song(view), "m_Body"), song.clip);
 
         // Tap each note as soon as it waits in the star: a normal note is worth 1 point, the star note that
-        // comes after every 4 normal ones 3, until the 10 points of the default total.
+        // comes after every 4 normal ones 3, until the 10 points of the default total. A star note, and every
+        // third note tapped since the last motivation, play a motivation VO.
         List<int> points = new List<int> { 0 };
         List<float> waits = new List<float>();
         List<bool> starNotes = new List<bool>();
+        List<int> motivations = new List<int>();
         for (int frame = 0; frame < 1200 && !Get<bool>(view, "m_MinigameCompleted"); frame++)
         {
             NoteContext note = WaitingNote(view);
@@ -307,6 +309,11 @@ public class PrincessPopStarTests : GameTest
                 Assert.Equal(Vector3.one, note.PulsingContainer.localScale);
                 Tap(STAR);
                 Assert.False(Get<UIButton>(note, "m_Button").gameObject.activeInHierarchy);
+                AudioClip vo = Get<AudioSource>(AudioManager.Instance, "m_VOSource").clip;
+                if (AudioManager.Instance.IsVOPlaying && vo.name.Contains("MOTIVATION"))
+                {
+                    motivations.Add(waits.Count);
+                }
             }
             else
             {
@@ -321,6 +328,7 @@ public class PrincessPopStarTests : GameTest
 
         Assert.Equal(new List<int> { 0, 1, 2, 3, 4, 7, 8, 9, 10 }, points);
         Assert.Equal(new List<bool> { false, false, false, false, true, false, false, false }, starNotes);
+        Assert.Equal(new List<int> { 3, 5, 8 }, motivations);
         for (int i = 1; i < waits.Count; i++)
         {
             Assert.InRange(waits[i] - waits[i - 1], 4 * BEAT - 0.05f, 4 * BEAT + 0.05f);
