@@ -107,6 +107,7 @@ namespace UnityEngine
                 }
 
                 SendToStarted(scripts, "LateUpdate");
+                SendToStarted(scripts, "OnGUI");
                 Scheduler.ResumeEndOfFrame();
                 World.FlushDestroyQueue();
                 Input.EndFrame();

@@ -1,6 +1,11 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIContent, GUIStyle, GUISkin, GUILayoutOption):
-// nothing is drawn and nothing is clicked, so buttons return false, toggles their value, windows and
-// scroll views what they were given; styles and colours are kept as state.
+// nothing is drawn. The player loop sends OnGUI after LateUpdate; a button is clicked (a toggle flips) in the
+// frame a touch begins inside its rect, in GUI coordinates (top-left origin, through GUI.matrix; in a window
+// function, relative to the window). GUILayout's plainest layout: in a window each control takes the next
+// row of a fixed height, the controls of a horizontal group share their row equally; the window function
+// runs twice, a first pass (nothing clicked) counting each group's controls, as Unity's layout event.
+// Scroll views return what they were given; styles and colours are kept as state.
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -16,8 +21,30 @@ namespace UnityEngine
 
         public static Color contentColor { get; set; } = Color.white;
 
+        /// <summary>The top-left corner of the window whose function runs (zero outside windows).</summary>
+        internal static Vector2 s_WindowOrigin;
+
+        /// <summary>True during a window function's layout pass, when nothing is clicked.</summary>
+        internal static bool s_Laying;
+
         public static bool Button(Rect position, string text)
         {
+            return Clicked(position);
+        }
+
+        /// <summary>Whether a touch began this frame inside the rect.</summary>
+        internal static bool Clicked(Rect rect)
+        {
+            foreach (Touch touch in Input.touches)
+            {
+                Vector3 point = matrix.inverse.MultiplyPoint3x4(new Vector3(touch.position.x, Screen.height - touch.position.y, 0f));
+                float x = point.x - s_WindowOrigin.x;
+                float y = point.y - s_WindowOrigin.y;
+                if (!s_Laying && touch.phase == TouchPhase.Began && x >= rect.x && x < rect.x + rect.width && y >= rect.y && y < rect.y + rect.height)
+                {
+                    return true;
+                }
+            }
             return false;
         }
 
@@ -28,13 +55,40 @@ namespace UnityEngine
 
     public static class GUILayout
     {
+        /// <summary>The height of a control's row.</summary>
+        internal const float RowHeight = 30f;
+
+        static float s_Width;
+        static int s_Row;
+        static int s_Group;
+        static int s_Cell = -1;
+        static readonly List<int> s_GroupSizes = new List<int>();
+
         public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options)
         {
-            return screenRect;
+            return Window(id, screenRect, func, text, null, options);
         }
 
         public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, GUIStyle style, params GUILayoutOption[] options)
         {
+            s_GroupSizes.Clear();
+            s_Width = screenRect.width;
+            GUI.s_WindowOrigin = new Vector2(screenRect.x, screenRect.y);
+            try
+            {
+                for (int pass = 0; pass < 2; pass++)
+                {
+                    GUI.s_Laying = pass == 0;
+                    s_Row = 0;
+                    s_Group = 0;
+                    func(id);
+                }
+            }
+            finally
+            {
+                GUI.s_Laying = false;
+                GUI.s_WindowOrigin = Vector2.zero;
+            }
             return screenRect;
         }
 
@@ -49,24 +103,44 @@ namespace UnityEngine
 
         public static void BeginHorizontal(params GUILayoutOption[] options)
         {
+            s_Cell = 0;
         }
 
         public static void EndHorizontal()
         {
+            if (GUI.s_Laying)
+            {
+                s_GroupSizes.Add(s_Cell);
+            }
+            s_Cell = -1;
+            s_Group++;
+            s_Row++;
         }
 
         public static void Label(string text, params GUILayoutOption[] options)
         {
+            NextRect();
         }
 
         public static bool Button(GUIContent content, params GUILayoutOption[] options)
         {
-            return false;
+            return GUI.Clicked(NextRect());
         }
 
         public static bool Toggle(bool value, GUIContent content, params GUILayoutOption[] options)
         {
-            return value;
+            return GUI.Clicked(NextRect()) != value;
+        }
+
+        /// <summary>The next control's rect: a row of its own, or its share of its horizontal group's row.</summary>
+        static Rect NextRect()
+        {
+            if (s_Cell < 0)
+            {
+                return new Rect(0f, s_Row++ * RowHeight, s_Width, RowHeight);
+            }
+            float width = GUI.s_Laying ? 0f : s_Width / s_GroupSizes[s_Group];
+            return new Rect(s_Cell++ * width, s_Row * RowHeight, width, RowHeight);
         }
 
         public static GUILayoutOption ExpandWidth(bool expand)

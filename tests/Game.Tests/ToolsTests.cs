@@ -255,6 +255,15 @@ public class ToolsTests : GameTest
         IList logs = Get<IList>(console, "m_Logs");
         Assert.Equal(2, logs.Count);
         Assert.Equal("second line", Get<string>(logs[1], "m_Message"));
+
+        // Back on, its Console button (bottom left, 100 by 40) shows the window over the top half: a 30-pixel
+        // row for each line, then Clear and Collapse sharing one.
+        console.gameObject.SetActive(true);
+        TapScreen(new Vector2(50f, 20f));
+        Assert.True(Get<bool>(console, "m_Show"));
+        TapScreen(new Vector2(256f, 768f - 75f));
+        Assert.Empty(logs);
+        Assert.False(Get<bool>(console, "m_Collapse"));
         AssertNoEngineExceptions();
     }
 }
