@@ -9,6 +9,7 @@ using UnityEngine;
 public class ItemManager : MonoBehaviour, IObserver
 {
 	private List<Subject> m_ItemControllers;
+	private Vector3 m_ScrollTouchPosition;
 
 	//----------------------------------------------------------------------------------
 
@@ -79,12 +80,17 @@ public class ItemManager : MonoBehaviour, IObserver
 				OnItemTouchTap(itemContainer);
 			}
 		}
-		else if (aArgs is ScrollTouchController)
+		else if (aArgs is ScrollTouchController && scrollController != null)
 		{
-			if (((ScrollTouchController)aArgs).TouchSubState == ScrollTouchController.TouchSubStates.TouchScroll)
+			// The ScrollBehaviour notifies a touch's begin, its moves once the list has moved, and its end, which
+			// comes still in TouchScroll with the finger where the last move left it.
+			ScrollTouchController scrollTouchController = (ScrollTouchController)aArgs;
+			if (scrollTouchController.TouchSubState == ScrollTouchController.TouchSubStates.TouchScroll && scrollController.ScrollBehaviour.IsScrollControllerMoved
+				&& scrollTouchController.DragPositionOffSet != m_ScrollTouchPosition)
 			{
-				OnScrollTouchMove((ScrollTouchController)aArgs);
+				OnScrollTouchMove(scrollTouchController);
 			}
+			m_ScrollTouchPosition = scrollTouchController.DragPositionOffSet;
 		}
 	}
 

@@ -184,7 +184,8 @@ public class ToolsTests : GameTest
         EngineHost.RunFrames(1);
         Application.logMessageReceived -= record;
 
-        Assert.Contains(log, line => line.EndsWith("OnItemTouchDrop: Bow"));
+        // The drop, which ended the touch, is not followed by a scroll move.
+        Assert.EndsWith("OnItemTouchDrop: Bow", log.FindLast(line => line.StartsWith("******")));
         Assert.True(bow == null);
         Assert.Null(containers.CurrentDraggableItemContainer);
 
