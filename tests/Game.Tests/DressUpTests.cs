@@ -244,7 +244,7 @@ public class DressUpTests : GameTest
     /// <summary>Whether a motivation VO (a cheer) is playing.</summary>
     static bool Cheering()
     {
-        return AudioManager.Instance.IsVOPlaying && Get<AudioSource>(AudioManager.Instance, "m_VOSource").clip.name.StartsWith("DRESSUP_CHEER");
+        return AudioManager.Instance.IsVOPlaying && Playing("m_VOSource").StartsWith("DRESSUP_CHEER");
     }
 
     static RackItem Item(View view, int itemNumber)
@@ -351,7 +351,7 @@ public class DressUpTests : GameTest
 
         Assert.Equal(-1, puppet.DressItemNumber);
         Assert.False(DressUpFlowManager.Instance.IsClothingCustomizationCompleted);
-        Assert.Equal("COLLECTION_GRID_AFTER_PAYOFF_FTUX_1", Get<AudioSource>(AudioManager.Instance, "m_VOSource").clip.name);
+        Assert.Equal("COLLECTION_GRID_AFTER_PAYOFF_FTUX_1", Playing("m_VOSource"));
         AssertNoEngineExceptions();
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using TelraTia.VideoResources;
 using UnityEngine;
 using Xunit;
 
@@ -120,6 +121,21 @@ public abstract class GameTest : IDisposable
         Animation animation = go.AddComponent<Animation>();
         animation.clip = clips[0];
         return Set(animation, "m_Clips", clips);
+    }
+
+    /// <summary>A movie in StreamingAssets whose end (or skip) takes the flow's action.</summary>
+    public static StreamingAssetsVideoResource Movie(string videoFileName, string onSkipOrCompleteAction)
+    {
+        StreamingAssetsVideoResource movie = ScriptableObject.CreateInstance<StreamingAssetsVideoResource>();
+        Set(movie, "m_VideoFileName", videoFileName);
+        return Set(movie, "m_OnSkipOrCompleteAction", onSkipOrCompleteAction);
+    }
+
+    /// <summary>The name of the clip on one of the AudioManager's sources (m_VOSource, m_MusicSource...).</summary>
+    public static string Playing(string source)
+    {
+        AudioClip clip = Get<AudioSource>(AudioManager.Instance, source).clip;
+        return clip != null ? clip.name : null;
     }
 
     /// <summary>A view's parameters, as the flow handed them over.</summary>

@@ -241,12 +241,6 @@ public class MainMenuTests : GameTest
         return Get<Transform>(theme, "m_RewardAnchor").GetComponentInChildren<Renderer>();
     }
 
-    static string Playing(string source)
-    {
-        AudioClip clip = Get<AudioSource>(AudioManager.Instance, source).clip;
-        return clip != null ? clip.name : null;
-    }
-
     static Dictionary<string, object> StoreOpened()
     {
         InfoView info = Assert.IsType<InfoView>(FlowManager.Instance.CurrentView);

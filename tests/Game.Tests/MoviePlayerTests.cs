@@ -59,11 +59,7 @@ public class MoviePlayerTests : GameTest, System.IDisposable
 
     static StreamingAssetsVideoResource Intro(float skipDelay = 0f)
     {
-        StreamingAssetsVideoResource resource = ScriptableObject.CreateInstance<StreamingAssetsVideoResource>();
-        Set(resource, "m_VideoFileName", "Intro");
-        Set(resource, "m_OnSkipOrCompleteAction", "GO_TO_MAIN_MENU");
-        Set(resource, "m_SkipDelay", skipDelay);
-        return resource;
+        return Set(Movie("Intro", "GO_TO_MAIN_MENU"), "m_SkipDelay", skipDelay);
     }
 
     static Dictionary<string, object> MainMenuParameters()

@@ -309,8 +309,7 @@ public class PrincessPopStarTests : GameTest
                 Assert.Equal(Vector3.one, note.PulsingContainer.localScale);
                 Tap(STAR);
                 Assert.False(Get<UIButton>(note, "m_Button").gameObject.activeInHierarchy);
-                AudioClip vo = Get<AudioSource>(AudioManager.Instance, "m_VOSource").clip;
-                if (AudioManager.Instance.IsVOPlaying && vo.name.Contains("MOTIVATION"))
+                if (AudioManager.Instance.IsVOPlaying && Playing("m_VOSource").Contains("MOTIVATION"))
                 {
                     motivations.Add(waits.Count);
                 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TelraTia.Extensions;
-using TelraTia.VideoResources;
 using UnityEngine;
 using Xunit;
 
@@ -22,10 +21,7 @@ public class StartTests : GameTest
             GameObject view = Make(name, null, typeof(View));
             if (movieAction != null)
             {
-                StreamingAssetsVideoResource movie = ScriptableObject.CreateInstance<StreamingAssetsVideoResource>();
-                Set(movie, "m_VideoFileName", name);
-                Set(movie, "m_OnSkipOrCompleteAction", movieAction);
-                Set(view.AddComponent<PlayMovieOnOpen>(), "m_Movie", movie);
+                Set(view.AddComponent<PlayMovieOnOpen>(), "m_Movie", Movie(name, movieAction));
             }
             return view;
         });
