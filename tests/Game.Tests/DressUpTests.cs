@@ -241,6 +241,14 @@ public class DressUpTests : GameTest
         return (T)FlowManager.Instance.CurrentView;
     }
 
+    /// <summary>Opens the dress rack (DRESS_CUSTOMIZATION) with the dress selected.</summary>
+    static DressUpCustomizationView OpenDressRack()
+    {
+        DressUpFlowManager.Instance.CurrentSelectedBodyPart = GameEnums.eBodyPart.DRESS;
+        RackViewPrefab("Prefabs/Views/DressCustomization", typeof(DressUpCustomizationView), GameEnums.eBodyPart.DRESS, MINIGAME, false);
+        return Open<DressUpCustomizationView>("DRESS_CUSTOMIZATION");
+    }
+
     /// <summary>Whether a motivation VO (a cheer) is playing.</summary>
     static bool Cheering()
     {
@@ -287,9 +295,7 @@ public class DressUpTests : GameTest
     public void TappingARackItemPutsItOnThePuppetHidesItAndCompletesTheDress()
     {
         Puppet puppet = Stage();
-        DressUpFlowManager.Instance.CurrentSelectedBodyPart = GameEnums.eBodyPart.DRESS;
-        RackViewPrefab("Prefabs/Views/DressCustomization", typeof(DressUpCustomizationView), GameEnums.eBodyPart.DRESS, MINIGAME, false);
-        DressUpCustomizationView view = Open<DressUpCustomizationView>("DRESS_CUSTOMIZATION");
+        DressUpCustomizationView view = OpenDressRack();
 
         // Once the rack's opening VO has ended, an item placed plays a motivation VO.
         EngineHost.RunSeconds(1f);
@@ -339,9 +345,7 @@ public class DressUpTests : GameTest
     public void AGiftLockedRackItemCannotBeWornAndTappingItPlaysItsVO()
     {
         Puppet puppet = Stage();
-        DressUpFlowManager.Instance.CurrentSelectedBodyPart = GameEnums.eBodyPart.DRESS;
-        RackViewPrefab("Prefabs/Views/DressCustomization", typeof(DressUpCustomizationView), GameEnums.eBodyPart.DRESS, MINIGAME, false);
-        DressUpCustomizationView view = Open<DressUpCustomizationView>("DRESS_CUSTOMIZATION");
+        DressUpCustomizationView view = OpenDressRack();
         EngineHost.RunSeconds(1f);
         RackItem gift = Item(view, 2);
         Assert.True(Get<GameObject>(gift, "m_LockedAnchor").activeSelf);
@@ -360,9 +364,7 @@ public class DressUpTests : GameTest
     {
         Puppet puppet = Stage();
         AchievementManager.Instance.GetAchievements("PopStar")["PopStar_2"].IsCompleted = true;
-        DressUpFlowManager.Instance.CurrentSelectedBodyPart = GameEnums.eBodyPart.DRESS;
-        RackViewPrefab("Prefabs/Views/DressCustomization", typeof(DressUpCustomizationView), GameEnums.eBodyPart.DRESS, MINIGAME, false);
-        DressUpCustomizationView view = Open<DressUpCustomizationView>("DRESS_CUSTOMIZATION");
+        DressUpCustomizationView view = OpenDressRack();
 
         Tap(Item(view, 2).transform.position);
 

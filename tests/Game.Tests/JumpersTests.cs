@@ -255,6 +255,17 @@ public class JumpersTests : GameTest
         return null;
     }
 
+    /// <summary>Plays until an item is jumped into: it flies to the meter, which fills by a tenth, and goes back to its pool.</summary>
+    static void CatchOne(Jumper jumper, PrefabSpawner spawner, JumpCollectionView view)
+    {
+        Assert.True(PlayUntil(() => Caught(spawner) != null, jumper, spawner, 150f));
+        SpawnedObject caught = Caught(spawner);
+        EngineHost.RunSeconds(1f);
+        Assert.False(caught.gameObject.activeSelf);
+        Assert.DoesNotContain(caught, spawner.ActiveObjects);
+        Assert.Equal(0.9f, MeterOffset(view).x, 3);
+    }
+
     static Vector2 MeterOffset(JumpCollectionView view)
     {
         return view.GetComponentInChildren<FillProgressionBar>().transform.Find("Fill").GetComponent<MeshRenderer>().material.GetTextureOffset("_MainTex");
@@ -296,12 +307,7 @@ public class JumpersTests : GameTest
         Assert.Equal(PuppetAnimationConstants.SURFING_IDLE_ANIMATION_NAME, DressUpFlowManager.Instance.PuppetAnimationPlayer.CurrentAnimationName);
 
         // Jumping into a flower: it flies to the meter, which fills by a tenth, and goes back to its pool.
-        Assert.True(PlayUntil(() => Caught(spawner) != null, jumper, spawner, 150f));
-        SpawnedObject caught = Caught(spawner);
-        EngineHost.RunSeconds(1f);
-        Assert.False(caught.gameObject.activeSelf);
-        Assert.DoesNotContain(caught, spawner.ActiveObjects);
-        Assert.Equal(0.9f, MeterOffset(view).x, 3);
+        CatchOne(jumper, spawner, view);
 
         // At ten: the spawner stops and so does jumping; once landed, the game is won.
         Assert.True(PlayUntil(() => !jumper.CanJump, jumper, spawner, 150f));
@@ -355,12 +361,7 @@ public class JumpersTests : GameTest
         Assert.Equal(PuppetAnimationConstants.HERO_IDLE_ANIMATION_NAME, DressUpFlowManager.Instance.PuppetAnimationPlayer.CurrentAnimationName);
 
         // Jumping into a pie: it flies to the meter, which fills by a tenth, and goes back to its pool.
-        Assert.True(PlayUntil(() => Caught(launcher) != null, jumper, launcher, 150f));
-        SpawnedObject caught = Caught(launcher);
-        EngineHost.RunSeconds(1f);
-        Assert.False(caught.gameObject.activeSelf);
-        Assert.DoesNotContain(caught, launcher.ActiveObjects);
-        Assert.Equal(0.9f, MeterOffset(view).x, 3);
+        CatchOne(jumper, launcher, view);
 
         // At ten: the villain stops throwing and jumping stops; once landed, the game is won: the ground stops,
         // the villain flies off, the puppet plays its payoff, and the sequence goes on to the payoff.
