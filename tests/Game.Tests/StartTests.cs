@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TelraTia.Extensions;
+using TelraTia.Utilities;
 using UnityEngine;
 using Xunit;
 
@@ -83,6 +84,23 @@ public class StartTests : GameTest
 
         Assert.True(Utils.IsNativePopupShown);
         Assert.Equal("Not All Required Permissions Are Enabled", Utils.NativePopupTitle);
+        Assert.True(FlowManager.IsInstanceNull);
+
+        Utils.PressNativePopupCancel();
+
+        Assert.True(Application.IsQuitRequested);
+        AssertNoEngineExceptions();
+    }
+
+    [Fact]
+    public void AFailedDownloadShowsTheNativePopupAndOkQuits()
+    {
+        OBBDownloader.Instance.FailureReason = "no network";
+
+        Boot();
+
+        Assert.True(Utils.IsNativePopupShown);
+        Assert.Equal("Download Failed", Utils.NativePopupTitle);
         Assert.True(FlowManager.IsInstanceNull);
 
         Utils.PressNativePopupCancel();
