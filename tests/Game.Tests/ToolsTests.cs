@@ -267,4 +267,22 @@ public class ToolsTests : GameTest
         Assert.False(Get<bool>(console, "m_Collapse"));
         AssertNoEngineExceptions();
     }
+
+    [Fact]
+    public void AVOAnimationEndsEachTransitionOnceEvenWhenItsClipIsMissing()
+    {
+        GameObject character = Make("Character", null, typeof(VOAnimation));
+        VOAnimation vo = Set(character.GetComponent<VOAnimation>(), "m_AssetAnimation", Animated(Make("Asset", character.transform), Clip("Instruction", 1f)));
+        int ended = 0;
+        vo.m_OnTransitionEnded = () => ended++;
+
+        vo.PlayAnimation("Wave");
+        EngineHost.RunFrames(5);
+        Assert.Equal(1, ended);
+
+        vo.PlayAnimation(null);
+        EngineHost.RunFrames(5);
+        Assert.Equal(2, ended);
+        AssertNoEngineExceptions();
+    }
 }
