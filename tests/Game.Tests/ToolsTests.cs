@@ -30,6 +30,23 @@ public class ToolsTests : GameTest
         }
     }
 
+    /// <summary>An animated sprite that records its frame events; its behaviour steps each frame.</summary>
+    public class FrameEventSprite : LandanoAnimatedSprite
+    {
+        public readonly List<int> m_Events = new List<int>();
+        public AlriLixAnimationBehaviour m_Behaviour;
+
+        public override void TriggerFrameEvent(int frame)
+        {
+            m_Events.Add(frame);
+        }
+
+        void Update()
+        {
+            m_Behaviour.Update();
+        }
+    }
+
     //----------------------------------------------------------------------------------
 
     [Fact]
@@ -283,6 +300,31 @@ public class ToolsTests : GameTest
         vo.PlayAnimation(null);
         EngineHost.RunFrames(5);
         Assert.Equal(2, ended);
+        AssertNoEngineExceptions();
+    }
+
+    [Fact]
+    public void ASpriteClipPlayedInReverseOrPingPongFiresEachFramesEventOnceAsItPasses()
+    {
+        AlriLixAtlasData atlas = Atlas(null, "F0", "F1", "F2", "F3");
+        FrameEventSprite sprite = Make("Sprite", null, typeof(MeshRenderer), typeof(MeshFilter), typeof(FrameEventSprite)).GetComponent<FrameEventSprite>();
+        AlriLixAnimationClip clip = Set(new AlriLixAnimationClip(), "m_FPS", 15f);
+        for (int i = 0; i < 4; i++)
+        {
+            clip.ClipFrames.Add(new AlriLixAnimationClip.Frame { SpriteAtlas = atlas, SpriteId = i, TriggerEvent = true });
+        }
+        Set(Set(sprite, "m_AtlasData", atlas), "m_CurrentClip", clip);
+
+        sprite.m_Behaviour = new AlriLixAnimationBehaviourPlayLoop(sprite);
+        sprite.m_Behaviour.Play(-1, true);
+        EngineHost.RunFrames(11);
+        Assert.Equal(new[] { 3, 2, 1, 0, 3, 2 }, sprite.m_Events);
+
+        sprite.m_Events.Clear();
+        sprite.m_Behaviour = new AlriLixAnimationBehaviourPingPong(sprite);
+        sprite.m_Behaviour.Play(-1, false);
+        EngineHost.RunFrames(16);
+        Assert.Equal(new[] { 0, 1, 2, 3, 2, 1, 0, 1, 2 }, sprite.m_Events);
         AssertNoEngineExceptions();
     }
 }
