@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Security;
 using System.Security.Permissions;
 
@@ -108,7 +109,7 @@ public class VoiceOverData
                 float promptTime = 0f;
                 if (voiceOver.Attributes.Contains(XML_ATTRIBUTE_VO_PROMPT_TIME))
                 {
-                    float.TryParse(voiceOver.Attribute(XML_ATTRIBUTE_VO_PROMPT_TIME), out promptTime);
+                    float.TryParse(voiceOver.Attribute(XML_ATTRIBUTE_VO_PROMPT_TIME), NumberStyles.Float, CultureInfo.InvariantCulture, out promptTime);
                 }
 
                 List<VOController.sVOInfo> voiceOverArray = LoadVoiceOver(voiceOver);

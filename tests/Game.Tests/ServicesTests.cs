@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Security;
 using Mono.Xml;
@@ -72,6 +73,23 @@ public class ServicesTests : GameTest
         EngineHost.RunSeconds(0.2f);
         Assert.True(done);
         AssertNoEngineExceptions();
+    }
+
+    [Fact]
+    public void PromptVOTimeIsReadWithItsDotOnADeviceWithACommaDecimalSeparator()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            VoiceOverData data = ReadVoiceOvers(
+                "<VoiceOvers><PromptVoiceOver key=\"IDLE\" promptTime=\"7.5\"><VoiceOver path=\"SURFING_HINT\"/></PromptVoiceOver></VoiceOvers>");
+            Assert.Equal(7.5f, data.PromptVOs["IDLE"][0].m_PromptTime);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
