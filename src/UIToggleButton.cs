@@ -14,4 +14,10 @@ public class UIToggleButton : UIButton
 
         base.OnButtonFire();
     }
+
+    public override void OnButtonCancel()
+    {
+        base.OnButtonCancel();
+        SwitchSprite(m_IsToggled ? m_ButtonDownSpriteName : m_ButtonUpSpriteName);
+    }
 }

@@ -124,4 +124,23 @@ public class TouchTests : GameTest
         Assert.Empty(recorder.m_Args);
         AssertNoEngineExceptions();
     }
+
+    [Fact]
+    public void AToggleButtonPressedAndReleasedOffItKeepsTheSpriteOfItsState()
+    {
+        MakeMainCamera();
+        UIToggleButton toggle = MakeTouchable("Toggle", typeof(UIToggleButton), 100f).GetComponent<UIToggleButton>();
+        AlriLix sprite = Sprite("Sprite", toggle.transform, Atlas(toggle.transform, "Up", "Down"));
+        Set(Set(Set(toggle, "m_Sprite", sprite), "m_ButtonUpSpriteName", "Up"), "m_ButtonDownSpriteName", "Down");
+
+        Tap(CENTRE, CENTRE);
+        Assert.Equal("Down", sprite.CurrentSprite);
+        Tap(CENTRE, CENTRE + new Vector2(200f, 0f));
+        Assert.Equal("Down", sprite.CurrentSprite);
+
+        Tap(CENTRE, CENTRE);
+        Tap(CENTRE, CENTRE + new Vector2(200f, 0f));
+        Assert.Equal("Up", sprite.CurrentSprite);
+        AssertNoEngineExceptions();
+    }
 }
