@@ -264,7 +264,7 @@ public class SaveManager : Singleton<SaveManager>
         {
             return key;
         }
-        return ENCRYPTED_KEY_PREFIX + Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(ENCRYPTION_SECRET + key)));
+        return ENCRYPTED_KEY_PREFIX + Convert.ToBase64String(SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes(ENCRYPTION_SECRET + key)));
     }
 
     /// <summary>
@@ -272,7 +272,7 @@ public class SaveManager : Singleton<SaveManager>
     /// </summary>
     private static byte[] Crypt(string key, byte[] data)
     {
-        byte[] stream = SHA256.HashData(Encoding.UTF8.GetBytes(key + ENCRYPTION_SECRET));
+        byte[] stream = SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes(key + ENCRYPTION_SECRET));
         byte[] result = new byte[data.Length];
         for (int i = 0; i < data.Length; i++)
         {
