@@ -24,7 +24,7 @@ public class Flash : MonoBehaviour
     protected Renderer m_FlashAsset = null;
 
 	[SerializeField]
-	private InterpolationAnimation.EaseInOutType m_EaseType;
+	private InterpolationAnimation.EaseInOutType m_EaseType = InterpolationAnimation.EaseInOutType.Cubique;
 
 	protected float m_Timer;
 	
@@ -101,12 +101,12 @@ public class Flash : MonoBehaviour
 			{
 				if(m_CurrentState == eState.FADE_IN)
 				{
-					float ratio = InterpolationAnimation.GetInterpolationRatio(0.0f, m_TimeFadeIn, m_TimeFadeIn - m_Timer, InterpolationAnimation.EaseInOutType.Cubique);
+					float ratio = InterpolationAnimation.GetInterpolationRatio(0.0f, m_TimeFadeIn, m_TimeFadeIn - m_Timer, m_EaseType);
 					SetAlpha(ratio);
 				}
 				else if(m_CurrentState == eState.FADE_OUT)
 				{
-					float ratio = InterpolationAnimation.GetInterpolationRatio(0.0f, m_TimeFadeOut, m_TimeFadeOut - m_Timer, InterpolationAnimation.EaseInOutType.Cubique);
+					float ratio = InterpolationAnimation.GetInterpolationRatio(0.0f, m_TimeFadeOut, m_TimeFadeOut - m_Timer, m_EaseType);
 					SetAlpha(1.0f - ratio);
 				}
 			}
