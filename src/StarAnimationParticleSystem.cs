@@ -54,6 +54,7 @@ public class StarAnimationParticleSystem : MonoBehaviour
 	public void StopParticleSystem(OnParticleSystemDone callback = null)
 	{
 		m_CallBack = callback;
+		m_IsParticleSystemStarted = true;
 		
 		foreach ( ParticleSystem system in m_ParticleSystems )
 		{
