@@ -83,6 +83,7 @@ public class UpsellManager : MonoBehaviour
         }
         else
         {
+            SaveManager.Instance.Save(GAME_LOOPS_COMPLETED, 0);
             return true;
         }
     }
