@@ -21,7 +21,7 @@ public class TouchHandler : ITouchHandler
     public bool m_swallowsTouches;
     /// <summary>The handler may hold several fingers at once (otherwise a second finger passes it by).</summary>
     public bool m_HandleMultipleTouch;
-    /// <summary>A new finger cancels the fingers the handler already holds.</summary>
+    /// <summary>A new finger that lands on the owner cancels the fingers the handler already holds.</summary>
     public bool m_CancelPreviousTouches;
 
     private ITouchHandler m_Receiver;
@@ -107,7 +107,7 @@ public class TouchHandler : ITouchHandler
             {
                 return false;
             }
-            if (m_CancelPreviousTouches)
+            if (m_CancelPreviousTouches && Hits(evt.position))
             {
                 CancelAllTouches();
             }
