@@ -291,7 +291,10 @@ public class CustomMinigameView : MinigameView
   /// <param name="goBackToIdle">If set to <c>true</c> go back to idle.</param>
   protected virtual void PlayPayoffAnimation(bool goBackToIdle = true)
   {
-    m_CurrentProgressBar.PlayRewardParticleSystem();
+    if (m_CurrentProgressBar != null)
+    {
+      m_CurrentProgressBar.PlayRewardParticleSystem();
+    }
 
     if (CHARACTER_ANIMATION_PAYOFF_NAME.ContainsKey(SingletonComponent<DressUpFlowManager>.Instance.MiniGameType))
     {

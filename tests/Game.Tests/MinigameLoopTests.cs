@@ -227,6 +227,23 @@ public class MinigameLoopTests : GameTest
     }
 
     [Fact]
+    public void AGameViewWithoutAProgressBarClosesOnceCompleted()
+    {
+        MakeWorld();
+        CustomMinigameView.m_CurrentProgressBar = null;
+        Prefab("Prefabs/Views/PopStar", () => Set(GameView().GetComponent<CustomMinigameView>(), "m_ProgressBar", null).gameObject);
+        // The payoff shows the gift that the bar holds: here a plain view.
+        Prefab("Prefabs/Views/PayoffSequence", () => Make("PayoffSequence", null, typeof(View)));
+
+        CustomMinigameView game = RunToGame();
+        EngineHost.RunSeconds(3f);
+        game.MinigameCompleted();
+
+        RunUntilLoaded("PayoffSequence");
+        AssertNoEngineExceptions();
+    }
+
+    [Fact]
     public void TheHomeButtonQuitsTheMinigameToTheMainMenuWithAFailure()
     {
         MakeWorld();
