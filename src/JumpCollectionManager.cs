@@ -95,6 +95,7 @@ public class JumpCollectionManager : MonoBehaviour
     m_Jumper.CanJump = false;
     m_Jumper.IsMovingPuppet = false;
     m_Jumper.OnSpawnedObjectHitCallback -= OnSpawnedObjectHit;
+    m_Jumper.OnJumpEndCallback -= OnJumpEnd;
 
     // stop spawning the spawnable prefabs
     if (m_Spawners != null && m_Spawners.Length > 0)
@@ -123,7 +124,7 @@ public class JumpCollectionManager : MonoBehaviour
     m_ObjectsHit++;
     m_ProgressBar.UpdateFill(m_ObjectsHit / (float)OBJECTS_TO_WIN);
 
-    if (m_ObjectsHit >= OBJECTS_TO_WIN)
+    if (m_ObjectsHit == OBJECTS_TO_WIN)
     {
       OnAllObjectsHit();
     }

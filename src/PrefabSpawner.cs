@@ -201,6 +201,11 @@ public class PrefabSpawner : MonoBehaviour
 
 	protected void StartSpawning(int inactiveListCount, Timer.OnDone spawnTimerOnDone, bool spawnImmediately)
 	{
+		if (m_SpawnTimer == null)
+		{
+			m_SpawnTimer = new Timer(0.0f);
+		}
+
 		SetConfigurationValues();
 		CreatePooledObjects();
 

@@ -378,6 +378,45 @@ public class JumpersTests : GameTest
     }
 
     [Fact]
+    public void AFlowerCaughtAfterTheWinningOneInTheSameJumpDoesNotEndTheGameAgain()
+    {
+        ConfigurationManager.Instance.SetValue("Surfing_JumpForce", JUMP_FORCE);
+        SurfingPrefab();
+        JumpCollectionView view = OpenGame(GameEnums.eCharacters.RASPBERRY, GameEnums.eMinigames.SURFING, "Surfing");
+        Jumper jumper = view.GetComponentInChildren<SurfingJumper>();
+        PrefabSpawner spawner = view.GetComponentInChildren<SurfingFlowerSpawner>();
+        Set(view.GetComponent<SurfingManager>(), "m_ObjectsHit", 9);
+
+        // The tenth flower wins; another one reaches the jumper before it lands.
+        Assert.True(EngineHost.RunUntil(() => spawner.ActiveObjects.Count == 2, 150));
+        Assert.True(PlayUntil(() => !jumper.CanJump, jumper, spawner, 150f));
+        SpawnedObject other = new System.Collections.Generic.List<SpawnedObject>(spawner.ActiveObjects).Find(item => item.IsActivated);
+        other.transform.position = jumper.transform.position;
+        EngineHost.RunFrames(1);
+        Assert.False(other.IsActivated);
+        Assert.Equal(Jumper.eJumpStates.JUMPING, jumper.JumpState);
+        Assert.Single(jumper.OnJumpEndCallback.GetInvocationList());
+        AssertNoEngineExceptions();
+    }
+
+    [Fact]
+    public void ASpawnerStoppedAndStartedAgainSpawnsAgain()
+    {
+        ConfigurationManager.Instance.SetValue("Surfing_JumpForce", JUMP_FORCE);
+        SurfingPrefab();
+        JumpCollectionView view = OpenGame(GameEnums.eCharacters.RASPBERRY, GameEnums.eMinigames.SURFING, "Surfing");
+        PrefabSpawner spawner = view.GetComponentInChildren<SurfingFlowerSpawner>();
+
+        spawner.StopSpawningObjects();
+        EngineHost.RunSeconds(3f);
+        Assert.Empty(spawner.ActiveObjects);
+
+        spawner.StartSpawningObjects(false);
+        Assert.True(EngineHost.RunUntil(() => spawner.ActiveObjects.Count > 0, 90));
+        AssertNoEngineExceptions();
+    }
+
+    [Fact]
     public void AJumpIsRefusedWhileInTheAir()
     {
         ConfigurationManager.Instance.SetValue("Hero_JumpForce", JUMP_FORCE);
