@@ -107,7 +107,7 @@ public class FlashlightController : MonoBehaviour {
             m_LightCone.rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(position.y, position.x) * Mathf.Rad2Deg);
 
             // calculate size to scale the light cone to
-            float size = distance - (t * RENDER_TARGET_SIZE);
+            float size = Mathf.Max(distance - (t * RENDER_TARGET_SIZE), 0f);
             m_LightCone.localScale = new Vector3(size, size, 1.0f);
         }
     }

@@ -270,10 +270,21 @@ public class SearchCountTests : GameTest
         AssertSpawned(view);
         Assert.Equal(new Color(0f, 0f, 0f, 0.6f), Get<Renderer>(Manager(view), "m_DarkOverlay").material.GetColor("_Color"));
 
+        // Held at the bottom edge, the flashlight is nearer its anchor than its own size: the light cone shrinks to nothing, unmirrored.
+        FlashlightController flashlight = view.GetComponentInChildren<FlashlightController>();
+        Vector2 bottom = ScreenPoint(new Vector3(-60f, -350f, 0f));
+        Input.SimulateTouch(0, bottom, TouchPhase.Began);
+        EngineHost.RunFrames(1);
+        Input.SimulateTouch(0, bottom, TouchPhase.Moved);
+        EngineHost.RunSeconds(0.5f);
+        Assert.True((Get<Transform>(flashlight, "m_Flashlight").position - Get<Transform>(flashlight, "m_Anchor").position).magnitude < 60f);
+        Assert.Equal(new Vector3(0f, 0f, 1f), Get<Transform>(flashlight, "m_LightCone").localScale);
+        Input.SimulateTouch(0, bottom, TouchPhase.Ended);
+        EngineHost.RunFrames(1);
+
         FindAllAndWin(view);
 
         // The flashlight's light cone points from its anchor to the flashlight on the lens.
-        FlashlightController flashlight = view.GetComponentInChildren<FlashlightController>();
         Vector3 towards = Get<Transform>(flashlight, "m_Flashlight").position - Get<Transform>(flashlight, "m_Anchor").position;
         Assert.Equal(Mathf.Atan2(towards.y, towards.x) * Mathf.Rad2Deg, Get<Transform>(flashlight, "m_LightCone").eulerAngles.z, 1);
         AssertNoEngineExceptions();
