@@ -149,6 +149,7 @@ public class MagnifyingGlass : Subject, ITouchable
         m_TouchableComponent.getTouchHandler().m_swallowsTouches = false;
 
         m_ToolMagnifiedScale = ConfigurationManager.Instance.GetFloatValue( m_ToolMagnifiedScaleConfigKey, m_ToolMagnifiedScale );
+        m_CameraMagnifiedScale = ConfigurationManager.Instance.GetFloatValue( m_CameraMagnifiedScaleConfigKey, m_CameraMagnifiedScale );
 
         m_InitialOrthographicSize = m_RenderCamera.orthographicSize;
         SetCameraScaleFactor( 1f );
@@ -377,7 +378,7 @@ public class MagnifyingGlass : Subject, ITouchable
         if ( time > 0 )
         {
             Hashtable ht = new Hashtable();
-            ht[ "position" ] = new Vector3( position.x, position.y, m_TextureContainer.position.z );
+            ht[ "position" ] = expectedPosition;
             ht[ "time" ] = time;
             if ( onComplete != string.Empty )
             {

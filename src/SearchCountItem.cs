@@ -242,6 +242,7 @@ public class SearchCountItem : TouchableObject , IObserver
                     onAnimationComplete( this );
                 };
             }
+            m_AnimationTimer.m_OnDone -= ResetItem;
             m_AnimationTimer.m_OnDone += ResetItem;
 
             StartFoundSequence();

@@ -79,7 +79,7 @@ public class SearchProgressionBar : ProgressionBar
             // then that object will be added into the scene's progress bar
             foreach ( SearchCountItem item in m_ItemsToFind )
             {
-                SearchBarItem searchBarItem = items.Find( x => x.ItemID == item.ItemID );
+                SearchBarItem searchBarItem = items.Find( x => x.ItemID == item.ItemID && !m_ProgressBarItems.Contains( x ) );
                 if ( searchBarItem != null )
                 {
                     AddItemToProgressBar( searchBarItem, id );
