@@ -89,7 +89,11 @@ public class HintManager : SingletonComponent<HintManager>
 
                 data.m_TapTimer.Update();
                 if (data.m_TapTimer.IsDone)
+                {
                     OnItweenToComplete(data.m_Id);
+                    if (!m_Hints.Contains(data))
+                        --i;
+                }
             }
         }
     }
