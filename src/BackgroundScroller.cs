@@ -173,6 +173,7 @@ public class BackgroundScroller : MonoBehaviour
         for (int i = 0; i < m_NumberOfVisiblePieces; i++)
         {
             m_PiecesInUse[i] = true;
+            m_CurrentlyVisiblePieces++;
             float newXPos = 0;
             if (m_EvenlySpaced)
             {
@@ -187,6 +188,7 @@ public class BackgroundScroller : MonoBehaviour
             if (newXPos > m_BackgroundManager.RightLimit.position.x)
             {
                 m_PiecesInUse[i] = false;
+                m_CurrentlyVisiblePieces--;
                 newXPos = m_BackgroundManager.RightLimit.position.x;
             }
             m_PooledPieces[i].position = new Vector3(newXPos, m_PooledPieces[i].position.y, m_PooledPieces[i].position.z);

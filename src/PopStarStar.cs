@@ -11,12 +11,19 @@ public class PopStarStar : MonoBehaviour
     public AudioClip m_StarSFX;
 
     private List<Renderer> m_Renderers = new List<Renderer>();
+    private static HashSet<AnimationClip> m_ClipsWithEvents = new HashSet<AnimationClip>();
 
     private void Awake()
     {
         Animation animation = GetComponent<Animation>();
 
         animation[animation.clip.name].speed = 1.5f;
+
+        // The clip is shared by the stars: its events are added once.
+        if (!m_ClipsWithEvents.Add(animation.clip))
+        {
+            return;
+        }
 
         Action functionToCall = new Action(ResetStar);
         AnimationEvent animEvent = new AnimationEvent();
