@@ -68,6 +68,7 @@ public abstract class GameplayController : IObserver
         m_MinigameIndex = 0;
         m_IsMainView = isMainView;
         m_Parameters = parameters != null ? parameters : new Dictionary<string, object>();
+        m_MinigamesToOpen.Clear();
         m_OpenMinigames.Clear();
 
         OpenMinigames();
