@@ -210,6 +210,11 @@ public class ToolsTests : GameTest
 
         Assert.Same(bow, tray.m_ItemContainersManager.CurrentDraggableItemContainer);
         Assert.Equal(300f, bow.transform.position.y, 1);
+
+        // A position that is not a number is put back where the item last was.
+        bow.transform.position = new Vector3(float.NaN, float.NaN, 0f);
+        EngineHost.RunFrames(1);
+        Assert.Equal(300f, bow.transform.position.y, 1);
     }
 
     [Fact]
