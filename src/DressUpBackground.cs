@@ -44,9 +44,9 @@ public class DressUpBackground : MonoBehaviour
             if(a != null)
             {
                 string state = a.clip.name;
-                if(curtainTime < a[state].time)
+                if(curtainTime < a[state].length)
                 {
-                    curtainTime = (a[state].time);
+                    curtainTime = (a[state].length);
                 }                
             }
         }
@@ -97,9 +97,9 @@ public class DressUpBackground : MonoBehaviour
             if(a != null)
             {
                 a.Play();
-                AudioManager.Instance.PlaySFX(m_CurtainsSFX);
             }
         }
+        AudioManager.Instance.PlaySFX(m_CurtainsSFX);
     }
 
     #endregion Public members

@@ -131,11 +131,12 @@ public class DressUpProp : MonoBehaviour
 	/// </summary>
 	private void AnimationDone()
 	{
-		// Once the animation is done invoke the callback and nullify it
+		// Once the animation is done nullify the callback and invoke it (it may set up a new one)
 		if (m_PropAnimationCompletedDelegate != null)
 		{
-			m_PropAnimationCompletedDelegate();
+			Action callback = m_PropAnimationCompletedDelegate;
 			m_PropAnimationCompletedDelegate = null;
+			callback();
 		}
 	}
 }

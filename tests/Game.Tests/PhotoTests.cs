@@ -266,6 +266,27 @@ public class PhotoTests : GameTest
     }
 
     [Fact]
+    public void TheCurtainsReportOpenOnceTheirClipHasPlayedAndAPropReportsAHideStartedWhenItsShowEnds()
+    {
+        World();
+        DressUpFlowManager.Instance.LoadDressUpAssets();
+        EngineHost.RunFrames(1);
+        bool opened = false, hidden = false;
+
+        DressUpFlowManager.Instance.OpenCurtains(() => opened = true);
+        EngineHost.RunSeconds(0.5f);
+        Assert.False(opened);
+        EngineHost.RunSeconds(0.6f);
+        Assert.True(opened);
+
+        DressUpProp prop = DressUpFlowManager.Instance.transform.Find("PopStarProps(Clone)/Prop0").GetComponent<DressUpProp>();
+        prop.Show(() => prop.Hide(() => hidden = true));
+        EngineHost.RunSeconds(1.2f);
+        Assert.True(hidden);
+        AssertNoEngineExceptions();
+    }
+
+    [Fact]
     public void TakingThePictureMakesThePhotoAtTheFramesSizeFlashesAndSlidesThePolaroidIn()
     {
         PhotoTakingView view = OpenPhotoShoot();
