@@ -288,6 +288,11 @@ public class PuppetState
 	
 	private static Hashtable ConvertDictionaryToHashtable( Dictionary< int, int > dictionary )
 	{
+		if( dictionary == null )
+		{
+			return null;
+		}
+
 		Hashtable table = new Hashtable();
 		
 		foreach( var item in dictionary )

@@ -454,6 +454,10 @@ public class DressUpTests : GameTest
         PuppetState saved = PuppetState.Load(SaveManager.Instance.Load("LAST_CLOTHING_CHERRY", string.Empty));
         Assert.Equal(4, saved.DressItemNumber);
         Assert.Equal(new Dictionary<int, int> { { 1, 7 }, { 2, 7 } }, saved.HairAccItemNumbers);
+
+        // An outfit saved without its accessories saves again as it was.
+        PuppetState partial = PuppetState.Load("{\"Minigame\":\"POP_STAR\",\"DressItem\":4}");
+        Assert.Null(PuppetState.Load(partial.Save()).DressAccItemNumbers);
         AssertNoEngineExceptions();
     }
 }
