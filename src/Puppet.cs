@@ -1186,11 +1186,15 @@ public class Puppet : MonoBehaviour
         {
             renderer = allSprites[i].GetComponent<Renderer>();
             renderer.sharedMaterial = null;
+            allSprites[i].AtlasData = null;
             filter = allSprites[i].GetComponent<MeshFilter>();
             DestroyImmediate(filter.sharedMesh);
             allSprites[i].gameObject.SetActive(false);
         }
 
+        m_DressItemNumber = -1;
+        m_ShoeItemNumber = -1;
+        m_HairItemNumber = -1;
         m_IsInitialized = false;
     }
 

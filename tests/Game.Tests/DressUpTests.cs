@@ -460,4 +460,21 @@ public class DressUpTests : GameTest
         Assert.Null(PuppetState.Load(partial.Save()).DressAccItemNumbers);
         AssertNoEngineExceptions();
     }
+
+    [Fact]
+    public void APuppetWhoseAtlasDataIsClearedWearsItsSkinAndItsItemAgainOnceInitialisedAgain()
+    {
+        Puppet puppet = Stage();
+        puppet.ChangeClothing(GameEnums.eBodyPart.DRESS, 4);
+        Assert.True(Wears(puppet, "Skin"));
+
+        puppet.ClearAllAtlasData();
+        puppet.Initialize(CHARACTER, MINIGAME, true);
+        puppet.ChangeClothing(GameEnums.eBodyPart.DRESS, 4);
+
+        Assert.True(Wears(puppet, "Skin"));
+        Assert.True(Wears(puppet, "Dress_PO04"));
+        Assert.Equal(4, puppet.DressItemNumber);
+        AssertNoEngineExceptions();
+    }
 }
