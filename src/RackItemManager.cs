@@ -184,6 +184,15 @@ public class RackItemManager : MonoBehaviour
                 OnRackItemPlaced(item);
             }
         }
+
+        // Placing an item shows all the others again: hide every listed one once all are placed.
+        foreach (RackItem item in m_RackItems)
+        {
+            if (itemIds.Contains(item.Id))
+            {
+                item.gameObject.SetActive(false);
+            }
+        }
     }
     
     public RackItem GetRackItemForItemNumber(int itemNumber)

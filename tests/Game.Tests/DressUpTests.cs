@@ -313,6 +313,11 @@ public class DressUpTests : GameTest
         EngineHost.RunSeconds(12f);
         Tap(Item(view, 1).transform.position);
         Assert.True(Cheering());
+
+        // The items listed as worn are all hidden.
+        view.GetComponentInChildren<RackItemManager>().SetRackitemVisualOff(new List<int> { 2, 3 });
+        Assert.False(Item(view, 2).gameObject.activeSelf);
+        Assert.False(Item(view, 3).gameObject.activeSelf);
         AssertNoEngineExceptions();
     }
 
