@@ -248,6 +248,7 @@ public class CustomizationSelectionView : View
                 m_RopePromptTimer.Stop();
                 m_RopePromptTimer.m_OnDone -= PlayRopeHintVO;
                 m_RopeHintAnimationTimer.Stop();
+                m_DressupIntroTimer.Stop();
                 SingletonComponent<DressUpFlowManager>.Instance.SavePuppetState();
                 if (!VOController.IsInstanceNull)
                 {

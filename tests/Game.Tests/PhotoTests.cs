@@ -183,11 +183,11 @@ public class PhotoTests : GameTest
     // Steps
 
     /// <summary>
-    /// The theme selection opens the hub with a complete outfit; pulling the rope opens the photo shoot, whose
-    /// opening (puppet to its anchor, curtains, the props one by one, the explosion, the wait) ends with the pose
-    /// buttons.
+    /// The theme selection opens the hub with a complete outfit; pulling the rope (after the hub has been open
+    /// for the given seconds) opens the photo shoot, whose opening (puppet to its anchor, curtains, the props one
+    /// by one, the explosion, the wait) ends with the pose buttons.
     /// </summary>
-    static PhotoTakingView OpenPhotoShoot()
+    static PhotoTakingView OpenPhotoShoot(float hubSeconds = 1.5f)
     {
         World();
         foreach (GameEnums.eBodyPart part in System.Enum.GetValues(typeof(GameEnums.eBodyPart)))
@@ -199,7 +199,7 @@ public class PhotoTests : GameTest
         FlowManager.Instance.Launch("XML/Flow", "THEME_SELECTION");
         EngineHost.RunFrames(1);
         FlowManager.Instance.TriggerAction("GO_TO_CUSTOMIZATION");
-        EngineHost.RunSeconds(1.5f);
+        EngineHost.RunSeconds(hubSeconds);
         Transform rope = FlowManager.Instance.CurrentView.transform.Find("PlayPanel/Rope");
         Drag(rope.position, rope.position + new Vector3(0f, -250f, 0f));
         EngineHost.RunSeconds(8f);
@@ -284,6 +284,19 @@ public class PhotoTests : GameTest
         EngineHost.RunSeconds(1.2f);
         Assert.True(hidden);
         AssertNoEngineExceptions();
+    }
+
+    [Fact]
+    public void TheHubsIntroVOWaitingToRepeatWhenTheRopeIsPulledIsNotHeardAgainInThePhotoShoot()
+    {
+        // The intro VO has played once and waits to repeat.
+        OpenPhotoShoot(3f);
+
+        for (int i = 0; i < 20; i++)
+        {
+            EngineHost.RunSeconds(0.5f);
+            Assert.False(AudioManager.Instance.IsVOPlaying && Playing("m_VOSource") == "DRESSUP_INTRO_FTUX_2");
+        }
     }
 
     [Fact]
