@@ -229,7 +229,9 @@ public class DressUpCustomizationView : View {
                 panel.Hide(true, true);
             }
 
-            m_NextButton.Hide(true,true);
+            if (m_NextButton != null) {
+                m_NextButton.Hide(true,true);
+            }
         }
     }
 

@@ -46,6 +46,10 @@ public class DressUpPropsManager : MonoBehaviour
 			m_Props[ m_NextPropIndex ].Show( callback );
 			++m_NextPropIndex;
 		}
+		else if ( callback != null )
+		{
+			callback();
+		}
 	}
 
 	// Show all props together
@@ -58,8 +62,8 @@ public class DressUpPropsManager : MonoBehaviour
 			{
 				m_Props[ i ].Show( null );
 			}
+			m_NextPropIndex = m_Props.Count;
 		}
-		m_NextPropIndex = m_Props.Count;
 	}
 
 	// Hide all props together
