@@ -106,6 +106,7 @@ public class PuppetAnimationPlayer : MonoBehaviour {
 			m_CharacterAnimation[MAIN_MENU_IDLE_ANIMATION_NAMES[index]].time = UnityEngine.Random.Range(0,m_CharacterAnimation[MAIN_MENU_IDLE_ANIMATION_NAMES[index]].length);
 			m_CharacterAnimation[MAIN_MENU_IDLE_ANIMATION_NAMES[index]].wrapMode = WrapMode.Loop;
 			m_CharacterAnimation.Play(MAIN_MENU_IDLE_ANIMATION_NAMES[index]);
+			m_AnimationTimer.Stop();
 		}
 		else
 		{
