@@ -185,6 +185,11 @@ public class PhotoTakingManager : Observer, INativePopupListener
 			SingletonComponent<HintManager>.Instance.StartPulseHint(poseHint, -1f, HINT_POSE_BUTTON_ID);
 			VOController.Instance.PlayVO(IDLE_VO, m_HintTimer.Restart);
 		}
+		else
+		{
+			// The frame's pinch hint plays until the frame is resized: there is no button to point at
+			return;
+		}
 
 		// Play Particle system on top of item
 		if(m_HintParticleSystem != null)
@@ -307,7 +312,7 @@ public class PhotoTakingManager : Observer, INativePopupListener
 		{
 			m_PhotoSizeController.StopHints();
 		}
-		SingletonComponent<HintManager>.Instance.StopHint(HINT_POSE_BUTTON_ID);
+		SingletonComponent<HintManager>.Instance.StopHint(HINT_PHOTO_BUTTON_ID);
 		
 		Telemetry.Photo_Session(m_PoseNameSelected, m_HasResizeFrame ? "yes" : "no");
 		if(GenericFunctions.IsPaidUser())
@@ -336,7 +341,7 @@ public class PhotoTakingManager : Observer, INativePopupListener
 		m_PictureRenderer.material.SetTexture("_MainTex", m_Picture);
 		m_PictureRenderer.transform.localScale = new Vector2(m_Picture.width * imageRatio, m_Picture.height * imageRatio);
 		
-		textureHeight = (int)m_PolaroidCamera.orthographicSize * 2;
+		textureHeight = (int)(m_PolaroidCamera.orthographicSize * 2);
 		textureWidth = (int)(textureHeight * POLAROID_ASPECT_RATIO);
 		
 		yield return new WaitForEndOfFrame();
@@ -367,7 +372,7 @@ public class PhotoTakingManager : Observer, INativePopupListener
 			}
 			else
 			{
-				Telemetry.Picture_SavedToDevice_Trial(m_NumberPhotoRestrictionShownPopup.ToString());
+				Telemetry.Picture_LandanoPermissions_Trial(m_NumberPhotoRestrictionShownPopup.ToString());
 			}
 		}
 		
@@ -413,7 +418,9 @@ public class PhotoTakingManager : Observer, INativePopupListener
 			}
 			else
 			{
+				SharingManager.Instance.m_OnPhotosAuthorization -= PhotoAutorizationStatus;
 				SharingManager.Instance.m_OnPhotosAuthorization += PhotoAutorizationStatus;
+				SharingManager.Instance.m_SharingResult -= OnSharingResults;
 				SharingManager.Instance.m_SharingResult += OnSharingResults;
 				string savePhotoName = SAVE_NAME + SingletonComponent<DressUpFlowManager>.Instance.MiniGameType.ToString().EnumToAssetName();
 				if(Permissions.GetDeviceStatus(Permissions.eMediaType.STORAGE) != Permissions.eStatusType.GRANTED)

@@ -82,4 +82,5 @@ public static class Telemetry
     public static void Picture_SavedToDevice_Trial(string result) => Log("Picture_SavedToDevice_Trial", "result", result);
     public static void Picture_LandanoPermissions(string timesShown) => Log("Picture_LandanoPermissions", "timesShown", timesShown);
     public static void Picture_LandanoPermissions_Paid(string timesShown) => Log("Picture_LandanoPermissions_Paid", "timesShown", timesShown);
+    public static void Picture_LandanoPermissions_Trial(string timesShown) => Log("Picture_LandanoPermissions_Trial", "timesShown", timesShown);
 }
