@@ -26,6 +26,7 @@ public static class ImageManager
         camera.targetTexture = previousTarget;
         RenderTexture.active = previousActive;
         renderTexture.Release();
+        Object.Destroy(renderTexture);
 
         return texture;
     }

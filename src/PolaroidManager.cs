@@ -99,6 +99,7 @@ public class PolaroidManager : MonoBehaviour
         {
             m_IsHidding = true;
             m_CloseButton.m_IsEnabled = false;
+            m_CloseCollider.m_IsEnabled = false;
             m_DownloadButton.m_IsEnabled = false;
 
             MovePolaroid(new Vector3(m_HiddenOffset, 0f, m_ZPos), "OnPolaroidHidden");

@@ -66,6 +66,7 @@ public class WorldSpaceMask : MonoBehaviour {
 	}
 	
 	protected virtual void OnDestroy() {
+		Destroy(m_Renderer.material);
 		m_MaskAnchor = null;
 		m_MaskTexture = null;
 	}
