@@ -456,7 +456,7 @@ public class DressUpCustomizationView : View {
     }
 
     private void OnPatternHintDone() {
-        if (!m_IsNextButtonShown && m_IsItemSelected) {
+        if (m_NextButton != null && !m_IsNextButtonShown && m_IsItemSelected) {
             ShowNextButton();
         }
     }
