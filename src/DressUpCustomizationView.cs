@@ -229,7 +229,9 @@ public class DressUpCustomizationView : View {
                 panel.Hide(true, true);
             }
 
-            m_NextButton.Hide(true,true);
+            if (m_NextButton != null) {
+                m_NextButton.Hide(true,true);
+            }
         }
     }
 
@@ -454,7 +456,7 @@ public class DressUpCustomizationView : View {
     }
 
     private void OnPatternHintDone() {
-        if (!m_IsNextButtonShown && m_IsItemSelected) {
+        if (m_NextButton != null && !m_IsNextButtonShown && m_IsItemSelected) {
             ShowNextButton();
         }
     }

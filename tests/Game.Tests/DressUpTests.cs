@@ -313,6 +313,11 @@ public class DressUpTests : GameTest
         EngineHost.RunSeconds(12f);
         Tap(Item(view, 1).transform.position);
         Assert.True(Cheering());
+
+        // The items listed as worn are all hidden.
+        view.GetComponentInChildren<RackItemManager>().SetRackitemVisualOff(new List<int> { 2, 3 });
+        Assert.False(Item(view, 2).gameObject.activeSelf);
+        Assert.False(Item(view, 3).gameObject.activeSelf);
         AssertNoEngineExceptions();
     }
 
@@ -454,6 +459,27 @@ public class DressUpTests : GameTest
         PuppetState saved = PuppetState.Load(SaveManager.Instance.Load("LAST_CLOTHING_CHERRY", string.Empty));
         Assert.Equal(4, saved.DressItemNumber);
         Assert.Equal(new Dictionary<int, int> { { 1, 7 }, { 2, 7 } }, saved.HairAccItemNumbers);
+
+        // An outfit saved without its accessories saves again as it was.
+        PuppetState partial = PuppetState.Load("{\"Minigame\":\"POP_STAR\",\"DressItem\":4}");
+        Assert.Null(PuppetState.Load(partial.Save()).DressAccItemNumbers);
+        AssertNoEngineExceptions();
+    }
+
+    [Fact]
+    public void APuppetWhoseAtlasDataIsClearedWearsItsSkinAndItsItemAgainOnceInitialisedAgain()
+    {
+        Puppet puppet = Stage();
+        puppet.ChangeClothing(GameEnums.eBodyPart.DRESS, 4);
+        Assert.True(Wears(puppet, "Skin"));
+
+        puppet.ClearAllAtlasData();
+        puppet.Initialize(CHARACTER, MINIGAME, true);
+        puppet.ChangeClothing(GameEnums.eBodyPart.DRESS, 4);
+
+        Assert.True(Wears(puppet, "Skin"));
+        Assert.True(Wears(puppet, "Dress_PO04"));
+        Assert.Equal(4, puppet.DressItemNumber);
         AssertNoEngineExceptions();
     }
 }
