@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +31,21 @@ public class ToolsTests : GameTest
         }
     }
 
+    /// <summary>Runs the action in a culture that writes decimals with a comma, as a German device does.</summary>
+    static void InGerman(System.Action act)
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            act();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
     //----------------------------------------------------------------------------------
 
     [Fact]
@@ -47,7 +63,8 @@ public class ToolsTests : GameTest
         Actor owner = new Actor();
         List<string> completed = new List<string>();
         ScriptedEventLoader loader = new ScriptedEventLoader(owner);
-        loader.LoadEventScript("XML/Scripts/Intro");
+        // The script's point decimals read the same on a device that writes a comma.
+        InGerman(() => loader.LoadEventScript("XML/Scripts/Intro"));
 
         loader.PlayFirstSequence(key => completed.Add(key));
 
@@ -59,6 +76,14 @@ public class ToolsTests : GameTest
 
         Assert.Equal(new[] { "Say hello 2", "Wait", "Move 1.5 True" }, owner.m_Calls);
         Assert.Equal(new[] { "INTRO" }, completed);
+
+        // A completion callback may play the next sequence past the last one, or another one: the flow is left to it.
+        owner.m_Calls.Clear();
+        loader.PlaySequenceWithKey("OUTRO", key => loader.PlayNextSequence());
+        loader.PlaySequenceWithKey("OUTRO", key => loader.PlaySequenceWithKey("INTRO"));
+        loader.LoadNextEvent();
+
+        Assert.Equal(new[] { "Wait", "Wait", "Say hello 2", "Wait", "Move 1.5 True" }, owner.m_Calls);
     }
 
     [Fact]
@@ -89,6 +114,23 @@ public class ToolsTests : GameTest
         ScriptManager.Instance.LoadNextEvent();
 
         Assert.Equal(new[] { "Say root 1", "Wait", "Say inner 3", "Move 2 False" }, actor.m_Calls);
+
+        // A grouping event (no listener, no Blocking of its own) passes on to its children; an event without a
+        // Blocking of its own does not wait, though its child does; a point decimal reads the same on a device
+        // that writes a comma.
+        Resources.Register("XML/Scripts/Group", new TextAsset(
+            "<Script><Event><ChildNodes><Event><Component>Actor</Component><Function>Move</Function>" +
+            "<Parameters><float>2.5</float><bool>yes</bool></Parameters><ChildNodes><Event><Component>Actor</Component>" +
+            "<Function>Wait</Function><Blocking>true</Blocking></Event></ChildNodes></Event>" +
+            "<Event><Component>Actor</Component><Function>Say</Function><Parameters><string>end</string><int>1</int>" +
+            "</Parameters></Event></ChildNodes></Event></Script>"));
+        ScriptManager.Instance.m_EventScript = "XML/Scripts/Group";
+        InGerman(() => ScriptManager.Instance.LoadEventScript());
+        actor.m_Calls.Clear();
+        ScriptManager.Instance.MoveToRoot();
+        ScriptManager.Instance.LoadNextEvent();
+
+        Assert.Equal(new[] { "Move 2.5 True", "Wait", "Say end 1" }, actor.m_Calls);
         ScriptManager.Instance.UnregisterListener("Actor");
     }
 
