@@ -107,7 +107,7 @@ namespace System.Collections.Generic
 
         public override bool Equals(object queue)
         {
-            return q.Equals(queue);
+            return queue is FixedSizedQueue<T> && q.Equals(((FixedSizedQueue<T>)queue).q);
         }
 
         public override int GetHashCode()
