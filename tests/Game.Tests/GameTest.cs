@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using TelraTia.VideoResources;
 using UnityEngine;
@@ -165,6 +166,21 @@ public abstract class GameTest : IDisposable
             Application.logMessageReceived -= record;
         }
         return log;
+    }
+
+    /// <summary>Runs the action in a culture that writes decimals with a comma, as a German device does.</summary>
+    public static void InGerman(Action act)
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            act();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     //----------------------------------------------------------------------------------

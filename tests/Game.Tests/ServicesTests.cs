@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Security;
 using Mono.Xml;
@@ -78,18 +77,10 @@ public class ServicesTests : GameTest
     [Fact]
     public void PromptVOTimeIsReadWithItsDotOnADeviceWithACommaDecimalSeparator()
     {
-        CultureInfo culture = CultureInfo.CurrentCulture;
-        try
-        {
-            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-            VoiceOverData data = ReadVoiceOvers(
-                "<VoiceOvers><PromptVoiceOver key=\"IDLE\" promptTime=\"7.5\"><VoiceOver path=\"SURFING_HINT\"/></PromptVoiceOver></VoiceOvers>");
-            Assert.Equal(7.5f, data.PromptVOs["IDLE"][0].m_PromptTime);
-        }
-        finally
-        {
-            CultureInfo.CurrentCulture = culture;
-        }
+        VoiceOverData data = null;
+        InGerman(() => data = ReadVoiceOvers(
+            "<VoiceOvers><PromptVoiceOver key=\"IDLE\" promptTime=\"7.5\"><VoiceOver path=\"SURFING_HINT\"/></PromptVoiceOver></VoiceOvers>"));
+        Assert.Equal(7.5f, data.PromptVOs["IDLE"][0].m_PromptTime);
     }
 
     [Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using TelraTia;
 using TelraTia.Extensions;
 using TelraTia.Math;
@@ -139,16 +138,7 @@ public class TelraTiaTests : GameTest
         Assert.Equal(new Vector3(1f, 2f, -3f), Vector3.zero.Parse("(1, 2, -3)"));
 
         // Point decimals read the same on a device that writes a comma
-        CultureInfo culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        try
-        {
-            Assert.Equal(new Vector3(1.5f, 2f, -3.25f), Vector3.zero.Parse("(1.5, 2, -3.25)"));
-        }
-        finally
-        {
-            CultureInfo.CurrentCulture = culture;
-        }
+        InGerman(() => Assert.Equal(new Vector3(1.5f, 2f, -3.25f), Vector3.zero.Parse("(1.5, 2, -3.25)")));
     }
 
     [Fact]

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -45,21 +44,6 @@ public class ToolsTests : GameTest
         void Update()
         {
             m_Behaviour.Update();
-        }
-    }
-
-    /// <summary>Runs the action in a culture that writes decimals with a comma, as a German device does.</summary>
-    static void InGerman(System.Action act)
-    {
-        CultureInfo culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        try
-        {
-            act();
-        }
-        finally
-        {
-            CultureInfo.CurrentCulture = culture;
         }
     }
 
