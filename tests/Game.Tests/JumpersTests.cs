@@ -212,6 +212,14 @@ public class JumpersTests : GameTest
         return view;
     }
 
+    /// <summary>Raspberry's Surfing game, opened with the tests' jump force.</summary>
+    static JumpCollectionView OpenSurfing()
+    {
+        ConfigurationManager.Instance.SetValue("Surfing_JumpForce", JUMP_FORCE);
+        SurfingPrefab();
+        return OpenGame(GameEnums.eCharacters.RASPBERRY, GameEnums.eMinigames.SURFING, "Surfing");
+    }
+
     /// <summary>
     /// Plays until the condition holds: whenever the jumper is ready and an item is about to pass over it (lead:
     /// the distance it covers while the jumper rises), taps the jump button. Returns whether the condition held.
@@ -276,9 +284,7 @@ public class JumpersTests : GameTest
     [Fact]
     public void SurfingIsWonByJumpingIntoTenFlowers()
     {
-        ConfigurationManager.Instance.SetValue("Surfing_JumpForce", JUMP_FORCE);
-        SurfingPrefab();
-        JumpCollectionView view = OpenGame(GameEnums.eCharacters.RASPBERRY, GameEnums.eMinigames.SURFING, "Surfing");
+        JumpCollectionView view = OpenSurfing();
         Jumper jumper = view.GetComponentInChildren<SurfingJumper>();
         PrefabSpawner spawner = view.GetComponentInChildren<SurfingFlowerSpawner>();
         Transform puppet = DressUpFlowManager.Instance.CurrentPuppet.transform;
@@ -380,9 +386,7 @@ public class JumpersTests : GameTest
     [Fact]
     public void AFlowerCaughtAfterTheWinningOneInTheSameJumpDoesNotEndTheGameAgain()
     {
-        ConfigurationManager.Instance.SetValue("Surfing_JumpForce", JUMP_FORCE);
-        SurfingPrefab();
-        JumpCollectionView view = OpenGame(GameEnums.eCharacters.RASPBERRY, GameEnums.eMinigames.SURFING, "Surfing");
+        JumpCollectionView view = OpenSurfing();
         Jumper jumper = view.GetComponentInChildren<SurfingJumper>();
         PrefabSpawner spawner = view.GetComponentInChildren<SurfingFlowerSpawner>();
         Set(view.GetComponent<SurfingManager>(), "m_ObjectsHit", 9);
@@ -402,9 +406,7 @@ public class JumpersTests : GameTest
     [Fact]
     public void ASpawnerStoppedAndStartedAgainSpawnsAgain()
     {
-        ConfigurationManager.Instance.SetValue("Surfing_JumpForce", JUMP_FORCE);
-        SurfingPrefab();
-        JumpCollectionView view = OpenGame(GameEnums.eCharacters.RASPBERRY, GameEnums.eMinigames.SURFING, "Surfing");
+        JumpCollectionView view = OpenSurfing();
         PrefabSpawner spawner = view.GetComponentInChildren<SurfingFlowerSpawner>();
 
         spawner.StopSpawningObjects();
