@@ -185,7 +185,7 @@ public class MainMenuView : View
         }
         else
         {
-            SingletonComponent<ZoomManager>.Instance.ZoomOut(ZoomManager.DEFAULT_CAMERA_POSITION, 384.0f);
+            SingletonComponent<ZoomManager>.Instance.ZoomOut(ZoomManager.DEFAULT_CAMERA_POSITION, ZoomManager.BASE_ORTHOGRAPHIC_SIZE);
         }
 
         if (m_Parameters.ContainsKey("FROM") && !m_Parameters["FROM"].Equals("INFO_MENU"))
@@ -350,7 +350,7 @@ public class MainMenuView : View
                 m_TreasureChestAnimation[m_OpenTreasureChest.name].speed = -1;
                 m_TreasureChestAnimation[m_OpenTreasureChest.name].time = m_TreasureChestAnimation[m_OpenTreasureChest.name].length;
                 m_TreasureChestAnimation.PauseAnimationOnFirstFrame(m_OpenTreasureChest.name);
-                SingletonComponent<TransitionManager>.Instance.StartOpeningTransition(0.2f,
+                SingletonComponent<TransitionManager>.Instance.StartOpeningTransition(GameConstants.PERCENTAGE_BEFORE_TRANSITION_TIME,
                                                                                       ZOOM_TIME,
                                                                                       null,
                                                                                       OnOpeningSequenceComplete);
@@ -479,7 +479,7 @@ public class MainMenuView : View
 
     private void TreasureChestTransition()
     {
-        SingletonComponent<TransitionManager>.Instance.StartClosingTransition(0.2f,
+        SingletonComponent<TransitionManager>.Instance.StartClosingTransition(GameConstants.PERCENTAGE_BEFORE_TRANSITION_TIME,
                                                                               ZOOM_TIME,
                                                                               ZOOM_ORTHOGRAPHIC_SIZE,
                                                                               new Vector3(
@@ -491,7 +491,7 @@ public class MainMenuView : View
 
     private void OnTransitionComplete()
     {
-        SingletonComponent<ZoomManager>.Instance.ZoomOut(ZoomManager.DEFAULT_CAMERA_POSITION, 384.0f);
+        SingletonComponent<ZoomManager>.Instance.ZoomOut(ZoomManager.DEFAULT_CAMERA_POSITION, ZoomManager.BASE_ORTHOGRAPHIC_SIZE);
 
         base.StartClosingSequence();
     }

@@ -71,7 +71,7 @@ public class ThemeSelectionView : View
     {
         base.OnNotify(subject, args);
 
-        if (subject is ThemeSelectionButton && (int)args == 4)
+        if (subject is ThemeSelectionButton && (int)args == (int)ButtonComponent.ButtonState.ButtonFire)
         {
             AudioManager.Instance.PlaySFX(m_ActivitySelectedSFX);
             GameEnums.eMinigames minigame = (subject as ThemeSelectionButton).MinigameType;
@@ -104,7 +104,7 @@ public class ThemeSelectionView : View
     protected override void StartOpeningSequence()
     {
         SingletonComponent<ZoomManager>.Instance.ZoomOut(ZoomManager.DEFAULT_CAMERA_POSITION, ZOOM_ORTHOGRAPHIC_SIZE, 0f);
-        SingletonComponent<TransitionManager>.Instance.StartOpeningTransition(0.2f, TRANSITION_TIME, OpeningSequenceComplete);
+        SingletonComponent<TransitionManager>.Instance.StartOpeningTransition(GameConstants.PERCENTAGE_BEFORE_TRANSITION_TIME, TRANSITION_TIME, OpeningSequenceComplete);
     }
 
     /// <summary>
