@@ -22,9 +22,7 @@ public class CustomToggleSettings : ToggleSetting
     /// <returns>returns true if neither Music or SFX are muted.</returns>
     protected override bool IsEnabled()
     {
-        bool isEnabled = false;
-        isEnabled = !AudioManager.Instance.IsMusicMuted && !AudioManager.Instance.IsSFXMuted;
-        return isEnabled;
+        return !AudioManager.Instance.IsMusicMuted && !AudioManager.Instance.IsSFXMuted;
 
     }
 }

@@ -48,7 +48,7 @@ public static class GameAssetLoader
                 if (asset is Component)
                 {
                     Component component = asset as Component;
-                    GameObject go = (GameObject)UnityEngine.Object.Instantiate(component.gameObject);
+                    GameObject go = UnityEngine.Object.Instantiate(component.gameObject);
                     asset = go.GetComponent(type.Name);
                 }
                 else
