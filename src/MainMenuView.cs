@@ -624,8 +624,8 @@ public class MainMenuView : View
 
         if (characters.Count > 0)
         {
-            int randNum = UnityEngine.Random.Range(0,characters.Count);
-            characters[randNum].PlayIncentiveAnimation();
+            int randomIndex = UnityEngine.Random.Range(0,characters.Count);
+            characters[randomIndex].PlayIncentiveAnimation();
         }
     }
 

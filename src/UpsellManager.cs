@@ -61,10 +61,10 @@ public class UpsellManager : MonoBehaviour
     {
         if (m_LockedCharacters.Count != 0)
         {
-            var randChar = UnityEngine.Random.Range(0, m_LockedCharacters.Count);
-            m_LockedCharacters[randChar].ShowThoughtBubble();
+            var randomIndex = UnityEngine.Random.Range(0, m_LockedCharacters.Count);
+            m_LockedCharacters[randomIndex].ShowThoughtBubble();
             m_BubbleShown = true;
-            m_DreamBubbleCharacter = m_LockedCharacters[randChar].Character;
+            m_DreamBubbleCharacter = m_LockedCharacters[randomIndex].Character;
         }
     }
 
