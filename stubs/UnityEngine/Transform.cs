@@ -1,5 +1,5 @@
 // Stand-in for Unity's Transform: position, rotation and scale in a parent/child hierarchy, with the
-// local<->world math done for real (matrices from MATH's Matrix4x4/Quaternion).
+// local<->world math done for real (matrices from Matrix4x4 and Quaternion).
 using System.Collections;
 using System.Collections.Generic;
 
