@@ -52,7 +52,7 @@ public class MoreAppsManager : MonoBehaviour
             return;
         }
 
-        GameObject button = (GameObject)Instantiate(prefab);
+        GameObject button = Instantiate(prefab);
         button.transform.SetParent(transform, false);
     }
 

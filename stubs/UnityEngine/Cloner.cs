@@ -43,7 +43,7 @@ namespace UnityEngine
 
             // Into the active scene: Awake/OnEnable run now that the whole hierarchy is there.
             cloneRoot.MoveToScene(SceneManagement.SceneManager.SceneForNewObjects);
-            return go != null ? (Object)cloneRoot : map[component];
+            return go != null ? cloneRoot : map[component];
         }
 
         static GameObject CloneObjects(GameObject source, Transform parent, Dictionary<Object, Object> map)

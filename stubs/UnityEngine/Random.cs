@@ -38,11 +38,11 @@ namespace UnityEngine
         {
             if (min < max)
             {
-                return (int)(min + NextUInt() % (long)((long)max - min));
+                return (int)(min + NextUInt() % ((long)max - min));
             }
             if (min > max)
             {
-                return (int)(min - NextUInt() % (long)((long)min - max));
+                return (int)(min - NextUInt() % ((long)min - max));
             }
             return min;
         }
