@@ -119,22 +119,22 @@ namespace UnityEngine
 
         static bool IsReady(Coroutine c)
         {
-            object w = c.m_WaitFor;
-            if (w is WaitForEndOfFrame)
+            object waitFor = c.m_WaitFor;
+            if (waitFor is WaitForEndOfFrame)
             {
                 return false;
             }
-            if (w is WaitForSeconds)
+            if (waitFor is WaitForSeconds)
             {
                 return Time.frameCount >= c.m_ResumeFrame && Time.time + TimeEpsilon >= c.m_WakeTime;
             }
-            if (w is Coroutine)
+            if (waitFor is Coroutine)
             {
-                return ((Coroutine)w).m_Done;
+                return ((Coroutine)waitFor).m_Done;
             }
-            if (w is AsyncOperation)
+            if (waitFor is AsyncOperation)
             {
-                return ((AsyncOperation)w).isDone;
+                return ((AsyncOperation)waitFor).isDone;
             }
             return Time.frameCount >= c.m_ResumeFrame;
         }
