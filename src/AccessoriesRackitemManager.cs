@@ -14,10 +14,10 @@ public class AccessoriesRackitemManager : RackItemManager
 
     public void ShowStringsItems()
     {
-        foreach (StringAccessoriesBehavior stringB in m_Strings)
+        foreach (StringAccessoriesBehavior stringBehavior in m_Strings)
         {
-            stringB.m_HingeRigidbody.gravityScale = GRAVITY_SCALE;
-            stringB.ApplyForceToString(STRING_DEFAULT_FORCE);
+            stringBehavior.m_HingeRigidbody.gravityScale = GRAVITY_SCALE;
+            stringBehavior.ApplyForceToString(STRING_DEFAULT_FORCE);
         }
     }
 

@@ -39,14 +39,14 @@ public class DressUpBackground : MonoBehaviour
     void Start () 
     {
         float curtainTime = float.MinValue;
-        foreach (var a in m_CurtainsAnimations)
+        foreach (var curtainAnimation in m_CurtainsAnimations)
         {
-            if(a != null)
+            if(curtainAnimation != null)
             {
-                string state = a.clip.name;
-                if(curtainTime < a[state].length)
+                string state = curtainAnimation.clip.name;
+                if(curtainTime < curtainAnimation[state].length)
                 {
-                    curtainTime = (a[state].length);
+                    curtainTime = (curtainAnimation[state].length);
                 }                
             }
         }
@@ -92,11 +92,11 @@ public class DressUpBackground : MonoBehaviour
         m_CurtainAnimationDone = callback;
         m_CurtainTimer.m_OnDone += CurtainTimerDone;
         m_CurtainTimer.Start();
-        foreach(var a in m_CurtainsAnimations)
+        foreach(var curtainAnimation in m_CurtainsAnimations)
         {
-            if(a != null)
+            if(curtainAnimation != null)
             {
-                a.Play();
+                curtainAnimation.Play();
             }
         }
         AudioManager.Instance.PlaySFX(m_CurtainsSFX);

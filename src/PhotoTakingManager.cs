@@ -83,12 +83,12 @@ public class PhotoTakingManager : Observer, INativePopupListener
 	{
 		INTRO_VO_LIST = new VOController.sVOInfo[INTRO_VO_LIST_STRING.Length];
 		
-		string tempString = SingletonComponent<DressUpFlowManager>.Instance.MiniGameType.ToString();
+		string minigameVOName = SingletonComponent<DressUpFlowManager>.Instance.MiniGameType.ToString();
 		
-		tempString = tempString.Replace("_", string.Empty).Replace("SURFING", "SURFER");
+		minigameVOName = minigameVOName.Replace("_", string.Empty).Replace("SURFING", "SURFER");
 		for ( int i = 0; i < INTRO_VO_LIST.Length; ++i )
 		{
-			INTRO_VO_LIST[i] = new VOController.sVOInfo(string.Format(INTRO_VO_LIST_STRING[i], tempString), true);
+			INTRO_VO_LIST[i] = new VOController.sVOInfo(string.Format(INTRO_VO_LIST_STRING[i], minigameVOName), true);
 		}
 
 		m_HintTimer.m_OnDone = PlayHints;

@@ -75,12 +75,12 @@ public class RackItemManager : MonoBehaviour
                 clonedGameObject.transform.localScale = objToClone.transform.localScale ;
 
                 // Assign its previous properties
-                RackItem testItem = objToClone.GetComponent<RackItem>();
+                RackItem originalItem = objToClone.GetComponent<RackItem>();
                 RackItem cloneItem = clonedGameObject.GetComponent<RackItem>();
-                cloneItem.ItemToBeDisplayed.material.SetTexture("_PatternTex", testItem.ItemToBeDisplayed.material.GetTexture("_PatternTex"));
-                cloneItem.InitialPosition = testItem.InitialPosition;
-                cloneItem.InitialLocalPosition = testItem.InitialLocalPosition;
-                cloneItem.InitialLocalRotation = testItem.InitialLocalRotation;
+                cloneItem.ItemToBeDisplayed.material.SetTexture("_PatternTex", originalItem.ItemToBeDisplayed.material.GetTexture("_PatternTex"));
+                cloneItem.InitialPosition = originalItem.InitialPosition;
+                cloneItem.InitialLocalPosition = originalItem.InitialLocalPosition;
+                cloneItem.InitialLocalRotation = originalItem.InitialLocalRotation;
 
                 // Add this object to the existing rack item list.
                 m_RackItems.Add(cloneItem);

@@ -112,9 +112,9 @@ public class WorldSpaceMask : MonoBehaviour {
 			//		to handle. Full Scale would have to consider all possible single, as well as 2 and 3 axis
 			//		negative scales, along with zero rotation.
 			
-			Quaternion vTemp = new Quaternion( m_MaskAnchor.rotation.x, m_MaskAnchor.rotation.y, m_MaskAnchor.rotation.z * ((vWorldScale.x >= 0) ? 1f : -1f) * ((vWorldScale.y >= 0) ? 1f : -1f), m_MaskAnchor.rotation.w );
+			Quaternion maskRotation = new Quaternion( m_MaskAnchor.rotation.x, m_MaskAnchor.rotation.y, m_MaskAnchor.rotation.z * ((vWorldScale.x >= 0) ? 1f : -1f) * ((vWorldScale.y >= 0) ? 1f : -1f), m_MaskAnchor.rotation.w );
 			
-			Matrix4x4 rotationMatrix = Matrix4x4.TRS( Vector3.zero, vTemp, Vector3.one);
+			Matrix4x4 rotationMatrix = Matrix4x4.TRS( Vector3.zero, maskRotation, Vector3.one);
 			m_Renderer.material.SetMatrix( "_MaskRotationMatrix", rotationMatrix);
 			
 			Vector4 vSize = Vector4.zero;
