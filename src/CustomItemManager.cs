@@ -300,8 +300,8 @@ public class CustomItemManager : ItemManager
         {
             for (int i = 0; i < m_PatternScrollDataItems.Length; i++)
             {
-                (m_PatternScrollDataItems[i] as PatternScrollDataItem).ColorRamp = m_CurrentColorItemSelected.ColorRamp;
-                (m_PatternScrollDataItems[i] as PatternScrollDataItem).SetScrollDataItemShaderValues();
+                m_PatternScrollDataItems[i].ColorRamp = m_CurrentColorItemSelected.ColorRamp;
+                m_PatternScrollDataItems[i].SetScrollDataItemShaderValues();
             }
 
             string itemId = string.Empty;

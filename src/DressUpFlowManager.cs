@@ -516,7 +516,7 @@ public class DressUpFlowManager : SingletonComponent<DressUpFlowManager>
 	// Load puppet prefab for specified minigame
 	private Puppet LoadPuppetForMinigame( GameEnums.eMinigames minigame )
 	{
-		Puppet puppet = Instantiate( m_PuppetPrefabs[ minigame ] ) as Puppet;
+		Puppet puppet = Instantiate( m_PuppetPrefabs[ minigame ] );
 		puppet.transform.parent = transform;
 		puppet.gameObject.AddComponent< PuppetAnimationPlayer >();
 		return puppet;

@@ -59,7 +59,7 @@ public class RackItemManager : MonoBehaviour
         if ( objToClone != null )
         {
             // Create a copy
-            clonedGameObject = Instantiate( objToClone ) as GameObject ;
+            clonedGameObject = Instantiate( objToClone ) ;
             if ( clonedGameObject != null )
             {
                 // Assign its name
