@@ -52,8 +52,7 @@ public class CircularScrollItemController : ScrollItemController
     /// </summary>
     protected void OnValidate()
     {
-        CustomScrollMomentumBehavior momentumBehaviour = ScrollBehaviour as CustomScrollMomentumBehavior;
-        ConfigureCustomScrollBehaviour(momentumBehaviour);
+        ConfigureCustomScrollBehaviour(ScrollBehaviour as CustomScrollMomentumBehavior);
     }
     #endregion
 
@@ -86,8 +85,7 @@ public class CircularScrollItemController : ScrollItemController
                 // Rotate object
                 if (m_RotateItems)
                 {
-                    Quaternion fromToRotation = Quaternion.FromToRotation(scrollDirection, offsetFromCenter);
-                    container.ScrollDataItem.m_ToBeDisplayed.transform.rotation = fromToRotation;
+                    container.ScrollDataItem.m_ToBeDisplayed.transform.rotation = Quaternion.FromToRotation(scrollDirection, offsetFromCenter);
                 }
             }
         }

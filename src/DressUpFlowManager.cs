@@ -436,8 +436,7 @@ public class DressUpFlowManager : SingletonComponent<DressUpFlowManager>
 	// Get puppet based on character
 	public Puppet GetPupetForCharacter( GameEnums.eCharacters character )
 	{
-		Puppet puppet = m_CharacterPuppets[ character ];
-		return puppet;
+		return m_CharacterPuppets[ character ];
 	}
 
 	// Unoad character puppet

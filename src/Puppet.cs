@@ -270,8 +270,7 @@ public class Puppet : MonoBehaviour
     {
         string charName = m_Character.ToString();
 
-        CommonDataDictionary commonCache = m_Cache.CommonCache;
-        sCommonData commonData = commonCache[charName];
+        sCommonData commonData = m_Cache.CommonCache[charName];
 
         DisableAllActiveParts();
 
@@ -548,7 +547,7 @@ public class Puppet : MonoBehaviour
     {
         if (itemNumber <= 5)
         {
-            string cacheKey = m_Minigame.ToString().ToUpper().Substring(0, 2) + itemNumber.ToString("00"); ;
+            string cacheKey = m_Minigame.ToString().ToUpper().Substring(0, 2) + itemNumber.ToString("00");
 
             AlriLix[] currentColouredSprites = null;
             AlriLix[] currentGreyScaleSprites = null;
@@ -1094,9 +1093,7 @@ public class Puppet : MonoBehaviour
     {
         bool isAccessory = itemId > 5;
 
-        var materialToApply = GetGrayScaleMaterial(bodyPart, isAccessory);
-
-        EnableSprite(sprites, atlasData, materialToApply);
+        EnableSprite(sprites, atlasData, GetGrayScaleMaterial(bodyPart, isAccessory));
     }
 
     private void EnableSprite(AlriLix[] sprites, AlriLixAtlasData atlasData, Material materialToApply)
@@ -1115,9 +1112,7 @@ public class Puppet : MonoBehaviour
                     var name = sprite.name.Substring(0, sprite.name.LastIndexOf("_child"));
                     sprite.SwitchCollectionAndSprite(atlasData, name);
 
-                    var fetchedTex = renderer.material.GetTexture("_MainTex");
-
-                    materialToApply.SetTexture("_MainTex", fetchedTex);
+                    materialToApply.SetTexture("_MainTex", renderer.material.GetTexture("_MainTex"));
 
                     renderer.material = materialToApply;
 
@@ -1128,16 +1123,12 @@ public class Puppet : MonoBehaviour
 
     private void ChangeColorOnParts(Texture2D colorRamp, GameEnums.eBodyPart bodyPart, bool isAccessory)
     {
-        var materialToApply = GetGrayScaleMaterial(bodyPart, isAccessory);
-
-        materialToApply.SetTexture(COLOR_RAMP_TEXTURE_KEY, colorRamp);
+        GetGrayScaleMaterial(bodyPart, isAccessory).SetTexture(COLOR_RAMP_TEXTURE_KEY, colorRamp);
     }
 
     private void ChangePatternOnParts(Texture2D pattern, GameEnums.eBodyPart bodyPart, bool isAccessory)
     {
-        var materialToApply = GetGrayScaleMaterial(bodyPart, isAccessory);
-
-        materialToApply.SetTexture("_PatternTex", pattern);
+        GetGrayScaleMaterial(bodyPart, isAccessory).SetTexture("_PatternTex", pattern);
     }
 
     private Material GetGrayScaleMaterial(GameEnums.eBodyPart bodyPart, bool isAccessory)

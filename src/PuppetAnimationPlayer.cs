@@ -160,8 +160,7 @@ public class PuppetAnimationPlayer : MonoBehaviour {
     {
         if (m_CharacterAnimation != null && m_CharacterAnimation.GetClip(animationName) != null && !string.IsNullOrEmpty(animationName))
         {
-            AnimationState animationState = m_CharacterAnimation[animationName];
-            return animationState.length;
+            return m_CharacterAnimation[animationName].length;
         }
         return float.NaN;
     }

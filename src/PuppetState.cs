@@ -278,9 +278,7 @@ public class PuppetState
             { SHOE_PATTERN_KEY, ShoeItemPatternName },
 		};
 
-		string json = MiniJSON.jsonEncode( savedData, false, false );
-
-		return json;
+		return MiniJSON.jsonEncode( savedData, false, false );
 	}
 	#endregion
 	

@@ -88,8 +88,7 @@ public class RackItem : DraggableItem
 
     protected override void Awake()
     {
-        Shader shader = Shader.Find("Unlit/TelraTia-ColorRampPattern");
-        m_ItemToDisplay.material.shader = shader;
+        m_ItemToDisplay.material.shader = Shader.Find("Unlit/TelraTia-ColorRampPattern");
         m_ItemToDisplay.material.SetTexture("_PatternTex", Resources.Load("Textures/Patterns/Transparent") as Texture);
         
         base.Awake();

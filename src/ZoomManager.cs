@@ -102,9 +102,7 @@ public class ZoomManager : SingletonComponent<ZoomManager>
     //Callback from iTween action "onupdate"
     protected void OniTweenValueTo(Vector3 lookAtPosition)
     {
-        Camera CurrentCamera = CameraManager.Instance.MainCamera;
-        
-        CurrentCamera.gameObject.transform.position = lookAtPosition;
+        CameraManager.Instance.MainCamera.gameObject.transform.position = lookAtPosition;
     }
 
 
