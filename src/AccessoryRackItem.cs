@@ -59,7 +59,7 @@ public class AccessoryRackItem : RackItem
                 m_StringAccessoryBehavior.SnapStringBack(touchPos);
                 m_ItemHasSnapped = true;
             }
-            else if(distance >= 20)//good zone
+            else if(distance >= DRAG_THRESHOLD)//good zone
             {
                 touchPos.z = this.m_StringAccessoryBehavior.transform.position.z;
                 this.m_StringAccessoryBehavior.transform.position = touchPos;

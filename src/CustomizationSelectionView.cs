@@ -300,11 +300,11 @@ public class CustomizationSelectionView : View
     {
         if(m_Parameters.ContainsKey("FROM") && m_Parameters["FROM"].Equals("THEME_SELECTION"))
         {
-            SingletonComponent<TransitionManager>.Instance.StartOpeningTransition(0.2f, 1f, OnZoomOutDone);
+            SingletonComponent<TransitionManager>.Instance.StartOpeningTransition(GameConstants.PERCENTAGE_BEFORE_TRANSITION_TIME, 1f, OnZoomOutDone);
         }
         else
         {
-            SingletonComponent<ZoomManager>.Instance.ZoomOut(ZoomManager.DEFAULT_CAMERA_POSITION, 384f, 1f, OnZoomOutDone);
+            SingletonComponent<ZoomManager>.Instance.ZoomOut(ZoomManager.DEFAULT_CAMERA_POSITION, ZoomManager.BASE_ORTHOGRAPHIC_SIZE, ZoomManager.ZOOM_TIME, OnZoomOutDone);
             PlayDressUpReaction();
         }
     }

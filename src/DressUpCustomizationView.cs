@@ -405,13 +405,13 @@ public class DressUpCustomizationView : View {
         Vector3 positionOfFirstRackItem = m_RackItemManager.GetPositionOfFirstRackItem();
         Vector3 particleSystemHintPosition = GenericFunctions.GetGUIPosition(m_ParticleSystemTransform.position);
 
-        SingletonComponent<HintManager>.Instance.StartMoveToPositionHint(positionOfFirstRackItem + DRAG_HINT_OFFSET, particleSystemHintPosition, HINT_DRAG_ID, 5);
+        SingletonComponent<HintManager>.Instance.StartMoveToPositionHint(positionOfFirstRackItem + DRAG_HINT_OFFSET, particleSystemHintPosition, HINT_DRAG_ID, GameConstants.HINT_DELAY);
 
         m_DragHintCompleted = true;
     }    
 
     private void OnNextButtonNotClickedTimerDone() {
-        SingletonComponent<HintManager>.Instance.StartPulseHint(m_NextButton.gameObject, 5, HINT_NEXT_BUTTON_ID);
+        SingletonComponent<HintManager>.Instance.StartPulseHint(m_NextButton.gameObject, GameConstants.HINT_DELAY, HINT_NEXT_BUTTON_ID);
     }
 
     #endregion

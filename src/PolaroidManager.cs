@@ -115,7 +115,7 @@ public class PolaroidManager : MonoBehaviour
     #region CloseCollider callbacks
     private void FadeFlashManager()
     {
-        SingletonComponent<FlashManager>.Instance.FadeOut(0.6f);        
+        SingletonComponent<FlashManager>.Instance.FadeOut(FlashManager.FADE_TIME);        
         FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU");
     }
     #endregion

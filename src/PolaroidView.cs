@@ -54,6 +54,6 @@ public class PolaroidView : MinigameView
 
     protected override void StartOpeningSequence()
     {
-        SingletonComponent<TransitionManager>.Instance.StartOpeningTransition(0.2f, TRANSITION_TIME, base.StartOpeningSequence);
+        SingletonComponent<TransitionManager>.Instance.StartOpeningTransition(GameConstants.PERCENTAGE_BEFORE_TRANSITION_TIME, TRANSITION_TIME, base.StartOpeningSequence);
     }
 }

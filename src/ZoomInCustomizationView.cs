@@ -18,7 +18,7 @@ public class ZoomInCustomizationView : DressUpCustomizationView
     {
         if (!HardwareManager.Instance.IsTablet())
         {
-            SingletonComponent<ZoomManager>.Instance.ZoomIn(m_ZoomCameraPosition, m_ZoomOrthographicSize, 1f);
+            SingletonComponent<ZoomManager>.Instance.ZoomIn(m_ZoomCameraPosition, m_ZoomOrthographicSize, ZoomManager.ZOOM_TIME);
         }
 
         base.StartOpeningSequence();
