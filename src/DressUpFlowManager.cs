@@ -436,8 +436,7 @@ public class DressUpFlowManager : SingletonComponent<DressUpFlowManager>
 	// Get puppet based on character
 	public Puppet GetPupetForCharacter( GameEnums.eCharacters character )
 	{
-		Puppet puppet = m_CharacterPuppets[ character ];
-		return puppet;
+		return m_CharacterPuppets[ character ];
 	}
 
 	// Unoad character puppet
@@ -516,7 +515,7 @@ public class DressUpFlowManager : SingletonComponent<DressUpFlowManager>
 	// Load puppet prefab for specified minigame
 	private Puppet LoadPuppetForMinigame( GameEnums.eMinigames minigame )
 	{
-		Puppet puppet = Instantiate( m_PuppetPrefabs[ minigame ] ) as Puppet;
+		Puppet puppet = Instantiate( m_PuppetPrefabs[ minigame ] );
 		puppet.transform.parent = transform;
 		puppet.gameObject.AddComponent< PuppetAnimationPlayer >();
 		return puppet;
