@@ -91,7 +91,7 @@ public class NoteSpawner : MonoBehaviour
 
     private void CreateStarNote()
     {
-        NoteContext note = ((GameObject)Instantiate(m_StarNotePrefab)).GetComponent<NoteContext>();
+        NoteContext note = Instantiate(m_StarNotePrefab).GetComponent<NoteContext>();
 
         MeshRenderer[] renderers = note.GetComponentsInChildren<MeshRenderer>();
         m_NoteMeshRenderers.AddRange(renderers);
@@ -106,7 +106,7 @@ public class NoteSpawner : MonoBehaviour
 
     private void CreateNormalNote()
     {
-        NoteContext note = ((GameObject)Instantiate(m_NormalNotePrefab)).GetComponent<NoteContext>();
+        NoteContext note = Instantiate(m_NormalNotePrefab).GetComponent<NoteContext>();
         MeshRenderer[] renderers = note.GetComponentsInChildren<MeshRenderer>();
         m_NoteMeshRenderers.AddRange(renderers);
 

@@ -42,7 +42,7 @@ public class TappedState : NoteState
 	
 	protected virtual void OnTappedAnimationsComplete()
 	{
-        NoteContext.m_OnNoteMovedToMeter(((CurrentContext as NoteContext) as NoteContext).m_PointAmount);
+        NoteContext.m_OnNoteMovedToMeter((CurrentContext as NoteContext).m_PointAmount);
 
         iTween.Stop((CurrentContext as NoteContext).gameObject);
 

@@ -55,7 +55,7 @@ public class WaitingState : NoteState
         }
 
 
-        (m_NoteButton as UIButton).gameObject.SetActive(true);
+        m_NoteButton.gameObject.SetActive(true);
 		m_WaitTimer.Start(m_WaitTime);
 		
 		NoteContext.m_OnNoteWaitingState();
@@ -70,7 +70,7 @@ public class WaitingState : NoteState
 	{
 		base.OnEnd();
 		
-		(m_NoteButton as UIButton).gameObject.SetActive(false);
+		m_NoteButton.gameObject.SetActive(false);
 	}
 
 	private void OnNoteButtonFired()
