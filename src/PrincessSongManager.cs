@@ -15,11 +15,11 @@ public class PrincessSongManager : SongManager
 
         if (ConfigurationManager.IsInstanceNull)
         {
-            m_BeatWaitCount = 4;
+            m_BeatWaitCount = PrincessMinigameConstants.NOTE_WAIT_BEAT_COUNT;
         }
         else
         {
-		    m_BeatWaitCount = ConfigurationManager.Instance.GetIntValue("PrincessMinigameNoteWaiBeatCount", 4);
+		    m_BeatWaitCount = ConfigurationManager.Instance.GetIntValue("PrincessMinigameNoteWaiBeatCount", PrincessMinigameConstants.NOTE_WAIT_BEAT_COUNT);
         }
 
 		m_ProgressionBar.m_OnMeterFilled += OnProgressionDone;

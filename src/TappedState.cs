@@ -22,7 +22,7 @@ public class TappedState : NoteState
         move.Add("position", new Vector3((CurrentContext as NoteContext).ProgressBarTransform.position.x, 
                                          (CurrentContext as NoteContext).ProgressBarTransform.position.y,
                                          (CurrentContext as NoteContext).gameObject.transform.position.z));
-        move.Add("time", 1.0f);
+        move.Add("time", PrincessMinigameConstants.MOVE_TIME_PROGRESS);
         move.Add("oncomplete", "OnMoveToProgressBarComplete");
         move.Add("oncompletetarget", gameObject);
         
@@ -30,7 +30,7 @@ public class TappedState : NoteState
 
         Hashtable shrink = new Hashtable();
         shrink.Add("scale", Vector3.zero);
-        shrink.Add("time", 1.0f);
+        shrink.Add("time", PrincessMinigameConstants.MOVE_TIME_PROGRESS);
 
         iTween.ScaleTo((CurrentContext as NoteContext).gameObject, shrink);
     }
