@@ -17,11 +17,11 @@ public class StarAnimationParticleSystem : MonoBehaviour
 	{
 		if ( m_IsParticleSystemStarted )
 		{
-			bool DoneInvoked = false;
+			bool anySystemAlive = false;
 			
 			foreach ( ParticleSystem system in m_ParticleSystems)
 			{
-				DoneInvoked = system.IsAlive();
+				anySystemAlive = system.IsAlive();
 				
 				if (system.IsAlive() )
 				{
@@ -30,7 +30,7 @@ public class StarAnimationParticleSystem : MonoBehaviour
 
 			}
 			
-			if ( !DoneInvoked && m_CallBack != null )
+			if ( !anySystemAlive && m_CallBack != null )
 			{
 				m_CallBack(this);
 				m_CallBack = null;

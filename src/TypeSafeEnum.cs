@@ -66,7 +66,7 @@ public class TypeSafeEnum
 
     protected string GetValue ()
     {
-        string str = string.Empty;
+        string fieldName = string.Empty;
         FieldInfo[] fields = this.GetType().GetFields(BindingFlags.Static | BindingFlags.FlattenHierarchy | BindingFlags.Public);
         for (int i = 0; i < fields.Length; i++)
         {
@@ -74,12 +74,12 @@ public class TypeSafeEnum
             {
                 if (fields[i].GetValue(null) != null && fields[i].GetValue(null).Equals(this))
                 {
-                    str = fields[i].Name;
+                    fieldName = fields[i].Name;
                     break;
                 }
             }
         }
-        return str;
+        return fieldName;
     }
 
     protected static bool TryGetValue (string value, out TypeSafeEnum typeSafeEnum)
