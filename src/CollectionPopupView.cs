@@ -72,7 +72,7 @@ public class CollectionPopupView : View
         {
             if (mgs[i] != GameEnums.eMinigames.CHEF)
             {
-                m_Rows[i] = Object.Instantiate(rowPrefab) as CollectionPopupRow;
+                m_Rows[i] = Object.Instantiate(rowPrefab);
                 m_Rows[i].Initialize(mgs[i]);
                 m_Rows[i].transform.parent = transform;
                 m_Rows[i].transform.localPosition = new Vector3(0, yPos, -5);

@@ -92,7 +92,7 @@ public class PayoffView : MinigameView
 
         if ( giftPrefab != null )
         {
-            m_Prize = (GameObject)GameObject.Instantiate( giftPrefab );
+            m_Prize = GameObject.Instantiate( giftPrefab );
             if ( m_PrizeContainer == null )
             {
                 m_PrizeContainer = new GameObject( "Prize Container" ).transform;
@@ -308,7 +308,7 @@ public class PayoffView : MinigameView
                                                         + TelraTia.Extensions.EnumExtensions.EnumToAssetName(SingletonComponent<DressUpFlowManager>.Instance.MiniGameType.ToString()) + "/" 
                                                         + m_CurAchievement.Rewards[0].m_RewardName);
 
-        m_GiftReward = ((Transform)GameObject.Instantiate( prefab )).gameObject;
+        m_GiftReward = GameObject.Instantiate( prefab ).gameObject;
         Transform null_child = GenericFunctions.FindChildRecursively( m_Animation.transform, PayoffView.REWARD_PARENT_NAME );
         if(null_child != null)
         {
