@@ -62,18 +62,18 @@ public class CollectionPopupView : View
         base.OnViewLoaded(parameters);
 
         CollectionPopupRow rowPrefab = Resources.Load<CollectionPopupRow>(ROW_PREFAB_PATH);
-        GameEnums.eMinigames[] mgs = (GameEnums.eMinigames[])System.Enum.GetValues(typeof(GameEnums.eMinigames));
-        m_Rows = new CollectionPopupRow[mgs.Length-1];
+        GameEnums.eMinigames[] minigames = (GameEnums.eMinigames[])System.Enum.GetValues(typeof(GameEnums.eMinigames));
+        m_Rows = new CollectionPopupRow[minigames.Length-1];
         m_OverlayStartAlpha = m_Overlay.material.color.a;
 
         float yPos = START_HEIGHT;
 
-        for (int i = 0 ; i < mgs.Length ; i++)
+        for (int i = 0 ; i < minigames.Length ; i++)
         {
-            if (mgs[i] != GameEnums.eMinigames.CHEF)
+            if (minigames[i] != GameEnums.eMinigames.CHEF)
             {
                 m_Rows[i] = Object.Instantiate(rowPrefab);
-                m_Rows[i].Initialize(mgs[i]);
+                m_Rows[i].Initialize(minigames[i]);
                 m_Rows[i].transform.parent = transform;
                 m_Rows[i].transform.localPosition = new Vector3(0, yPos, -5);
 

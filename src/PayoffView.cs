@@ -339,9 +339,9 @@ public class PayoffView : MinigameView
     {
         bool allGenericsUnlocked = true;
         allGenericsUnlocked = true;
-        foreach (GameEnums.eMinigames showEMinigame in System.Enum.GetValues(typeof(GameEnums.eMinigames)))
+        foreach (GameEnums.eMinigames minigame in System.Enum.GetValues(typeof(GameEnums.eMinigames)))
         {
-            if (AchievementManager.Instance.IsGenericLeftForMinigame(showEMinigame))
+            if (AchievementManager.Instance.IsGenericLeftForMinigame(minigame))
             {
                 allGenericsUnlocked = false;
             }
@@ -353,9 +353,9 @@ public class PayoffView : MinigameView
     private void CheckAllUberItemsUnlocked()
     {
         bool allUbersUnlocked = true;
-        foreach (GameEnums.eCharacters showECharacter in System.Enum.GetValues(typeof(GameEnums.eCharacters)))
+        foreach (GameEnums.eCharacters character in System.Enum.GetValues(typeof(GameEnums.eCharacters)))
         {
-            if (AchievementManager.Instance.IsUberLeftForCharacter(showECharacter))
+            if (AchievementManager.Instance.IsUberLeftForCharacter(character))
             {
                 allUbersUnlocked = false;
             }
