@@ -338,7 +338,6 @@ public class PayoffView : MinigameView
     private void CheckAllGenericItemsUnlocked()
     {
         bool allGenericsUnlocked = true;
-        allGenericsUnlocked = true;
         foreach (GameEnums.eMinigames minigame in System.Enum.GetValues(typeof(GameEnums.eMinigames)))
         {
             if (AchievementManager.Instance.IsGenericLeftForMinigame(minigame))
