@@ -154,7 +154,7 @@ public class MagnifyingGlass : Subject, ITouchable
         m_InitialOrthographicSize = m_RenderCamera.orthographicSize;
         SetCameraScaleFactor( 1f );
 
-        float standardOrthoSize = 384f;
+        float standardOrthoSize = ZoomManager.BASE_ORTHOGRAPHIC_SIZE;
         m_HalfScreenSize = new Vector2( standardOrthoSize * CameraManager.Instance.MainCamera.aspect, standardOrthoSize );
     }
 

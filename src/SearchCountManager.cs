@@ -72,7 +72,7 @@ public class SearchCountManager : SubjectObserver
         base.OnNotify(subject, args);
         if (subject is SearchCountItem)
         {
-            if (args.Equals("ItemFound"))
+            if (args.Equals(SearchCountItem.ITEM_FOUND))
             {
                 OnItemFound(subject as SearchCountItem);
             }
