@@ -99,15 +99,15 @@ public class FlashlightController : MonoBehaviour {
 
             // We're going to interpolate the scale between min and max
             // based on how far away it is from the distance scalar.
-            float t = Mathf.Lerp(m_MinSize, m_MaxSize, normalDistance);
+            float scale = Mathf.Lerp(m_MinSize, m_MaxSize, normalDistance);
 
-            m_FlashlightContainer.transform.localScale = new Vector3(t, t, 1.0f);
+            m_FlashlightContainer.transform.localScale = new Vector3(scale, scale, 1.0f);
 
             // calculate the angle and set the rotation.
             m_LightCone.rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(position.y, position.x) * Mathf.Rad2Deg);
 
             // calculate size to scale the light cone to
-            float size = Mathf.Max(distance - (t * RENDER_TARGET_SIZE), 0f);
+            float size = Mathf.Max(distance - (scale * RENDER_TARGET_SIZE), 0f);
             m_LightCone.localScale = new Vector3(size, size, 1.0f);
         }
     }
