@@ -92,7 +92,7 @@ public class PayoffView : MinigameView
 
         if ( giftPrefab != null )
         {
-            m_Prize = (GameObject)GameObject.Instantiate( giftPrefab );
+            m_Prize = GameObject.Instantiate( giftPrefab );
             if ( m_PrizeContainer == null )
             {
                 m_PrizeContainer = new GameObject( "Prize Container" ).transform;
@@ -308,7 +308,7 @@ public class PayoffView : MinigameView
                                                         + TelraTia.Extensions.EnumExtensions.EnumToAssetName(SingletonComponent<DressUpFlowManager>.Instance.MiniGameType.ToString()) + "/" 
                                                         + m_CurAchievement.Rewards[0].m_RewardName);
 
-        m_GiftReward = ((Transform)GameObject.Instantiate( prefab )).gameObject;
+        m_GiftReward = GameObject.Instantiate( prefab ).gameObject;
         Transform null_child = GenericFunctions.FindChildRecursively( m_Animation.transform, PayoffView.REWARD_PARENT_NAME );
         if(null_child != null)
         {
@@ -338,10 +338,9 @@ public class PayoffView : MinigameView
     private void CheckAllGenericItemsUnlocked()
     {
         bool allGenericsUnlocked = true;
-        allGenericsUnlocked = true;
-        foreach (GameEnums.eMinigames showEMinigame in System.Enum.GetValues(typeof(GameEnums.eMinigames)))
+        foreach (GameEnums.eMinigames minigame in System.Enum.GetValues(typeof(GameEnums.eMinigames)))
         {
-            if (AchievementManager.Instance.IsGenericLeftForMinigame(showEMinigame))
+            if (AchievementManager.Instance.IsGenericLeftForMinigame(minigame))
             {
                 allGenericsUnlocked = false;
             }
@@ -353,9 +352,9 @@ public class PayoffView : MinigameView
     private void CheckAllUberItemsUnlocked()
     {
         bool allUbersUnlocked = true;
-        foreach (GameEnums.eCharacters showECharacter in System.Enum.GetValues(typeof(GameEnums.eCharacters)))
+        foreach (GameEnums.eCharacters character in System.Enum.GetValues(typeof(GameEnums.eCharacters)))
         {
-            if (AchievementManager.Instance.IsUberLeftForCharacter(showECharacter))
+            if (AchievementManager.Instance.IsUberLeftForCharacter(character))
             {
                 allUbersUnlocked = false;
             }
