@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Dress-up (issue 7) through the game's own hub, racks and puppet, opened through the flow and touched
+/// Dress-up through the game's own hub, racks and puppet, opened through the flow and touched
 /// through Input. The main camera and the GUI camera are orthographic with one world unit per pixel, centred on
 /// the world origin (a screen point is the world point + (512, 384)); the default screen is a tablet. The
 /// view prefabs hold the smallest graph their code binds; the puppet is PuppetPrefabs'.

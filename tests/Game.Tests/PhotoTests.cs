@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The photo shoot and the polaroid (issue 8), reached as the game reaches them: the theme selection opens the
+/// The photo shoot and the polaroid, reached as the game reaches them: the theme selection opens the
 /// dress-up hub (DressUpTests' hub and puppet), the outfit is complete, the rope is pulled and PHOTO_TAKING opens
 /// over the hub; the buttons are tapped through Input. The main camera shows the world one unit a pixel around
 /// the origin (screen = world + (512, 384)); the default screen is a tablet.
